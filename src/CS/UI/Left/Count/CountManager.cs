@@ -1,0 +1,182 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace CS.UI.Left.Count
+{
+    /// <summary>
+    /// Keeps a pool of tally rows, never fewer than initCountNum after an add, plus the running
+    /// total in totalLabel.
+    /// </summary>
+    public class CountManager : MonoSingleton<CountManager>
+    {
+        //金额数量列表
+        List<GameObject> countItemList;
+        GameObject itemGameObj;
+        UIGrid grid;
+        Data.Left.ProduceItemData itemData;
+
+        public Data.Left.ProduceItemData ItemData
+        {
+            get { return itemData; }
+            set { itemData = value; }
+        }
+
+        public UILabel totalLabel;
+
+        int initCountNum = 8;
+
+        void Awake()
+        {
+            grid = gameObject.GetComponentInChildren<UIGrid>();
+
+            itemGameObj = Resources.Load("UIPref/Left/Count/CountItem") as GameObject;
+
+            countItemList = new List<GameObject>();
+
+            for (int i = 0; i < initCountNum; i++)
+            {
+                createItem();
+            }
+        }
+
+        /// <summary>
+        /// Returns null when the prefab failed to load. Each row is parented to the grid and then
+        /// forced to unit local scale.
+        /// </summary>
+        GameObject createItem()
+        {
+            GameObject temp = null;
+            if (itemGameObj != null)
+            {
+                temp = Instantiate(itemGameObj, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+            }
+
+            if (temp)
+            {
+                countItemList.Add(temp);
+
+                if (grid)
+                {
+                    grid.AddChild(temp.transform);
+                }
+
+                temp.transform.localScale = Vector3.one;
+            }
+
+            if (grid) grid.repositionNow = true;
+
+            return temp;
+        }
+
+        public void addProduce(bool addBol = true)
+        {
+            // This runs before the null check, so SetModelInfor also receives a null itemData.
+            CS.Data.SpaceData.SpaceData.Instance.SetModelInfor(itemData, addBol, null);
+
+            if (itemData == null) { return; }
+
+            bool changeBol = false;
+
+            // The first row whose setText returns true takes the product. Empty rows accept any
+            // product, so row order decides where it lands.
+            for (int i = 0; i < countItemList.Count; i++)
+            {
+                GameObject countGameObj = countItemList[i];
+                if (countGameObj != null)
+                {
+                    CountItem countItem = countGameObj.GetComponent<CountItem>();
+                    if (countItem) { changeBol = countItem.setText(itemData, addBol); }
+
+                    if (changeBol)
+                    {
+                        // Empty count text here means the row just dropped to zero. It is
+                        // destroyed and the pool is refilled below.
+                        if (countItem.produceNum.text == string.Empty)
+                        {
+                            GameObject tempObj = countItem.gameObject;
+                            countItemList.Remove(tempObj);
+                            grid.RemoveChild(tempObj.transform);
+                            Destroy(tempObj);
+                            countItem = null;
+                            tempObj = null;
+                        }
+
+                        break;
+                    }
+                }
+            }
+
+            // No row accepted the product, so a new row is added beyond the pool.
+            if (!changeBol)
+            {
+                GameObject tempObj = createItem();
+                CountItem countItem = tempObj.GetComponent<CountItem>();
+                countItem.setText(itemData);
+            }
+
+            // Removal always subtracts the absolute price: a total of "120" with price 30 becomes
+            // "90".
+            string messageStr = totalLabel.text;
+            float oldNum = string.IsNullOrEmpty(messageStr) ? 0 : float.Parse(messageStr);
+            float curNum = itemData.price;
+
+            if (!addBol) { curNum = -1 * Mathf.Abs(curNum); }
+
+            totalLabel.text = (curNum + oldNum).ToString();
+
+            // Refills the pool after a row was destroyed.
+            while (countItemList.Count < initCountNum)
+            {
+                GameObject temp = createItem();
+                CountItem countItem = temp.GetComponent<CountItem>();
+            }
+
+            // Re-adds rows to the grid by index, so the display order follows countItemList.
+            for (int i = 0; i < countItemList.Count; i++)
+            {
+                GameObject tempObj = countItemList[i];
+
+                if (tempObj != null && tempObj.gameObject != null)
+                {
+                    if (grid)
+                    {
+                        grid.AddChild(tempObj.transform, i);
+                    }
+
+                    tempObj.transform.localScale = Vector3.one;
+                }
+                else countItemList.RemoveAt(i);
+            }
+
+            if (grid) grid.repositionNow = true;
+        }
+
+        public void ResetCount()
+        {
+            GameObject gameObj = null;
+
+            // Walks backwards so RemoveAt doesn't shift rows not yet visited. Rows past
+            // initCountNum are destroyed and the rest are cleared.
+            for (int i = countItemList.Count - 1; i >= 0; i--)
+            {
+                gameObj = countItemList[i];
+
+                if (i > initCountNum - 1)
+                {
+                    countItemList.RemoveAt(i);
+                    if (gameObj != null) Destroy(gameObj);
+                }
+                else if (gameObj != null)
+                {
+                    CountItem temp = gameObj.GetComponent<CountItem>();
+                    if (temp != null) { temp.ResetItem(); }
+                }
+            }
+
+            gameObj = null;
+
+            if (grid) grid.repositionNow = true;
+        }
+    }
+
+}

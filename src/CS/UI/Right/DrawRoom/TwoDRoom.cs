@@ -1,0 +1,21 @@
+using UnityEngine;
+namespace CS.UI.Right.DrawRoom
+{
+public class TwoDRoom : MonoSingleton<TwoDRoom>
+{
+		
+		// Use this for initialization
+		void Awake ()
+		{
+				gameObject.transform.parent = GameObject.Find("MainRoot").transform;
+		}
+		
+		// Update is called once per frame
+		void Update ()
+		{
+			
+		}
+		
+		
+}
+}

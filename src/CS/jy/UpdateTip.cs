@@ -1,0 +1,45 @@
+using CS.UI;
+using UnityEngine;
+namespace CS.jy
+{
+    public class UpdateTip : MonoBehaviour
+    {
+        private GameObject Yes;
+        private GameObject No;
+        void Start()
+        {
+            Yes = TransformHelper.FindChild(transform, "Yes").gameObject;
+            No = TransformHelper.FindChild(transform, "No").gameObject;
+            // Each handler is wired only when its button exists under this object.
+            if (Yes != null)
+            {
+                UIEventListener.Get(Yes).onClick = Enter;
+            }
+            if (No != null)
+            {
+                UIEventListener.Get(No).onClick = Deny;
+            }
+        }
+
+        /// <summary>
+        /// Accepting stores the update flag, closes the prompt, then persists the choice.
+        /// </summary>
+        void Enter(GameObject go)
+        {
+            VersionInfo.Instance.isUpdate = true;
+            Destroy(VersionInfo.Instance.updateTipPref);
+            VersionInfo.Instance.SaveData();
+        }
+
+        /// <summary>
+        /// Declining clears the flag, closes the prompt and reloads the locally stored version
+        /// data.
+        /// </summary>
+        void Deny(GameObject go)
+        {
+            VersionInfo.Instance.isUpdate = false;
+            Destroy(VersionInfo.Instance.updateTipPref);
+            VersionInfo.Instance.GetLocalData();
+        }
+    }
+}
