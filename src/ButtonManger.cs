@@ -3,20 +3,12 @@ using System;
 using CS.Scene;
 using CS.Drag;
 using CS.UI;
-using CS.UI.Output3D;
 using CS.UI.Right.LookType;
-using CS.UI.Right.State;
 using CS.UI.Right;
-using CS.States;
-using CS.RecordPack;
-using CS.FixPoint;
 using CS.Data.Left;
 using CS.Data;
-using CS.UI.Focus;
 using CS.UI.Left.SeriousAndProduce.Produce;
-using CS.UI.Middle;
 using UnityEngine.SceneManagement;
-using CS.VR;
 
 public class ButtonManger : MonoBehaviour {
     private GameObject photoButton;

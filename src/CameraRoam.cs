@@ -3,8 +3,8 @@ using CS.Drag;
 using DG.Tweening;
 using CS.CreateSpace.Space;
 using CS.Data.SpaceData;
-using CS.CreateSpace.Space.Goods;
 using CS.BRATALIN.camera;
+using DevelopEngine;
 
 /// <summary>
 /// Camera controller for the 3D room view and the orthographic plan view; it must sit on the main

@@ -1,6 +1,7 @@
 using CS.Data.SpaceData;
 using UnityEngine;
 using System.Collections.Generic;
+using DevelopEngine;
 
 
 public class ChangeMaterial

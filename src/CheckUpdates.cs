@@ -1,4 +1,5 @@
 using UnityEngine;
+using DevelopEngine;
 
 public class CheckUpdates : MonoBehaviour {
     void Start() {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using CS.Data.Left;
+using DevelopEngine;
 
 /// <summary>
 /// 配置数据

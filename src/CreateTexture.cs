@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DevelopEngine;
 
 /// <summary>
 /// Loads texture swatches from a downloaded asset bundle into an NGUI grid.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CS.Data.Left;
 using Drag = CS.Drag.Drag;
+using DragDirection = CS.Drag.DragDirection;
 
 /// <summary>
 /// Builds four drag handles around a ceiling piece (left, front, right, back edge midpoints) under

@@ -4,6 +4,7 @@ using CS.UI.Right.LookType;
 using CS.BRATALIN.camera;
 using CS.Drag;
 using CS.BRATALIN;
+using DevelopEngine;
 
 public class FunctionalControl
 {

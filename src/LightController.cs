@@ -1,4 +1,5 @@
 using UnityEngine;
+using DevelopEngine;
 
 public class LightController : MonoSingleton<LightController> {
     private float defaultRotation = -127f;

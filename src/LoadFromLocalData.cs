@@ -6,6 +6,7 @@ using CS.Data;
 using CS.Data.Left;
 using CS.UI.Left.ProduceType;
 using UnityEngine;
+using DevelopEngine;
 /// <summary>
 /// Gets the model from the local files.
 /// </summary>

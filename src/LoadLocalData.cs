@@ -4,6 +4,7 @@ using System.Collections;
 using System.Xml;
 using System.Collections.Generic;
 using CS.UI.Left.ProduceType;
+using DevelopEngine;
 
 [RequireComponent(typeof(CreateTexture))]
 [RequireComponent(typeof(SelectPart))]

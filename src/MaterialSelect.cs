@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CS.Drag;
+using DevelopEngine;
 
 /// <summary>
 /// Material panel: lists the clicked model's switchable parts on the left and the materials for the

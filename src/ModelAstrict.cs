@@ -3,6 +3,7 @@ using CS.BRATALIN.Draw;
 using UnityEngine;
 using CS.Data.Left;
 using CS.CreateSpace.Space;
+using DevelopEngine;
 
 /// <summary>
 /// 模型限制

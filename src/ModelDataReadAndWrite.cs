@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System;
 using UnityEngine.UI;
+using DevelopEngine;
 
 /// <summary>
 /// 数据xml读取与写入

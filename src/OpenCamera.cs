@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
+using DevelopEngine;
 
 public class OpenCamera : MonoSingleton<OpenCamera> {
 	private WebCamTexture tex;

@@ -1,13 +1,7 @@
 using UnityEngine;
 using CS.UI;
-using CS.Directors;
 using CS.Data.Left;
 using CS.UI.Right.LookType;
-using CS.UI.Focus;
-using CS.FixPoint;
-using CS.UI.Middle.PhotographManager;
-using CS.UI.Left.Material;
-using CS.UI.Right.State;
 
 public class PopListOperate : MonoBehaviour {
     private UIPopupList popupList;
@@ -54,7 +48,7 @@ public class PopListOperate : MonoBehaviour {
 				// The button list is rebuilt from the recorded schemes on every open.
 				loadScheme.CreateButton(RecordScenarioList.Instance.ScenarioObjectList);
 				loadScheme.gameObject.SetActive(true);
-                CS.Manager.ClearAll.ClearUnUsed();
+                ClearAll.ClearUnUsed();
 			}
         }
         else if (string.Equals(currentBtName, save)) {

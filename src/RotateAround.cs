@@ -1,4 +1,5 @@
 using UnityEngine;
+using DevelopEngine;
 
 /// <summary>
 /// Auto-orbits the camera around the selected part while the mouse is idle.

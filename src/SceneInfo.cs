@@ -53,4 +53,5 @@ public static string ceilingUI = "CeilingUI";   //吊顶UI面
     public static int threeWallLayer = 14;//正视图墙体的层
     public static int fourWallLayer = 15;//正视图墙体的层
     public static int drawBGLayer = 16;
+    public static int sceneUILauer = 17;//场景UI的层，主相机不显示
 }

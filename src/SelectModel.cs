@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using BooleanRT;
 using CS.Data;
 using CS.Data.Left;
 using CS.UI.Left.ProduceType;
 using UnityEngine;
+using DevelopEngine;
 /// <summary>
 /// Gets the model.
 /// </summary>

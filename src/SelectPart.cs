@@ -3,9 +3,9 @@ using System.Text.RegularExpressions;
 using CS.Data;
 using CS.Drag;
 using CS.UI;
-using CS.UI.Object;
 using UnityEngine;
 using System;
+using DevelopEngine;
 /// <summary>
 /// Selects the part and inits part data.
 /// </summary>

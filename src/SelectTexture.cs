@@ -2,6 +2,7 @@ using CS.Data;
 using CS.Data.Left;
 using CS.Drag;
 using UnityEngine;
+using DevelopEngine;
 /// <summary>
 /// Selects the texture.
 /// </summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.IO;
+using DevelopEngine;
 /// <summary>
 /// Saves a full-screen PNG; on desktop it goes to a folder on the desktop, otherwise to persistent
 /// data and then the photo album.

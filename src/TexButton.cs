@@ -1,4 +1,5 @@
 using UnityEngine;
+using DevelopEngine;
 
 /// <summary>
 /// Keeps one texture panel per part button under ChangeTex, each named after its button plus "ui"

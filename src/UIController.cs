@@ -1,4 +1,5 @@
 using UnityEngine;
+using DevelopEngine;
 
 
 public class UIController : MonoSingleton<UIController>

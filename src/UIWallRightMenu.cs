@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using CS.UI.Logic;
 using CS.CreateSpace.Space;
-using CS.Updata;
 using CS.UI.Left.Count;
 using CS.Drag;
 using CS.Data;

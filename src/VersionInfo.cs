@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Xml;
 using LitJson;
 using System.IO;
+using DevelopEngine;
 
 public class VersionInfo : MonoSingleton<VersionInfo> {
 
@@ -262,7 +263,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
 
     public string GetScenarioXML() {
         string filepath;
-#if UNITY_EDITOR
+#if UNITY_EDITOR || UNITY_STANDALONE
         filepath = filepath = Application.persistentDataPath + "/";
 #elif UNITY_ANDROID
         filepath = PlayerPrefs.GetString("scenarioPath");

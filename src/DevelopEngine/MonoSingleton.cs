@@ -32,7 +32,7 @@ namespace DevelopEngine
                     }
 
                     if (instance == null)
-                        Console.LogError("Failed to create instance of " + typeof(T).FullName + ".");
+                        Debug.LogError("Failed to create instance of " + typeof(T).FullName + ".");
                 }
 
                 return instance;

@@ -2,6 +2,7 @@ using CS.CreateSpace.Space;
 using CS.UI;
 using System.Collections;
 using UnityEngine;
+using DevelopEngine;
 
 namespace CS.Drag
 {

@@ -5,6 +5,7 @@ using CS.Data.Left;
 using CS.Space.Info;
 using CS.CreateSpace.Space;
 using CS.UI.Right.LookType;
+using DevelopEngine;
 
 namespace CS.Drag
 {

@@ -5,6 +5,7 @@ using CS.UI.Logic;
 using CS.CreateSpace.Space;
 using CS.Drag;
 using CS.BRATALIN;
+using DevelopEngine;
 
 namespace CS.Drag
 {

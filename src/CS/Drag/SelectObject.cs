@@ -3,6 +3,7 @@ using System.Collections;
 using CS.UI;
 using CS.Data.Left;
 using CS.CreateSpace.Space;
+using DevelopEngine;
 
 namespace CS.Drag
 {

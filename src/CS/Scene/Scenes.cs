@@ -4,16 +4,13 @@ using CS;
 using CS.Scene;
 using CS.CreateSpace.Space;
 using CS.UI.Right.DrawRoom;
-using CS.IO;
-using CS.Data.Room;
 using CS.Data.SpaceData;
-using CS.Run;
 using CS.Data;
 using UnityStandardAssets.ImageEffects;
 using CS.UI.Right.LookType;
 using CS.UI.Left.Count;
 using CS.UI;
-using CS.Mod;
+using DevelopEngine;
 
 namespace CS.Scene
 {

@@ -8,6 +8,7 @@ using CS.Drag;
 using CS.Scene;
 using CS.UI.Right.LookType;
 using CS.CreateSpace.Space;
+using DevelopEngine;
 
 namespace CS.UI
 {

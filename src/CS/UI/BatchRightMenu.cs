@@ -1,5 +1,6 @@
 using UnityEngine;
 using CS.Drag;
+using DevelopEngine;
 
 namespace CS.UI
 {

@@ -4,6 +4,7 @@ using CS.CreateSpace.Space;
 using CS.Scene;
 using CS.UI.Right.LookType;
 using UnityEngine;
+using DevelopEngine;
 
 namespace CS.UI
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using CS.Space.Info;
 using CS.Data.Left;
+using DevelopEngine;
 
 namespace Interactive.UI
 {

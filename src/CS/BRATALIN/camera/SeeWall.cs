@@ -1,6 +1,7 @@
 using UnityEngine;
 using CS.CreateSpace.Space;
 using System.Collections.Generic;
+using DevelopEngine;
 
 namespace CS.BRATALIN.camera {
     public class SeeWall : MonoSingleton<SeeWall> {

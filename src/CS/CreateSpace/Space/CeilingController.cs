@@ -2,6 +2,7 @@ using UnityEngine;
 using CS.UI.Right.LookType;
 using CS.BRATALIN.Draw;
 using CS.Data.Left;
+using DevelopEngine;
 
 namespace CS.CreateSpace.Space
 {

@@ -8,6 +8,7 @@ using CS.UI.Left.Count;
 using CS.BRATALIN.camera;
 using CS.BRATALIN.Draw;
 using BRATALIN.Tools;
+using DevelopEngine;
 
 namespace CS.CreateSpace.Space
 {

@@ -4,6 +4,7 @@ using CS.Data.Left;
 using UnityEngine;
 using CS.UI;
 using CS.UI.Right.LookType;
+using DevelopEngine;
 
 namespace CS.CreateSpace.Space
 {

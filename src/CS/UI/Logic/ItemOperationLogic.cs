@@ -6,6 +6,7 @@ using CS.UI.Left.Count;
 using CS.Drag;
 using CS.Data.Left;
 using CS.Data;
+using DevelopEngine;
 
 namespace CS.UI.Logic
 {

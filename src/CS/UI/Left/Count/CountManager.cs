@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using DevelopEngine;
 
 namespace CS.UI.Left.Count
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using CS.UI.Left.SeriousAndProduce;
 using System.Collections.Generic;
+using DevelopEngine;
 
 namespace CS.UI.Left.ProduceType
 {

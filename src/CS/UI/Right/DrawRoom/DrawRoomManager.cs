@@ -5,6 +5,7 @@ using CS.Data.SpaceData;
 using CS.Scene;
 using CS.CreateSpace.Space;
 using CS.UI.Right.LookType;
+using DevelopEngine;
 
 namespace CS.UI.Right.DrawRoom
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using DevelopEngine;
 namespace CS.UI.Right.DrawRoom
 {
 		//解析xml文件

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DevelopEngine;
 namespace CS.UI.Right.DrawRoom
 {
 public class TwoDRoom : MonoSingleton<TwoDRoom>

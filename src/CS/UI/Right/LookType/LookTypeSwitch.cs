@@ -5,6 +5,7 @@ using DG.Tweening;
 using CS.CreateSpace.Space;
 using CS.Data.Left;
 using CS.Data.SpaceData;
+using DevelopEngine;
 namespace CS.UI.Right.LookType
 {
 		//LookType类型切换----->切换相关的摄像机View

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using PathologyCanvas.Editor;
 using CS.Data.Left;
+using DevelopEngine;
 
 
 namespace CS.UI.Left.SeriousAndProduce.Produce
