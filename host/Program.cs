@@ -44,6 +44,17 @@ namespace Host
             Player.DataPath = Path.Combine(Root, "Assets");
             Player.PersistentDataPath = persistent ?? Path.Combine(Root, "persistent");
             SceneBuilders.Register();
+            StartServers();
+        }
+
+        static Stubs.AccountServer accounts;
+
+        /// <summary>The server stand-ins, on this machine at the ports Config.txt names; started once.</summary>
+        static void StartServers()
+        {
+            if (accounts != null) return;
+            accounts = new Stubs.AccountServer(new Uri(ConfigData.instance.GetString("url", "user")).Port);
+            accounts.Start();
         }
 
         public void Start(string scene)

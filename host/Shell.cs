@@ -87,6 +87,7 @@ namespace Host
                             break;
                         }
                     case "show": output.Write(Show(rest)); return;
+                    case "open": UnityEngine.Object.Instantiate(Resources.Load<GameObject>(rest)); break;
                     default: output.WriteLine("unknown command: " + cmd); return;
                 }
             }

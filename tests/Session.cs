@@ -30,6 +30,7 @@ namespace Tests
         }
 
         public GameObject Find(string path) { return Shell.Find(path); }
+        public bool Active(string path) { return Find(path).activeInHierarchy; }
         public string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
 
         public void Dispose()

@@ -27,7 +27,8 @@ namespace UnityEngine
         public static bool QuitRequested;
         public static float FrameTime = 0.02f;
         /// <summary>Called with the URL that Application.OpenURL is given.</summary>
-        public static Action<string> OpenedUrl = url => Console.WriteLine("OpenURL " + url);
+        public static Action<string> OpenedUrl = PrintUrl;
+        static void PrintUrl(string url) { Console.WriteLine("OpenURL " + url); }
 
         public static IEnumerable<GameObject> SceneObjects() { return scene.Where(g => !g.destroyed).ToList(); }
         internal static void Register(GameObject go) { scene.Add(go); if (deferWake > 0) deferred.Add(go); }
@@ -256,6 +257,7 @@ namespace UnityEngine
             toDestroy.Clear();
             QuitRequested = false;
             NetworkOn = true;
+            OpenedUrl = PrintUrl;
             Time.Reset();
             Input.Reset();
             Resources.Reset();

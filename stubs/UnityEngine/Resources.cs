@@ -3,7 +3,7 @@
 // two spaces a level:
 //   Name | Component; Component field=value field="a b" | tag=T layer=N active=false pos=x,y,z scale=x,y,z
 // A value "@A/B" points at the object A/B below the view's root (or at its component of the
-// field's type), "@" at the root. Text files (.txt .xml .json) load as TextAsset, images (.png)
+// field's type), "@" at the root; an array takes "a,b,c", a list of NGUI calls "@A#Method,...". Text files (.txt .xml .json) load as TextAsset, images (.png)
 // as blank textures of their size, .mat files ("shader=Name") as materials.
 using System;
 using System.Collections.Generic;
@@ -114,7 +114,6 @@ namespace UnityEngine
                         {
                             int eq = field.IndexOf('=');
                             string member = field.Substring(0, eq), value = field.Substring(eq + 1);
-                            GameObject at = go;
                             links.Add(() => SetMember(c, member, value, root));
                         }
                     }
@@ -154,19 +153,42 @@ namespace UnityEngine
             }
         }
 
-        public static void SetMember(object target, string member, string value, GameObject root)
+        /// <summary>Sets a field or property from its text form (or to the given object when value is null).</summary>
+        public static void SetMember(object target, string member, string value, GameObject root, object given = null)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             FieldInfo f = target.GetType().GetField(member, flags);
-            if (f != null) { f.SetValue(target, Parse(value, f.FieldType, root)); return; }
+            if (f != null) { f.SetValue(target, value == null ? given : Parse(value, f.FieldType, root)); return; }
             PropertyInfo p = target.GetType().GetProperty(member, flags);
             if (p == null) throw new InvalidDataException(target.GetType().Name + " has no member " + member);
-            p.SetValue(target, Parse(value, p.PropertyType, root));
+            p.SetValue(target, value == null ? given : Parse(value, p.PropertyType, root));
         }
 
         static object Parse(string value, Type type, GameObject root)
         {
             CultureInfo inv = CultureInfo.InvariantCulture;
+            if (type.IsArray)
+            {
+                string[] items = value.Split(',');
+                Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(Parse(items[i], type.GetElementType(), root), i);
+                return array;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                // A list of calls (NGUI's EventDelegate): "@Path#Method,..." calls Method on the script at Path.
+                var list = (System.Collections.IList)Activator.CreateInstance(type);
+                foreach (string call in value.Split(','))
+                {
+                    string[] at = call.Split('#');
+                    object item = Activator.CreateInstance(type.GetGenericArguments()[0]);
+                    GameObject target = (GameObject)Parse(at[0], typeof(GameObject), root);
+                    SetMember(item, "target", null, root, target.GetComponents<MonoBehaviour>().First(mb => Player.FindMethod(mb.GetType(), at[1], 0) != null));
+                    SetMember(item, "methodName", at[1], root);
+                    list.Add(item);
+                }
+                return list;
+            }
             if (value.StartsWith("@"))
             {
                 Transform t = value.Length == 1 ? root.transform : root.transform.Find(value.Substring(1));
