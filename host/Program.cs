@@ -2,6 +2,7 @@
 // stand-ins, builds the first scene and runs frames, reading one command a line from standard input.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -69,10 +70,13 @@ namespace Host
             Player.Reset();
         }
 
+        /// <summary>The checkout: above the program, or where it was built from.</summary>
         static string FindRoot()
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
                 if (Directory.Exists(Path.Combine(dir.FullName, "Assets", "StreamingAssets"))) return dir.FullName;
+            foreach (var meta in typeof(World).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>())
+                if (meta.Key == "SourceRoot") return Path.GetFullPath(meta.Value);
             return Directory.GetCurrentDirectory();
         }
     }
