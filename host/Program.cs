@@ -49,6 +49,7 @@ namespace Host
         }
 
         static Stubs.AccountServer accounts;
+        static Stubs.ContentServer content;
 
         /// <summary>The server stand-ins, on this machine at the ports Config.txt names; started once.</summary>
         static void StartServers()
@@ -56,6 +57,11 @@ namespace Host
             if (accounts != null) return;
             accounts = new Stubs.AccountServer(new Uri(ConfigData.instance.GetString("url", "user")).Port);
             accounts.Start();
+            string assets = Path.Combine(Root, "Assets");
+            content = new Stubs.ContentServer(new Uri(ConfigData.instance.GetString("url", "update")).Port,
+                Path.Combine(assets, "Bundles"), Path.Combine(assets, "Resources", "data", "produce.xml"));
+            content.WriteBundles(Path.Combine(assets, "StreamingAssets"));
+            content.Start();
         }
 
         public void Start(string scene)

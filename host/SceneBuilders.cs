@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Host
 {
-    public static class SceneBuilders
+    public static partial class SceneBuilders
     {
         /// <summary>The scene a user meets first: the licence gate.</summary>
         public const string First = "Start";
@@ -13,6 +13,9 @@ namespace Host
         {
             Player.Scenes[First] = BuildStart;
             Player.Scenes["Login"] = BuildLogin;
+            Player.Scenes["CheckUpdates"] = BuildCheckUpdates;
+            Player.Scenes["MainSence"] = BuildMainSence;
+            Player.Scenes["MyBool"] = BuildMyBool;
         }
 
         static GameObject Add(string name, GameObject parent)

@@ -49,7 +49,10 @@ namespace Host
                     case "popup":
                         {
                             int cut = rest.LastIndexOf(' ');
-                            Need(rest.Substring(0, cut)).GetComponent<UIPopupList>().value = rest.Substring(cut + 1);
+                            UIPopupList list = Need(rest.Substring(0, cut)).GetComponent<UIPopupList>();
+                            string v = rest.Substring(cut + 1);
+                            // An item is picked by its text without spaces ("   打 开" as 打开).
+                            list.value = list.items.FirstOrDefault(i => i.Replace(" ", "") == v) ?? v;
                             break;
                         }
                     case "mouse": { string[] a = rest.Split(' '); Input.MoveMouse(F(a[0]), F(a[1])); break; }

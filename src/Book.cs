@@ -359,7 +359,11 @@ public class Book : MonoBehaviour
         this.bookName = bookName;
         GetBookFile(bookName);
         if (dir != null && dir.Count>0)
+        {
             SetTex(dir[currentPage]);
+            // The page label is made with the first book; a later book starts it at its first page.
+            page.text = "1/" + dir.Count;
+        }
         JudgePageButtonShowAndHide();
         
     }

@@ -313,8 +313,8 @@ class CreateMesh : SpaceManager
         }
         info.wallPoint = wallPostion;
 
-       // Only corner 0 is recorded for GetWallInsidePoint.
-       WallInsidePoint.Add(wallPostion[0]);
+       // Only the inner corner where the wall starts (corner 2) is recorded for GetWallInsidePoint.
+       WallInsidePoint.Add(wallPostion[2]);
     }
     /// <summary>
     /// 设置地板材质

@@ -14,10 +14,12 @@ namespace Tests
         public readonly StringWriter Output = new StringWriter();
         readonly World world;
         readonly Shell shell;
-        public readonly string Persistent = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+        public readonly string Persistent;
 
-        public Session(string scene = SceneBuilders.First)
+        /// <summary>A start; given the persistent folder of an earlier session, a restart of it.</summary>
+        public Session(string scene = SceneBuilders.First, string persistent = null)
         {
+            Persistent = persistent ?? Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
             world = new World(Persistent);
             shell = new Shell(Output);
             world.Start(scene);

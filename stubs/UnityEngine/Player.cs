@@ -1,7 +1,7 @@
 // Stand-in for the Unity player's frame loop: the host (host/) calls Player.Frame to run one frame,
-// which calls Start, Update, coroutines, Invoke, LateUpdate and OnGUI on the scene's scripts and
-// destroys what was destroyed, as the engine does. Player also holds what the host sets: the data
-// paths, the network switch, the scene builders, quitting.
+// which calls Start, Update, coroutines, Invoke, LateUpdate, OnPostRender and OnGUI on the scene's
+// scripts and destroys what was destroyed, as the engine does. Player also holds what the host
+// sets: the data paths, the network switch, the scene builders, quitting.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,6 +129,9 @@ namespace UnityEngine
                 }
             RunCoroutines(false);
             foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Live(mb)) Send(mb, "LateUpdate");
+            // Rendering: scripts on an enabled camera get OnPostRender after it has drawn (nothing is drawn).
+            foreach (MonoBehaviour mb in Behaviours())
+                if (mb.started && Live(mb) && mb.GetComponent<Camera>() != null && mb.GetComponent<Camera>().enabled) Send(mb, "OnPostRender");
             foreach (Event e in Event.ForFrame())
             {
                 Event.current = e;

@@ -100,6 +100,19 @@ namespace UnityEngine
             box = new Bounds(Vector3.zero, Vector3.zero);
         }
 
+        /// <summary>A box of the given size centred on the origin: 8 corners, 12 triangles facing out.</summary>
+        internal static Mesh Box(Vector3 size)
+        {
+            var v = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+                v[i] = new Vector3(((i & 1) - 0.5f) * size.x, (((i >> 1) & 1) - 0.5f) * size.y, (((i >> 2) & 1) - 0.5f) * size.z);
+            var mesh = new Mesh();
+            mesh.vertices = v;
+            mesh.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
+            mesh.RecalculateNormals();
+            return mesh;
+        }
+
         /// <summary>The smallest axis-aligned box around the points (zero at the origin when there are none).</summary>
         internal static Bounds Enclose(IEnumerable<Vector3> points)
         {

@@ -3,8 +3,10 @@
 // two spaces a level:
 //   Name | Component; Component field=value field="a b" | tag=T layer=N active=false pos=x,y,z scale=x,y,z
 // A value "@A/B" points at the object A/B below the view's root (or at its component of the
-// field's type), "@" at the root; an array takes "a,b,c", a list of NGUI calls "@A#Method,...". Text files (.txt .xml .json) load as TextAsset, images (.png)
-// as blank textures of their size, .mat files ("shader=Name") as materials.
+// field's type), "@" at the root; an array takes "a,b,c", a list of NGUI calls "@A#Method,...", a
+// mesh "box:x,y,z" (a box of that size centred on the origin), a material its shader's name. Text
+// files (.txt .xml .json) load as TextAsset, images (.png) as blank textures of their size, .mat
+// files ("shader=Name") as materials.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -202,6 +204,8 @@ namespace UnityEngine
             if (type == typeof(bool)) return bool.Parse(value);
             if (type == typeof(int)) return int.Parse(value, inv);
             if (type == typeof(float)) return float.Parse(value, inv);
+            if (type == typeof(Mesh) && value.StartsWith("box:")) return Mesh.Box((Vector3)Parse(value.Substring(4), typeof(Vector3), root));
+            if (type == typeof(Material)) return new Material(Shader.Find(value));
             float[] n = value.Split(',').Select(s => float.Parse(s, inv)).ToArray();
             if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
             if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);

@@ -97,11 +97,13 @@ namespace CS.UI
             Transform buttonName = parent.FindChild("Button");
             Transform transName = buttonName.FindChild("Label");
             UILabel labelName = transName.GetComponent<UILabel>();
-            // Deletes by the displayed name, without the extension. The row is removed only if
-            // DeleteData reports success.
-            bool isR = ModelDataReadAndWrite.Instance.DeleteData(labelName.text);
+            // The displayed name has no extension and DeleteData adds none, so it is added here.
+            // The row and the list entry are removed only if DeleteData reports success.
+            bool isR = ModelDataReadAndWrite.Instance.DeleteData(labelName.text + ".xml");
             if(isR)
             {
+                ScenarioObject listed = RecordScenarioList.Instance.ScenarioObjectList.Find(s => s.name == labelName.text);
+                if (listed != null) RecordScenarioList.Instance.DeleteScenario(listed);
                 print("成功删除了---" + labelName.text);
                 listButton.Remove(parent.gameObject);
                 Destroy(parent.gameObject);

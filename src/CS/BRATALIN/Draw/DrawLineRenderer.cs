@@ -488,7 +488,7 @@ namespace CS.BRATALIN.Draw
             {
                 return false;
             }
-            if (InputTool.Button && InputTool.Xoffset == 0 && InputTool.Xoffset == 0)
+            if (InputTool.Button && InputTool.Xoffset == 0 && InputTool.Yoffset == 0)
             {
                 if (Time.time > currTime)
                 {

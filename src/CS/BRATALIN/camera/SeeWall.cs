@@ -57,8 +57,9 @@ namespace CS.BRATALIN.camera {
             if (hideIndex != null) {//隐藏之前调用这  used=>1234 2341 需要隐藏还原
                 Recover();
             }
-            leftPlane = GetLeftHit();
-            rightPlane = GetRightHit();
+            // The "left" probe sits at the camera's local +x, its right-hand side, and the reverse.
+            leftPlane = GetRightHit();
+            rightPlane = GetLeftHit();
             if (leftPlane != null && rightPlane != null) {
                 // Walls are hidden only when both sweeps found an outer wall plane.
                 GetHideIndex();

@@ -94,13 +94,12 @@ namespace CS.UI.Right.DrawRoom
             width = int.Parse(widthText.text);
             if (length >= width)
             {
-                // Integer division: 6000 gives 6000/1000=6, then 6*2/3 = 4; anything under 1000
-                // gives size 0.
-                Camera.main.orthographicSize = length / 1000 * 2 / 3;
+                // Two thirds of the longer side in metres: 6000 gives 4, 1200 gives 0.8.
+                Camera.main.orthographicSize = length / 1000f * 2 / 3;
             }
             else
             {
-                Camera.main.orthographicSize = width / 1000 * 2 / 3;
+                Camera.main.orthographicSize = width / 1000f * 2 / 3;
             }
             // The window has already hidden itself before the points are sent.
             if (sendPointToManager != null)

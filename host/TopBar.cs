@@ -1,0 +1,109 @@
+// The main scene's top bar (ButtonManger, the file menu, the save reminder, the measure tool and
+// labels, the book buttons, the screen helpers) and the book catalogue scene MyBool.
+using CS.UI;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class SceneBuilders
+    {
+        static GameObject Button(string name, GameObject parent, EventDelegate.Callback onClick = null)
+        {
+            GameObject go = Add(name, parent);
+            go.layer = 5;
+            go.AddComponent<UISprite>();
+            go.AddComponent<BoxCollider>();
+            UIButton button = go.AddComponent<UIButton>();
+            if (onClick != null) EventDelegate.Add(button.onClick, onClick);
+            return go;
+        }
+
+        /// <summary>The top bar under MainRoot, the measure tool on the camera, OperatorSchema under UI.</summary>
+        static void BuildTopBar(GameObject mainRoot, GameObject camera)
+        {
+            GameObject top = Add("Top", mainRoot);
+            ButtonManger manger = top.AddComponent<ButtonManger>();
+            manger.uiRoot = mainRoot;
+            GameObject bar = Add("AnchorTop", top);
+            bar.AddComponent<UIAnchor>().side = UIAnchor.Side.Top;
+            UIPopupList file = Button("File", bar).AddComponent<UIPopupList>();
+            file.items.AddRange(new[] { "   打 开", "   保 存", " 另 存 为" });
+            file.gameObject.AddComponent<PopListOperate>();
+            manger.drawWall = Button("DrawWall", bar);
+            Add<UISprite>("RangingButtonSprite", Button("RangingButton", bar)).gameObject.SetActive(false);
+            Button("CameraButton", bar);
+            Add<UISprite>("Sprite", Button("Multiple", bar)).gameObject.SetActive(false);
+            Add<UISprite>("Sprite", Button("FullScreenButton", bar)).gameObject.SetActive(false);
+            Button("Atlas", bar);
+            manger.inputSearch = Add<UIInput>("SearchInput", bar);
+            manger.inputSearch.gameObject.AddComponent<BoxCollider>();
+            Button("SearchButton", bar, manger.Search);
+            Button("HelpButton", bar, manger.TextShow);
+            Button("ExitButton", bar, manger.Exit);
+
+            // The save reminder slides down into sight when ShowRemind plays it.
+            GameObject remind = Add("SaveRemind", top);
+            remind.transform.localPosition = new Vector3(0f, 620f, 0f);
+            TweenPosition slide = remind.AddComponent<TweenPosition>();
+            slide.from = remind.transform.localPosition;
+            slide.to = new Vector3(0f, 480f, 0f);
+            slide.duration = 0.5f;
+            slide.enabled = false;
+            remind.AddComponent<UIPlayTween>().tweenTarget = remind;
+            Add<UILabel>("RemindLabel", remind);
+
+            foreach (string label in new[] { "Ranging1", "Ranging2", "RangingBias" }) Add<UILabel>(label, mainRoot);
+            camera.AddComponent<Ranging>();
+            Button("Atlas", Add<OperatorSchema>("OperatorSchema", mainRoot.transform.Find("UI").gameObject).gameObject);
+
+            GameObject screen = Add("Screen", (Transform)null);
+            screen.AddComponent<ShowFPS>();
+            screen.AddComponent<Resolution>();
+            screen.AddComponent<Cs.Scene.fullscreen>();
+            // A screen in the room that shows the webcam picture.
+            GameObject webcam = Add("WebCam", (Transform)null);
+            webcam.AddComponent<MeshFilter>();
+            webcam.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+            webcam.AddComponent<OpenCamera>();
+        }
+
+        /// <summary>
+        /// The book catalogue, added over the main scene: its own UI root and camera, the shelf of
+        /// covers, the book reader and the button back to the main scene.
+        /// </summary>
+        static void BuildMyBool()
+        {
+            GameObject root = Add("Book Root", (Transform)null);
+            root.layer = 5;
+            root.transform.localScale = Vector3.one * (2f / 1080f);
+            GameObject cam = Add("Camera", root);
+            cam.AddComponent<Camera>().orthographic = true;
+            cam.GetComponent<Camera>().orthographicSize = 1f;
+            cam.GetComponent<Camera>().depth = 1f;
+            cam.AddComponent<UICamera>();
+            cam.transform.localPosition = new Vector3(0f, 0f, -500f);
+            GameObject main = Add("BookMain", root);
+            GameObject shelf = Add("Bookshelf", main);
+            UIGrid grid = Add<UIGrid>("Grid", Add("Scroll View", shelf));
+            grid.cellWidth = 400f;
+            shelf.AddComponent<Bookshelf>();
+            GameObject bookGo = Add("Book", main);
+            Book book = bookGo.AddComponent<Book>();
+            book.previousPage = Button("Prev", bookGo);
+            book.previousPage.transform.localPosition = new Vector3(-800f, 0f, 0f);
+            book.nextPage = Button("Next", bookGo);
+            book.nextPage.transform.localPosition = new Vector3(800f, 0f, 0f);
+            book.topBanner = Add("TopBanner", bookGo);
+            book.topBanner.transform.localPosition = new Vector3(0f, 480f, 0f);
+            book.back = Button("Back", book.topBanner);
+            book.thumbnail = Button("Thumbnail", book.topBanner);
+            book.readPic = Button("ReadPic", book.topBanner);
+            book.thumbnailPlaneScro = Add("ThumbnailScroll", bookGo);
+            book.thumbnailPlanePref = Resources.Load<GameObject>("UIPref/Book/ThumbnailPlane");
+            BookMainConCroller controller = main.AddComponent<BookMainConCroller>();
+            controller.bookshelf = shelf;
+            controller.book = bookGo;
+            controller.backMainButton = Button("BackMain", main);
+        }
+    }
+}

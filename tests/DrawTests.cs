@@ -1,0 +1,244 @@
+using System.Linq;
+using CS.Cameras;
+using CS.CreateSpace.Space;
+using CS.Data.SpaceData;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Drawing the room three ways, building it, and viewing it in 2D and Roam (jobs D1-D6).</summary>
+    public class DrawTests
+    {
+        const string Menu = "UI Root/DrawWallScene(Clone)/DrawMenu/";
+        const string Window = Menu + "Left/InputParameterWindow(Clone)/";
+        const string Picker = "UI Root/AnchorSpaceMode/";
+        const string Message = "UI Root/warningMessage/Remind/RemindLabel";
+        const string Switch = "UI Root/MainRoot/UI/Right/LookTypeSwitch/";
+
+        /// <summary>MainSence after the update, the draw scene opened with the top bar's draw-wall button.</summary>
+        static Session Drawing()
+        {
+            return new Session("CheckUpdates").Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3",
+                "click UI Root/MainRoot/Top/AnchorTop/DrawWall", "frames 2");
+        }
+
+        /// <summary>A room of length x width mm drawn by parameters and completed: the 2D view of it.</summary>
+        static Session Built(string length = "4000", string width = "3000")
+        {
+            return Drawing().Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText " + length,
+                "type " + Window + "widthText " + width, "click " + Window + "SureButton", "click " + Menu + "Right/Complete", "frames 2");
+        }
+
+        static string[] Labels(Session s)
+        {
+            return s.Find("UI Root/LabelRoot").GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+        }
+
+        static void Near(Vector3 expected, Vector3 actual)
+        {
+            Assert.True((expected - actual).magnitude < 2e-3f, "expected " + expected + ", got " + actual);
+        }
+
+        static Bounds Box(Session s, string path) { return s.Find(path).GetComponent<Renderer>().bounds; }
+
+        /// <summary>The walls' x positions: a wall that SeeWall hides is moved 1000 to the left.</summary>
+        static float[] WallsX(Session s)
+        {
+            return s.Find("Room").GetComponentsInChildren<WallInfo>().Select(w => Mathf.Round(w.transform.position.x)).ToArray();
+        }
+
+        [Fact]
+        public void D1_TemplateFromTheModelBundleGivesItsPointsAndTheRoom()
+        {
+            using (Session s = Drawing())
+            {
+                Assert.True(s.Active(Picker + "Grid/方形") && s.Active(Picker + "PanelSpace/Grid2/l6x6"));
+                s.Do("click " + Picker + "Grid/方形", "frames 2");
+                Assert.Null(s.Find(Picker + "PanelSpace/Grid2/l6x6"));
+                s.Do("click " + Picker + "PanelSpace/Grid2/rect5x4", "frames 2");
+                Assert.Equal(new[] { new Vector3(-2, 2, 0), new Vector3(3, 2, 0), new Vector3(3, -2, 0), new Vector3(-2, -2, 0) }, SpaceData.Instance.Point3);
+                Assert.Null(s.Find("UI Root/AnchorSpaceMode"));
+                Assert.False(s.Active("UI Root/DrawWallScene(Clone)"));
+                Assert.Equal(4, s.Find("Room").GetComponentsInChildren<WallInfo>().Length);
+                Near(new Vector3(4.76f, 0, 3.76f), Box(s, "Room/Floor").size);
+            }
+        }
+
+        [Fact]
+        public void D2_ParametersGiveFourPointsTheOutlineAndComplete()
+        {
+            using (Session s = Drawing())
+            {
+                s.Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 16000");
+                Assert.Equal("长度不能大于15000mm", s.Label(Message));
+                Assert.Equal("15000", s.Find(Window + "LegthText").GetComponent<UIInput>().value);
+                s.Do("type " + Window + "LegthText 4000", "type " + Window + "widthText 3000", "type " + Window + "HeightText 3500",
+                    "click " + Window + "SureButton");
+                float x = 4f, z = 3f;
+                Assert.Equal(new[] { new Vector3(-2 * x / 6, 2 * z / 5, 3.5f), new Vector3(4 * x / 6, 2 * z / 5, 3.5f),
+                    new Vector3(4 * x / 6, -3 * z / 5, 3.5f), new Vector3(-2 * x / 6, -3 * z / 5, 3.5f) }, SpaceData.Instance.Point3);
+                Assert.False(s.Active(Window));
+                Assert.Equal(4, s.Find("LineRoot").transform.childCount);
+                Assert.Equal(new[] { "4000mm", "3000mm", "4000mm", "3000mm" }, Labels(s));
+                Assert.NotNull(s.Find("VerticalPlan/WallFront"));
+                Assert.True(s.Active(Menu + "Right/Complete"));
+                Assert.Equal(8f / 3, Camera.main.orthographicSize, 4);
+            }
+        }
+
+        [Fact]
+        public void D3_FreehandPointsSnapCloseAndAreLabelled_ASmallAreaIsRefused()
+        {
+            using (Session s = Drawing())
+            {
+                // The draw camera shows 20 m over 1080 px: 54 px a metre, the origin at the centre.
+                s.Do("click " + Menu + "Left/AutoDraw");
+                foreach (string p in new[] { "900 600", "1000 600", "1000 500", "900 500", "903 597" }) s.Do("mouse " + p, "press", "release");
+                Assert.Equal("绘制的空间不符合要求", s.Label(Message));
+                Assert.Empty(SpaceData.Instance.Point3);
+                s.Do("mouse 852 620", "press", "release", "mouse 1070 624", "press", "release");
+                s.Do("key LeftShift", "mouse 1100 460", "press", "release", "key LeftShift up", "mouse 852 460");
+                DrawSubline guides = Camera.main.GetComponent<DrawSubline>();
+                Assert.True(guides.vertical && guides.level);
+                Assert.Equal("4037mm", s.Find("UI Root/LabelRoot/UILabel").GetComponent<UILabel>().text);
+                s.Do("press", "release", "mouse 856 616", "press", "release", "frames 1");
+                Vector3[] points = SpaceData.Instance.Point3.ToArray();
+                Near(new Vector3(-2f, 1.4815f, 0), points[0]);
+                Near(new Vector3(2.037f, 1.4815f, 0), points[1]);
+                Near(new Vector3(2.037f, -1.4815f, 0), points[2]);
+                Near(new Vector3(-2f, -1.4815f, 0), points[3]);
+                Assert.Equal(new[] { "4037mm", "2962mm", "4037mm", "2962mm" }, Labels(s));
+                Assert.True(s.Active(Menu + "Right/Complete"));
+            }
+        }
+
+        [Fact]
+        public void D4_CompleteBuildsWallsFloorAndCeilingUnderRoom()
+        {
+            using (Session s = Built())
+            {
+                WallInfo[] walls = s.Find("Room").GetComponentsInChildren<WallInfo>();
+                Assert.Equal(4, walls.Length);
+                Assert.Equal(walls, RoomInfo.instance.WallInfo.OrderBy(w => w.name == "Wall" ? System.Array.IndexOf(walls, w) : 0));
+                Near(new Vector3(0, -1.4f, 0), Box(s, "Room/Floor").center);
+                Near(new Vector3(3.76f, 0, 2.76f), Box(s, "Room/Floor").size);
+                Near(new Vector3(3.76f, 2.8f, 0), Box(s, "Room/Wall/Inside0").size);
+                Near(new Vector3(4.24f, 2.8f, 0), Box(s, "Room/Wall/Outside").size);
+                Near(new Vector3(3.76f, 0, 2.76f), Box(s, "Room/CeilingRoot/Ceiling").size);
+                Assert.Equal(new[] { 3.76f, 2.76f, 2.8f }, new[] { RoomInfo.instance.Length, RoomInfo.instance.Width, RoomInfo.instance.Higth }.Select(v => Mathf.Round(v * 100) / 100));
+                Assert.Equal("Inside3", walls[3].insidePlane.name);
+            }
+        }
+
+        [Fact]
+        public void D5_TwoDAndRoamSwitchCameraLightsCeilingAndWalls()
+        {
+            using (Session s = Built())
+            {
+                Camera cam = Camera.main;
+                float r = RoomInfo.instance.PoleDistance;
+                Assert.True(cam.orthographic);
+                Near(new Vector3(-0.16265f * r, 5f * r, -0.04202f * r), cam.transform.position);
+                Assert.Equal(0, cam.cullingMask & (1 << SceneInfo.ceilingLayer));
+                Assert.False(s.Active("Controllers/LeftLight"));
+                s.Do("click " + Switch + "Roam", "frames 3");
+                Assert.False(cam.orthographic);
+                Near(new Vector3(0, 0, -0.74f * r), cam.transform.position);
+                Assert.NotEqual(0, cam.cullingMask & (1 << SceneInfo.ceilingLayer));
+                Assert.True(s.Active("Controllers/LeftLight"));
+                Assert.Equal(new[] { 0f, 2f, -1000f, -2f }, WallsX(s));
+                s.Do("click " + Switch + "2D", "frames 2");
+                Assert.True(cam.orthographic && s.Active(Switch + "2D/select"));
+                Assert.Equal(new[] { 0f, 2f, 0f, -2f }, WallsX(s));
+            }
+        }
+
+        [Fact]
+        public void D6_CameraRoamPansAndZoomsIn2D_OrbitsZoomsAndPansInRoam()
+        {
+            using (Session s = Built())
+            {
+                Transform cam = Camera.main.transform;
+                Vector3 plan = cam.position;
+                s.Do("mouse 960 540", "drag 960 540 1060 540", "wheel 1");
+                Near(plan + new Vector3(-1f, 0, 0), cam.position);
+                Assert.Equal(0.75f * RoomInfo.instance.PoleDistance - 1, Camera.main.orthographicSize, 4);
+                s.Do("click " + Switch + "Roam", "mouse 960 540", "drag 960 540 990 540");
+                Near(new Vector3(0, 270, 0), cam.eulerAngles);
+                Near(new Vector3(0.74f * RoomInfo.instance.PoleDistance, 0, 0), cam.position);
+            }
+        }
+
+        [Fact]
+        public void D6_CameraScriptsMoveTheirObjects_TheMinimapFliesToTheFloor()
+        {
+            using (Session s = Built())
+            {
+                var orbiter = new GameObject("Orbiter");
+                orbiter.transform.position = new Vector3(0, 0, -5);
+                orbiter.AddComponent<CameraControl>();
+                Camera.main.gameObject.AddComponent<PlaneMove>();
+                Vector3 plan = Camera.main.transform.position;
+                s.Do("mouse 960 540", "drag 960 540 1060 540");
+                Assert.True(orbiter.transform.position.x < -0.1f);
+                Assert.True(Camera.main.transform.position.x < plan.x - 1f);
+                s.Do("click " + Switch + "Roam", "open Jy/MinMapCamera", "mouse 1426 734", "press", "release", "wait 1");
+                Near(new Vector3(0, 0.1f, 0), Camera.main.transform.position);
+            }
+        }
+
+        [Fact]
+        public void LShapedFloorAndCeilingAreTriangulatedWhole()
+        {
+            using (Session s = Drawing())
+            {
+                s.Do("click " + Picker + "PanelSpace/Grid2/l6x6", "frames 2");
+                foreach (string part in new[] { "Room/Floor", "Room/CeilingRoot/Ceiling" })
+                {
+                    Mesh mesh = s.Find(part).GetComponent<MeshFilter>().sharedMesh;
+                    Vector3[] v = mesh.vertices;
+                    int[] t = mesh.triangles;
+                    float area = 0;
+                    for (int i = 0; i < t.Length; i += 3) area += Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).magnitude / 2;
+                    // The inner outline of the 6 x 6 L less its 2 x 3 notch, walls 0.12 inside it.
+                    Assert.Equal(5.76f * 5.76f - 2f * 3f, area, 2);
+                }
+            }
+        }
+
+        [Fact]
+        public void ParameterWindowZoomsSmallRoomsIn()
+        {
+            using (Session s = Drawing())
+            {
+                s.Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 1200", "type " + Window + "widthText 900",
+                    "click " + Window + "SureButton");
+                Assert.Equal(0.8f, Camera.main.orthographicSize, 4);
+            }
+        }
+
+        [Fact]
+        public void FreehandPointIsCommittedWhenTheHeldMouseStaysStill_NotWhileMovingVertically()
+        {
+            using (Session s = Drawing())
+            {
+                s.Do("click " + Menu + "Left/AutoDraw", "mouse 852 620", "press", "release", "mouse 1070 620", "press");
+                for (int y = 621; y < 661; y++) s.Do("mouse 1070 " + y);
+                Assert.Empty(s.Find("LineRoot").GetComponentsInChildren<LineRenderer>());
+                s.Do("wait 1");
+                Assert.Single(s.Find("LineRoot").GetComponentsInChildren<LineRenderer>());
+            }
+        }
+
+        [Fact]
+        public void OrbitingToACornerHidesOnlyTheTwoNearWalls()
+        {
+            using (Session s = Built())
+            {
+                s.Do("click " + Switch + "Roam", "mouse 960 540", "drag 960 540 975 540", "frames 3");
+                Assert.Equal(new[] { 0f, -998f, -1000f, -2f }, WallsX(s));
+            }
+        }
+    }
+}
