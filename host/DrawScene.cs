@@ -15,12 +15,15 @@ namespace Host
         /// <summary>Adds the parts to MainSence, whose MainRoot (under "UI Root") holds "UI", hidden while drawing.</summary>
         static void BuildDrawParts(GameObject mainRoot, GameObject camera)
         {
-            // NGUI's camera: it sees the UI layer in pixels of a 1536 high screen, from -10 to 10.
-            GameObject uiCamera = Add("Camera", mainRoot.transform.parent);
+            // NGUI's root scales a 1536 pixel high screen to the 2 units its camera sees (the UI
+            // layer, from -10 to 10 in depth).
+            Transform uiRoot = mainRoot.transform.parent;
+            uiRoot.localScale = Vector3.one * (2f / 1536f);
+            GameObject uiCamera = Add("Camera", uiRoot);
             uiCamera.layer = 5;
             Camera eye = uiCamera.AddComponent<Camera>();
             eye.orthographic = true;
-            eye.orthographicSize = 768f;
+            eye.orthographicSize = 1f;
             eye.nearClipPlane = -10f;
             eye.farClipPlane = 10f;
             eye.cullingMask = 1 << 5;

@@ -1,6 +1,5 @@
 // The update check scene and the main scene, as far as the start of the program reaches them.
 using CS.UI.Left.ProduceType;
-using CS.UI.Left.SeriousAndProduce;
 using UnityEngine;
 
 namespace Host
@@ -28,7 +27,7 @@ namespace Host
             GameObject grid = Add("Grid", types);
             foreach (string type in new[] { "window", "environment", "product", "decoration" }) Add("select", Add(type, grid));
             types.AddComponent<ProduceTypeManager>();
-            Add<SeriousAndProduceManger>("SeriousAndProduce", left);
+            BuildCatalogue(left, camera);
             Add("MainController", (Transform)null).AddComponent<MainController>().uiMainRoot = mainRoot;
             BuildDrawParts(mainRoot, camera);
             BuildTopBar(mainRoot, camera);

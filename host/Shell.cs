@@ -72,6 +72,14 @@ namespace Host
                             Input.Release(0);
                             break;
                         }
+                    case "drop":
+                        {
+                            // Drags from the object's screen point to X Y, as a user's mouse would.
+                            string[] a = rest.Split(' ');
+                            Vector3 from = UICamera.ScreenPointOf(Need(string.Join(" ", a.Take(a.Length - 2))));
+                            Execute(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, a[a.Length - 2], a[a.Length - 1]));
+                            return;
+                        }
                     case "wheel": Input.Scroll(F(rest)); break;
                     case "key":
                         {

@@ -73,15 +73,15 @@ namespace Host
         /// </summary>
         static void BuildMyBool()
         {
+            // Its camera sees the book's widgets in pixels of a 1080 high screen, above the main UI.
             GameObject root = Add("Book Root", (Transform)null);
-            root.layer = 5;
-            root.transform.localScale = Vector3.one * (2f / 1080f);
-            GameObject cam = Add("Camera", root);
-            cam.AddComponent<Camera>().orthographic = true;
-            cam.GetComponent<Camera>().orthographicSize = 1f;
-            cam.GetComponent<Camera>().depth = 1f;
-            cam.AddComponent<UICamera>();
-            cam.transform.localPosition = new Vector3(0f, 0f, -500f);
+            Camera cam = Add<Camera>("Camera", root);
+            cam.orthographic = true;
+            cam.orthographicSize = 540f;
+            cam.nearClipPlane = -10f;
+            cam.farClipPlane = 10f;
+            cam.depth = 2f;
+            cam.gameObject.AddComponent<UICamera>();
             GameObject main = Add("BookMain", root);
             GameObject shelf = Add("Bookshelf", main);
             UIGrid grid = Add<UIGrid>("Grid", Add("Scroll View", shelf));

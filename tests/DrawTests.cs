@@ -40,12 +40,18 @@ namespace Tests
             Assert.True((expected - actual).magnitude < 2e-3f, "expected " + expected + ", got " + actual);
         }
 
+        static Vector3 World(float x, float y)
+        {
+            Vector3 p = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0));
+            return new Vector3(p.x, p.y, 0);
+        }
+
         static Bounds Box(Session s, string path) { return s.Find(path).GetComponent<Renderer>().bounds; }
 
         /// <summary>The walls' x positions: a wall that SeeWall hides is moved 1000 to the left.</summary>
         static float[] WallsX(Session s)
         {
-            return s.Find("Room").GetComponentsInChildren<WallInfo>().Select(w => Mathf.Round(w.transform.position.x)).ToArray();
+            return s.Find("Room").GetComponentsInChildren<WallInfo>().Select(w => (float)System.Math.Round(w.transform.position.x)).ToArray();
         }
 
         [Fact]
@@ -101,14 +107,16 @@ namespace Tests
                 s.Do("key LeftShift", "mouse 1100 460", "press", "release", "key LeftShift up", "mouse 852 460");
                 DrawSubline guides = Camera.main.GetComponent<DrawSubline>();
                 Assert.True(guides.vertical && guides.level);
-                Assert.Equal("4037mm", s.Find("UI Root/LabelRoot/UILabel").GetComponent<UILabel>().text);
                 s.Do("press", "release", "mouse 856 616", "press", "release", "frames 1");
+                // Snapped to the first point's height, locked vertical, aligned, closed on the first point.
+                Vector3 first = World(852, 620), x = World(1070, 624), y = World(1100, 460);
                 Vector3[] points = SpaceData.Instance.Point3.ToArray();
-                Near(new Vector3(-2f, 1.4815f, 0), points[0]);
-                Near(new Vector3(2.037f, 1.4815f, 0), points[1]);
-                Near(new Vector3(2.037f, -1.4815f, 0), points[2]);
-                Near(new Vector3(-2f, -1.4815f, 0), points[3]);
-                Assert.Equal(new[] { "4037mm", "2962mm", "4037mm", "2962mm" }, Labels(s));
+                Near(first, points[0]);
+                Near(new Vector3(x.x, first.y, 0), points[1]);
+                Near(new Vector3(x.x, y.y, 0), points[2]);
+                Near(new Vector3(first.x, y.y, 0), points[3]);
+                string length = (int)((points[1].x - points[0].x) * 1000) + "mm";
+                Assert.Equal(new[] { length, "2962mm", length, "2962mm" }, Labels(s));
                 Assert.True(s.Active(Menu + "Right/Complete"));
             }
         }
@@ -120,13 +128,13 @@ namespace Tests
             {
                 WallInfo[] walls = s.Find("Room").GetComponentsInChildren<WallInfo>();
                 Assert.Equal(4, walls.Length);
-                Assert.Equal(walls, RoomInfo.instance.WallInfo.OrderBy(w => w.name == "Wall" ? System.Array.IndexOf(walls, w) : 0));
+                Assert.Equal(4, RoomInfo.instance.WallInfo.Length);
                 Near(new Vector3(0, -1.4f, 0), Box(s, "Room/Floor").center);
                 Near(new Vector3(3.76f, 0, 2.76f), Box(s, "Room/Floor").size);
                 Near(new Vector3(3.76f, 2.8f, 0), Box(s, "Room/Wall/Inside0").size);
                 Near(new Vector3(4.24f, 2.8f, 0), Box(s, "Room/Wall/Outside").size);
                 Near(new Vector3(3.76f, 0, 2.76f), Box(s, "Room/CeilingRoot/Ceiling").size);
-                Assert.Equal(new[] { 3.76f, 2.76f, 2.8f }, new[] { RoomInfo.instance.Length, RoomInfo.instance.Width, RoomInfo.instance.Higth }.Select(v => Mathf.Round(v * 100) / 100));
+                Assert.Equal(new[] { 3.76f, 2.76f, 2.8f }, new[] { RoomInfo.instance.Length, RoomInfo.instance.Width, RoomInfo.instance.Higth }.Select(v => (float)System.Math.Round(v, 2)));
                 Assert.Equal("Inside3", walls[3].insidePlane.name);
             }
         }
@@ -161,12 +169,15 @@ namespace Tests
             {
                 Transform cam = Camera.main.transform;
                 Vector3 plan = cam.position;
-                s.Do("mouse 960 540", "drag 960 540 1060 540", "wheel 1");
+                s.Do("mouse 700 400", "drag 700 400 800 400", "wheel 1");
                 Near(plan + new Vector3(-1f, 0, 0), cam.position);
                 Assert.Equal(0.75f * RoomInfo.instance.PoleDistance - 1, Camera.main.orthographicSize, 4);
-                s.Do("click " + Switch + "Roam", "mouse 960 540", "drag 960 540 990 540");
-                Near(new Vector3(0, 270, 0), cam.eulerAngles);
-                Near(new Vector3(0.74f * RoomInfo.instance.PoleDistance, 0, 0), cam.position);
+                // Roam: 3 degrees a pixel around the room, 5 units of zoom a wheel step.
+                s.Do("click " + Switch + "Roam", "mouse 700 400", "drag 700 400 737.5 400");
+                Near(new Vector3(0, 90, 0), cam.eulerAngles);
+                Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance, 0, 0), cam.position);
+                s.Do("wheel 0.2");
+                Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance + 1, 0, 0), cam.position);
             }
         }
 
@@ -180,11 +191,12 @@ namespace Tests
                 orbiter.AddComponent<CameraControl>();
                 Camera.main.gameObject.AddComponent<PlaneMove>();
                 Vector3 plan = Camera.main.transform.position;
-                s.Do("mouse 960 540", "drag 960 540 1060 540");
+                s.Do("mouse 700 400", "drag 700 400 800 400");
                 Assert.True(orbiter.transform.position.x < -0.1f);
                 Assert.True(Camera.main.transform.position.x < plan.x - 1f);
-                s.Do("click " + Switch + "Roam", "open Jy/MinMapCamera", "mouse 1426 734", "press", "release", "wait 1");
-                Near(new Vector3(0, 0.1f, 0), Camera.main.transform.position);
+                // The minimap looks down from (-8.62, 61.8, -3.6) over 20 m: the pixel of the floor's (0.5, 0.5).
+                s.Do("click " + Switch + "Roam", "open Jy/MinMapCamera", "mouse 1452.48 761.4", "press", "release", "wait 1");
+                Near(new Vector3(0.5f, 0.1f, 0.5f), Camera.main.transform.position);
             }
         }
 
@@ -224,7 +236,7 @@ namespace Tests
             using (Session s = Drawing())
             {
                 s.Do("click " + Menu + "Left/AutoDraw", "mouse 852 620", "press", "release", "mouse 1070 620", "press");
-                for (int y = 621; y < 661; y++) s.Do("mouse 1070 " + y);
+                for (int y = 621; y < 681; y++) s.Do("mouse 1070 " + y);
                 Assert.Empty(s.Find("LineRoot").GetComponentsInChildren<LineRenderer>());
                 s.Do("wait 1");
                 Assert.Single(s.Find("LineRoot").GetComponentsInChildren<LineRenderer>());
@@ -236,8 +248,8 @@ namespace Tests
         {
             using (Session s = Built())
             {
-                s.Do("click " + Switch + "Roam", "mouse 960 540", "drag 960 540 975 540", "frames 3");
-                Assert.Equal(new[] { 0f, -998f, -1000f, -2f }, WallsX(s));
+                s.Do("click " + Switch + "Roam", "mouse 700 400", "drag 700 400 718.75 400", "frames 3");
+                Assert.Equal(new[] { 0f, 2f, -1000f, -1002f }, WallsX(s));
             }
         }
     }

@@ -247,13 +247,14 @@ namespace CS.BRATALIN.Draw
         {
             if (lastPoint != null)
             {
-                nowPoint = camera.ScreenToWorldPoint(Input.mousePosition);
-                nowPoint.z = 0;
-                // If the mouse has not moved since the last frame the preview is not rebuilt.
+                // If the mouse has not moved since the last frame the preview, and the locked and
+                // snapped point a click commits, are kept.
                 if (MouseMove())
                 {
                     return;
                 }
+                nowPoint = camera.ScreenToWorldPoint(Input.mousePosition);
+                nowPoint.z = 0;
                 // Holding Left Shift locks the edge to horizontal or vertical, whichever axis the
                 // mouse moved along more.
                 if (Input.GetKey(KeyCode.LeftShift))

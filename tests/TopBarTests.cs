@@ -1,0 +1,228 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CS.Data.Left;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The top bar, exit, save reminder, screenshot, messages and the book catalogue (jobs F4-F10).</summary>
+    public class TopBarTests
+    {
+        public const string Bar = "UI Root/MainRoot/Top/AnchorTop/";
+        const string Close = "UI Root/AnchorClose/";
+        const string Shelf = "Book Root/BookMain/Bookshelf/Scroll View/Grid/";
+        const string Book = "Book Root/BookMain/Book/";
+
+        /// <summary>
+        /// MainSence after the update, as a user reaches it, with nothing saved or changed yet. Schemes
+        /// and the log are written under the data path, so the session gets its own: links to the
+        /// checkout's Assets, with Resources and StreamingAssets folders of its own.
+        /// </summary>
+        public static Session Main()
+        {
+            var s = new Session("CheckUpdates");
+            ModelDataReadAndWrite.Instance.fileName = string.Empty;
+            SelectModeDataDictionary.Instance.saveState = false;
+            string data = Path.Combine(s.Persistent, "Assets");
+            string[] own = { "Resources", "StreamingAssets" };
+            foreach (string dir in Directory.GetDirectories(Player.DataPath))
+                foreach (string e in own.Contains(Path.GetFileName(dir)) ? Directory.GetFileSystemEntries(dir) : new[] { dir })
+                {
+                    string link = Path.Combine(data, Path.GetRelativePath(Player.DataPath, e));
+                    Directory.CreateDirectory(Path.GetDirectoryName(link));
+                    if (Path.GetFileName(e) != "Model" && Path.GetFileName(e) != "Log.txt") File.CreateSymbolicLink(link, e);
+                }
+            Player.DataPath = data;
+            // A fresh start of the program's own records: no scheme, no room, no change.
+            Directory.CreateDirectory(Path.Combine(data, "Resources", "Model"));
+            foreach (ScenarioObject listed in RecordScenarioList.Instance.ScenarioObjectList.ToList()) RecordScenarioList.Instance.DeleteScenario(listed);
+            CS.Data.SpaceData.SpaceData.Instance.Reset();
+            return s.Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3");
+        }
+
+        [Fact]
+        public void F4_ExitQuitsWhenSaved_WithChangesAsksFirst()
+        {
+            // Nothing changed: the program quits at once and the host reads no further command.
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            string persistent = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+            Console.SetIn(new StringReader("wait 2\nclick UpdateTip(Clone)/Yes\nwait 3\nclick " + Bar + "ExitButton\nshow\n"));
+            Console.SetOut(output);
+            try
+            {
+                Host.Program.Main(new[] { "--scene", "CheckUpdates", "--persistent", persistent });
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Directory.Delete(persistent, true);
+            }
+            Assert.Contains("关闭了", output.ToString());
+            Assert.DoesNotContain("MainRoot", output.ToString());
+            using (Session s = Main())
+            {
+                // A change, as placing a product makes one.
+                SelectModeDataDictionary.Instance.saveState = true;
+                s.Do("click " + Bar + "ExitButton");
+                Assert.Equal("当前项目未保存，是否需要退出", s.Label(Close + "LabelDescribe"));
+                s.Do("click " + Close + "ButtonCancel");
+                Assert.False(s.Active(Close));
+                s.Do("click " + Bar + "ExitButton", "click " + Close + "ButtonNo");
+                Assert.False(s.Active(Close) || Player.QuitRequested);
+                s.Do("popup " + Bar + "File 另存为", "type UI Root/SaveScheme/Input plan", "click UI Root/SaveScheme/Button_affirm");
+                string file = Path.Combine(Player.DataPath, "Resources", "Model", "plan.xml");
+                File.Delete(file);
+                SelectModeDataDictionary.Instance.saveState = true;
+                s.Do("click " + Bar + "ExitButton");
+                Assert.Equal("是否在关闭之前存储对\"plan\"的更改", s.Label(Close + "LabelDescribe"));
+                s.Do("click " + Close + "ButtonYes");
+                Assert.True(File.Exists(file) && Player.QuitRequested);
+            }
+        }
+
+        [Fact]
+        public void F5_UnsavedForTheRemindTimeShowsTheReminder()
+        {
+            JsonData config = (JsonData)typeof(ConfigData).GetField("jsonData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            config["time"]["remind"] = 60;
+            try
+            {
+                using (Session s = Main())
+                {
+                    s.Do("popup " + Bar + "File 另存为", "type UI Root/SaveScheme/Input plan", "click UI Root/SaveScheme/Button_affirm", "wait 50");
+                    Assert.Equal("", s.Label("UI Root/MainRoot/Top/SaveRemind/RemindLabel"));
+                    s.Do("wait 11");
+                    Assert.Equal("您已经超过1分钟未保存了", s.Label("UI Root/MainRoot/Top/SaveRemind/RemindLabel"));
+                }
+            }
+            finally
+            {
+                config["time"]["remind"] = 600;
+            }
+        }
+
+        [Fact]
+        public void F6_ScreenshotHidesTheUiAndWritesAScreenSizedPng()
+        {
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\MUDA截图文件夹/";
+            string[] before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            using (Session s = Main())
+            {
+                s.Do("click " + Bar + "CameraButton");
+                Assert.False(s.Active("UI Root/MainRoot"));
+                s.Do("click UI Root/ScreenButton(Clone)/TakeButton");
+                Assert.False(s.Active("UI Root/ScreenButton(Clone)/TakeButton"));
+                s.Do("wait 0.6");
+                string shot = Directory.GetFiles(folder).Except(before).Single();
+                byte[] png = File.ReadAllBytes(shot);
+                File.Delete(shot);
+                Assert.Equal(new[] { 1920, 1080 }, new[] { png[19] | png[18] << 8, png[23] | png[22] << 8 });
+                Assert.Equal("图片已保存到:桌面->MUDA截图文件夹", s.Label("UI Root/warningMessage/Remind/RemindLabel"));
+                Assert.True(s.Active("UI Root/ScreenButton(Clone)/TakeButton"));
+                s.Do("click UI Root/ScreenButton(Clone)/CancelButton");
+                Assert.True(s.Active("UI Root/MainRoot"));
+                Assert.False(s.Active("UI Root/ScreenButton(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void F7_MessagesShowAndHideTheirLabels()
+        {
+            using (Session s = Main())
+            {
+                MessageTool.Prompted("已保存");
+                Assert.Equal("已保存", s.Label("UI Root/warningMessage/Remind/RemindLabel"));
+                MessageTool.Begin();
+                MessageTool.LastingRemind("正在加载");
+                Assert.True(s.Active("UI Root/warningMessage/LastingRemind"));
+                Assert.Equal("正在加载", s.Label("UI Root/warningMessage/LastingRemind/LastingLabel"));
+                MessageTool.End(0.5f);
+                s.Do("wait 0.4");
+                Assert.True(s.Active("UI Root/warningMessage/LastingRemind"));
+                s.Do("wait 0.2");
+                Assert.False(s.Active("UI Root/warningMessage/LastingRemind"));
+            }
+        }
+
+        /// <summary>Main with a room of 4000 x 3000 mm drawn by parameters and built, seen in 2D.</summary>
+        public static Session Room()
+        {
+            const string menu = "UI Root/DrawWallScene(Clone)/DrawMenu/", window = menu + "Left/InputParameterWindow(Clone)/";
+            return Main().Do("click " + Bar + "DrawWall", "frames 2", "click " + menu + "Left/DrawByParameter", "type " + window + "LegthText 4000",
+                "type " + window + "widthText 3000", "click " + window + "SureButton", "click " + menu + "Right/Complete", "frames 2");
+        }
+
+        [Fact]
+        public void F8_MeasuringAlongAFourMetreWallGives4000()
+        {
+            using (Session s = Room())
+            {
+                // The back wall runs from x = -2 to 2 at z = 1.5: its ends on the screen, 1 m inward.
+                Vector3 a = Camera.main.WorldToScreenPoint(new Vector3(-2f, 0f, 1f)), b = Camera.main.WorldToScreenPoint(new Vector3(2f, 0f, 1f));
+                s.Do("click " + Bar + "RangingButton");
+                Assert.True(s.Active(Bar + "RangingButton/RangingButtonSprite"));
+                s.Do("mouse " + a.x + " " + a.y, "press", "release", "mouse " + (a.x + b.x) / 2 + " " + (a.y + b.y) / 2, "mouse " + b.x + " " + (b.y + 3), "press", "release");
+                Assert.Equal("4000", s.Label("UI Root/MainRoot/Ranging1"));
+            }
+        }
+
+        [Fact]
+        public void F9_BookCatalogueShelfPagesAndBack()
+        {
+            using (Session s = Main())
+            {
+                s.Do("click " + Bar + "Atlas", "frames 2");
+                Assert.False(s.Active("UI Root/MainRoot"));
+                Assert.Equal(new[] { "catalog", "lookbook" }, s.Find(Shelf).GetComponentsInChildren<UITexture>().Select(t => t.name));
+                s.Do("click " + Shelf + "catalog");
+                Assert.Equal("1/2", s.Label(Book + "Texture/Label"));
+                Assert.False(s.Active(Book + "Prev"));
+                s.Do("click " + Book + "Next");
+                Assert.Equal("2/2", s.Label(Book + "Texture/Label"));
+                s.Do("click " + Book + "Prev");
+                Assert.Equal("1/2", s.Label(Book + "Texture/Label"));
+                // A swipe to the left turns to the next page.
+                s.Do("mouse 960 540", "press", "mouse 900 540", "mouse 800 540", "release", "frames 2");
+                Assert.Equal("2/2", s.Label(Book + "Texture/Label"));
+                s.Do("click " + Book + "TopBanner/Back");
+                Assert.True(s.Active(Shelf + "lookbook"));
+                s.Do("click Book Root/BookMain/BackMain", "frames 2");
+                Assert.Null(s.Find("Book Root"));
+                Assert.True(s.Active("UI Root/MainRoot"));
+            }
+        }
+
+        [Fact]
+        public void F10_FullScreenHelpSearchAndTheScreenHelpers()
+        {
+            using (Session s = Main())
+            {
+                Assert.Equal(1.78f, Camera.main.aspect);
+                Assert.False(Screen.fullScreen);
+                s.Do("click " + Bar + "FullScreenButton");
+                Assert.True(Screen.fullScreen && s.Active(Bar + "FullScreenButton/Sprite"));
+                s.Do("click " + Bar + "FullScreenButton");
+                Assert.False(Screen.fullScreen || s.Active(Bar + "FullScreenButton/Sprite"));
+                s.Do("click " + Bar + "HelpButton", "frames 2");
+                Assert.StartsWith("使用帮助", s.Label("UI Root/MainRoot/HelpTextBG(Clone)/Label"));
+                s.Do("click UI Root/MainRoot/HelpTextBG(Clone)/Close");
+                Assert.False(s.Active("UI Root/MainRoot/HelpTextBG(Clone)"));
+                s.Do("click " + Bar + "HelpButton");
+                Assert.True(s.Active("UI Root/MainRoot/HelpTextBG(Clone)"));
+                s.Do("type " + Bar + "SearchInput 沙发", "click " + Bar + "SearchButton");
+                Assert.Equal("沙发", Debug.Lines.Last());
+                var webcam = (WebCamTexture)s.Find("WebCam").GetComponent<Renderer>().material.mainTexture;
+                Assert.True(webcam.requestedWidth == 400 && webcam.requestedHeight == 300 && webcam.isPlaying);
+                // Frames over more than the FPS interval of real time give a rate.
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                while (clock.ElapsedMilliseconds < 600) s.Do("frames 1");
+                Assert.True((float)typeof(ShowFPS).GetField("fps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Find("Screen").GetComponent<ShowFPS>()) > 0f);
+            }
+        }
+    }
+}
