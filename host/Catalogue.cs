@@ -32,10 +32,12 @@ namespace Host
             return grid;
         }
 
-        /// <summary>Adds SeriousAndProduce and Count under Left (in UI pixels, the screen's left side) and the event camera.</summary>
+        /// <summary>Adds SeriousAndProduce and Count under Left (in UI pixels, at the screen's left side) and the event camera.</summary>
         static void BuildCatalogue(GameObject left, GameObject camera)
         {
-            GameObject both = UI("SeriousAndProduce", left, -1150f, 250f);
+            // Left rests where UIController's hide tween starts and its show tween ends; hidden, it is 460 further left, off screen.
+            left.transform.localPosition = new Vector3(1022f, 77f, 0f);
+            GameObject both = UI("SeriousAndProduce", left, -2172f, 173f);
             GameObject serious = UI("Serious", both, 0f, 150f);
             Grid(serious, UIGrid.Arrangement.Horizontal, 0, 120f, 50f);
             serious.AddComponent<SeriousManager>();
@@ -46,7 +48,7 @@ namespace Host
             produce.AddComponent<ProduceManager>().loopSV1 = list;
             both.AddComponent<SeriousAndProduceManger>();
 
-            GameObject count = UI("Count", left, -1150f, -350f);
+            GameObject count = UI("Count", left, -2172f, -427f);
             Grid(count, UIGrid.Arrangement.Vertical, 0, 300f, 40f);
             UILabel total = UI("Total", count, 0f, -360f).AddComponent<UILabel>();
             count.AddComponent<CountManager>().totalLabel = total;

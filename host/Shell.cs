@@ -74,10 +74,12 @@ namespace Host
                         }
                     case "drop":
                         {
-                            // Drags from the object's screen point to X Y, as a user's mouse would.
+                            // The mouse goes to the object's screen point, then drags from there to X Y, as a user's would.
                             string[] a = rest.Split(' ');
                             Vector3 from = UICamera.ScreenPointOf(Need(string.Join(" ", a.Take(a.Length - 2))));
-                            Execute(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, a[a.Length - 2], a[a.Length - 1]));
+                            string at = string.Format(CultureInfo.InvariantCulture, "{0} {1}", from.x, from.y);
+                            Execute("mouse " + at);
+                            Execute("drag " + at + " " + a[a.Length - 2] + " " + a[a.Length - 1]);
                             return;
                         }
                     case "wheel": Input.Scroll(F(rest)); break;

@@ -7,12 +7,21 @@ namespace Host
 {
     public static partial class SceneBuilders
     {
-        static GameObject Button(string name, GameObject parent, EventDelegate.Callback onClick = null)
+        /// <summary>A UI widget of 100 x 60 with its collider.</summary>
+        static GameObject Widget(string name, GameObject parent)
         {
             GameObject go = Add(name, parent);
             go.layer = 5;
-            go.AddComponent<UISprite>();
-            go.AddComponent<BoxCollider>();
+            UISprite sprite = go.AddComponent<UISprite>();
+            sprite.width = 100;
+            sprite.height = 60;
+            NGUITools.AddWidgetCollider(go);
+            return go;
+        }
+
+        static GameObject Button(string name, GameObject parent, EventDelegate.Callback onClick = null)
+        {
+            GameObject go = Widget(name, parent);
             UIButton button = go.AddComponent<UIButton>();
             if (onClick != null) EventDelegate.Add(button.onClick, onClick);
             return go;
@@ -25,6 +34,7 @@ namespace Host
             ButtonManger manger = top.AddComponent<ButtonManger>();
             manger.uiRoot = mainRoot;
             GameObject bar = Add("AnchorTop", top);
+            bar.layer = 5;
             bar.AddComponent<UIAnchor>().side = UIAnchor.Side.Top;
             UIPopupList file = Button("File", bar).AddComponent<UIPopupList>();
             file.items.AddRange(new[] { "   打 开", "   保 存", " 另 存 为" });
@@ -35,18 +45,19 @@ namespace Host
             Add<UISprite>("Sprite", Button("Multiple", bar)).gameObject.SetActive(false);
             Add<UISprite>("Sprite", Button("FullScreenButton", bar)).gameObject.SetActive(false);
             Button("Atlas", bar);
-            manger.inputSearch = Add<UIInput>("SearchInput", bar);
-            manger.inputSearch.gameObject.AddComponent<BoxCollider>();
+            manger.inputSearch = Widget("SearchInput", bar).AddComponent<UIInput>();
             Button("SearchButton", bar, manger.Search);
             Button("HelpButton", bar, manger.TextShow);
             Button("ExitButton", bar, manger.Exit);
+            // The bar's buttons in a row under the top edge.
+            for (int i = 0; i < bar.transform.childCount; i++) bar.transform.GetChild(i).localPosition = new Vector3(-900f + 120f * i, -40f, 0f);
 
-            // The save reminder slides down into sight when ShowRemind plays it.
+            // The save reminder waits above the top edge; ShowRemind slides it down under the bar.
             GameObject remind = Add("SaveRemind", top);
-            remind.transform.localPosition = new Vector3(0f, 620f, 0f);
+            remind.transform.localPosition = new Vector3(0f, 820f, 0f);
             TweenPosition slide = remind.AddComponent<TweenPosition>();
             slide.from = remind.transform.localPosition;
-            slide.to = new Vector3(0f, 480f, 0f);
+            slide.to = new Vector3(0f, 660f, 0f);
             slide.duration = 0.5f;
             slide.enabled = false;
             remind.AddComponent<UIPlayTween>().tweenTarget = remind;
@@ -96,14 +107,17 @@ namespace Host
             book.topBanner = Add("TopBanner", bookGo);
             book.topBanner.transform.localPosition = new Vector3(0f, 480f, 0f);
             book.back = Button("Back", book.topBanner);
+            book.back.transform.localPosition = new Vector3(-860f, 0f, 0f);
             book.thumbnail = Button("Thumbnail", book.topBanner);
             book.readPic = Button("ReadPic", book.topBanner);
+            book.thumbnail.transform.localPosition = book.readPic.transform.localPosition = new Vector3(860f, 0f, 0f);
             book.thumbnailPlaneScro = Add("ThumbnailScroll", bookGo);
             book.thumbnailPlanePref = Resources.Load<GameObject>("UIPref/Book/ThumbnailPlane");
             BookMainConCroller controller = main.AddComponent<BookMainConCroller>();
             controller.bookshelf = shelf;
             controller.book = bookGo;
             controller.backMainButton = Button("BackMain", main);
+            controller.backMainButton.transform.localPosition = new Vector3(-860f, 480f, 0f);
         }
     }
 }

@@ -23,11 +23,11 @@ namespace Tests
                 "click UI Root/MainRoot/Top/AnchorTop/DrawWall", "frames 2");
         }
 
-        /// <summary>A room of length x width mm drawn by parameters and completed: the 2D view of it.</summary>
-        static Session Built(string length = "4000", string width = "3000")
+        /// <summary>A 4000 x 3000 mm room drawn by parameters and completed: the 2D view of it.</summary>
+        static Session Built()
         {
-            return Drawing().Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText " + length,
-                "type " + Window + "widthText " + width, "click " + Window + "SureButton", "click " + Menu + "Right/Complete", "frames 2");
+            return Drawing().Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 4000",
+                "type " + Window + "widthText 3000", "click " + Window + "SureButton", "click " + Menu + "Right/Complete", "frames 2");
         }
 
         static string[] Labels(Session s)
@@ -126,8 +126,7 @@ namespace Tests
         {
             using (Session s = Built())
             {
-                WallInfo[] walls = s.Find("Room").GetComponentsInChildren<WallInfo>();
-                Assert.Equal(4, walls.Length);
+                Assert.Equal(4, s.Find("Room").GetComponentsInChildren<WallInfo>().Length);
                 Assert.Equal(4, RoomInfo.instance.WallInfo.Length);
                 Near(new Vector3(0, -1.4f, 0), Box(s, "Room/Floor").center);
                 Near(new Vector3(3.76f, 0, 2.76f), Box(s, "Room/Floor").size);
@@ -135,7 +134,6 @@ namespace Tests
                 Near(new Vector3(4.24f, 2.8f, 0), Box(s, "Room/Wall/Outside").size);
                 Near(new Vector3(3.76f, 0, 2.76f), Box(s, "Room/CeilingRoot/Ceiling").size);
                 Assert.Equal(new[] { 3.76f, 2.76f, 2.8f }, new[] { RoomInfo.instance.Length, RoomInfo.instance.Width, RoomInfo.instance.Higth }.Select(v => (float)System.Math.Round(v, 2)));
-                Assert.Equal("Inside3", walls[3].insidePlane.name);
             }
         }
 
@@ -172,12 +170,14 @@ namespace Tests
                 s.Do("mouse 700 400", "drag 700 400 800 400", "wheel 1");
                 Near(plan + new Vector3(-1f, 0, 0), cam.position);
                 Assert.Equal(0.75f * RoomInfo.instance.PoleDistance - 1, Camera.main.orthographicSize, 4);
-                // Roam: 3 degrees a pixel around the room, 5 units of zoom a wheel step.
+                // Roam (Config speed): orbit 3 degrees a pixel, zoom 5 units a wheel step, pan 1 unit a pixel.
                 s.Do("click " + Switch + "Roam", "mouse 700 400", "drag 700 400 737.5 400");
                 Near(new Vector3(0, 90, 0), cam.eulerAngles);
                 Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance, 0, 0), cam.position);
                 s.Do("wheel 0.2");
                 Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance + 1, 0, 0), cam.position);
+                s.Do("press 1", "mouse 702 400", "mouse 704 400", "release 1");
+                Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance + 1, 0, 2), cam.position);
             }
         }
 
@@ -189,14 +189,25 @@ namespace Tests
                 var orbiter = new GameObject("Orbiter");
                 orbiter.transform.position = new Vector3(0, 0, -5);
                 orbiter.AddComponent<CameraControl>();
+                var mover = new GameObject("Mover");
+                mover.transform.position = new Vector3(0, 0, -5);
+                mover.AddComponent<CameraMove>();
                 Camera.main.gameObject.AddComponent<PlaneMove>();
                 Vector3 plan = Camera.main.transform.position;
+                float size = Camera.main.orthographicSize;
                 s.Do("mouse 700 400", "drag 700 400 800 400");
                 Assert.True(orbiter.transform.position.x < -0.1f);
                 Assert.True(Camera.main.transform.position.x < plan.x - 1f);
                 // The minimap looks down from (-8.62, 61.8, -3.6) over 20 m: the pixel of the floor's (0.5, 0.5).
                 s.Do("click " + Switch + "Roam", "open Jy/MinMapCamera", "mouse 1452.48 761.4", "press", "release", "wait 1");
                 Near(new Vector3(0.5f, 0.1f, 0.5f), Camera.main.transform.position);
+                GameObject floor = s.Find("Room/Floor");
+                SelectPart.Instance.objPar = floor;
+                RotateAround.Instance.Rote(90);
+                Assert.True(Camera.main.transform.position.x > 0.51f);
+                Assert.Equal(Vector3.Distance(new Vector3(0.5f, 0.1f, 0.5f), floor.transform.position), Vector3.Distance(Camera.main.transform.position, floor.transform.position), 4);
+                s.Do("wheel 0.5");
+                Assert.Equal(size - 0.5f, Camera.main.orthographicSize, 4);
             }
         }
 

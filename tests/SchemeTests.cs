@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using CS.Data;
+using CS.Data.SpaceData;
 using UnityEngine;
 using Xunit;
 
@@ -14,22 +16,63 @@ namespace Tests
 
         static string Scheme(string name) { return Path.Combine(Player.DataPath, "Resources", "Model", name + ".xml"); }
         static string[] Listed(Session s) { return s.Find(Rows).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
+        static Vector3 DeskAt() { return Object.FindObjectsOfType<ItemData>().Single(d => d.data.productID == "P001").transform.position; }
+
+        /// <summary>The 4 x 3 m room with a desk and an oak floor.</summary>
+        static Session Furnished()
+        {
+            return TopBarTests.Room().Do(TopBarTests.Drop("product", 0, new Vector3(-1f, -1.4f, 0f))).Do(TopBarTests.Drop("environment", 1, new Vector3(1f, -1.4f, -1f)));
+        }
 
         [Fact]
-        public void F1_SaveAsksForANewName_SaveAsRefusesATakenOne()
+        public void F1_SaveAsksForANewNameAndWritesTheScheme_SaveAsRefusesATakenOne()
         {
-            using (Session s = TopBarTests.Main())
+            using (Session s = Furnished())
             {
+                // The camera's place is recorded by a right-button pan in Roam.
+                s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam", "mouse 700 500", "press 1", "mouse 740 500", "release 1");
                 s.Do("popup " + File_ + "保存", "click " + Box + "Button_affirm");
                 Assert.Equal("方案名不能为空", s.Label(Box + "Prompt"));
                 s.Do("type " + Box + "Input plan", "click " + Box + "Button_affirm");
                 Assert.Equal("保存成功", s.Label(Box + "Prompt"));
-                Assert.True(File.Exists(Scheme("plan")));
+                string xml = File.ReadAllText(Scheme("plan"));
+                Assert.Equal(4, xml.Split("<point ").Length - 2);
+                Assert.Contains("<texture parent=\"Floor\" textureName=\"floor02\" productID=\"E002\" />", xml);
+                Assert.Contains("productID=\"P001\" produceType=\"product\"", xml);
+                Assert.Contains("<Camera>", xml);
                 Assert.Contains("name=\"plan\"", File.ReadAllText(Scheme("MyScenarioList")));
                 s.Do("wait 1.1");
                 Assert.False(s.Active(Box));
-                s.Do("popup " + File_ + "另存为", "type " + Box + "Input plan", "click " + Box + "Button_affirm");
+                s.Do(TopBarTests.SaveAs("plan"));
                 Assert.Equal("保存失败，该名称已存在", s.Label(Box + "Prompt"));
+                s.Do("click " + Box + "bgCollider").Do(TopBarTests.Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("popup " + File_ + "保存");
+                Assert.Contains("productID=\"P002\"", File.ReadAllText(Scheme("plan")));
+            }
+        }
+
+        [Fact]
+        public void F2_OpenListsTheSchemes_ARowBringsBackTheRoomItsProductsAndTextures()
+        {
+            using (Session s = Furnished())
+            {
+                s.Do("popup " + File_ + "打开");
+                Assert.Equal(new[] { "暂时没有保存项目" }, Listed(s));
+                s.Do("click UI Root/LoadScheme/BGCollider").Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
+                Vector3[] saved = SpaceData.Instance.Point3.ToArray();
+                Vector3 desk = DeskAt();
+                const string menu = "UI Root/DrawWallScene(Clone)/DrawMenu/", window = menu + "Left/InputParameterWindow(Clone)/";
+                s.Do("click " + TopBarTests.Bar + "DrawWall", "click " + menu + "Left/DrawByParameter", "type " + window + "LegthText 6000",
+                    "click " + window + "SureButton", "click " + menu + "Right/Complete", "frames 2");
+                Assert.NotEqual(saved, SpaceData.Instance.Point3);
+                Assert.Empty(Object.FindObjectsOfType<ItemData>());
+                s.Do("popup " + File_ + "打开");
+                Assert.Equal(new[] { "plan" }, Listed(s));
+                s.Do("click " + Rows + "/LoadButton/Button", "frames 3");
+                Assert.Equal(saved, SpaceData.Instance.Point3);
+                Assert.Equal(3.76f, s.Find("Room/Floor").GetComponent<Renderer>().bounds.size.x, 3);
+                Assert.Equal(desk, DeskAt());
+                Assert.Equal("floor02", s.Find("Room/Floor").GetComponent<Renderer>().material.mainTexture.name);
+                Assert.False(s.Active("UI Root/LoadScheme"));
             }
         }
 
@@ -38,8 +81,7 @@ namespace Tests
         {
             using (Session s = TopBarTests.Main())
             {
-                s.Do("popup " + File_ + "另存为", "type " + Box + "Input plan", "click " + Box + "Button_affirm", "wait 1.1",
-                    "popup " + File_ + "打开");
+                s.Do(TopBarTests.SaveAs("plan")).Do("wait 1.1", "popup " + File_ + "打开");
                 Assert.Equal(new[] { "plan" }, Listed(s));
                 s.Do("click " + Rows + "/LoadButton/Button2", "frames 1");
                 Assert.False(File.Exists(Scheme("plan")));

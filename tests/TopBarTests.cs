@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,6 +14,7 @@ namespace Tests
     public class TopBarTests
     {
         public const string Bar = "UI Root/MainRoot/Top/AnchorTop/";
+        const string Remind = "UI Root/MainRoot/Top/SaveRemind/RemindLabel", Lasting = "UI Root/warningMessage/LastingRemind";
         const string Close = "UI Root/AnchorClose/";
         const string Shelf = "Book Root/BookMain/Bookshelf/Scroll View/Grid/";
         const string Book = "Book Root/BookMain/Book/";
@@ -44,6 +46,12 @@ namespace Tests
             return s.Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3");
         }
 
+        /// <summary>The file menu's save as, under the given name.</summary>
+        public static string[] SaveAs(string name)
+        {
+            return new[] { "popup " + Bar + "File 另存为", "type UI Root/SaveScheme/Input " + name, "click UI Root/SaveScheme/Button_affirm" };
+        }
+
         [Fact]
         public void F4_ExitQuitsWhenSaved_WithChangesAsksFirst()
         {
@@ -64,24 +72,19 @@ namespace Tests
             }
             Assert.Contains("关闭了", output.ToString());
             Assert.DoesNotContain("MainRoot", output.ToString());
-            using (Session s = Main())
+            using (Session s = Room().Do(Drop("product", 0, new Vector3(-1f, -1.4f, 0f))))
             {
-                // A change, as placing a product makes one.
-                SelectModeDataDictionary.Instance.saveState = true;
                 s.Do("click " + Bar + "ExitButton");
                 Assert.Equal("当前项目未保存，是否需要退出", s.Label(Close + "LabelDescribe"));
                 s.Do("click " + Close + "ButtonCancel");
                 Assert.False(s.Active(Close));
                 s.Do("click " + Bar + "ExitButton", "click " + Close + "ButtonNo");
                 Assert.False(s.Active(Close) || Player.QuitRequested);
-                s.Do("popup " + Bar + "File 另存为", "type UI Root/SaveScheme/Input plan", "click UI Root/SaveScheme/Button_affirm");
-                string file = Path.Combine(Player.DataPath, "Resources", "Model", "plan.xml");
-                File.Delete(file);
-                SelectModeDataDictionary.Instance.saveState = true;
-                s.Do("click " + Bar + "ExitButton");
+                s.Do(SaveAs("plan")).Do(Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("click " + Bar + "ExitButton");
                 Assert.Equal("是否在关闭之前存储对\"plan\"的更改", s.Label(Close + "LabelDescribe"));
                 s.Do("click " + Close + "ButtonYes");
-                Assert.True(File.Exists(file) && Player.QuitRequested);
+                Assert.Contains("P002", File.ReadAllText(Path.Combine(Player.DataPath, "Resources", "Model", "plan.xml")));
+                Assert.True(Player.QuitRequested);
             }
         }
 
@@ -94,10 +97,11 @@ namespace Tests
             {
                 using (Session s = Main())
                 {
-                    s.Do("popup " + Bar + "File 另存为", "type UI Root/SaveScheme/Input plan", "click UI Root/SaveScheme/Button_affirm", "wait 50");
-                    Assert.Equal("", s.Label("UI Root/MainRoot/Top/SaveRemind/RemindLabel"));
+                    s.Do(SaveAs("plan")).Do("wait 50");
+                    Assert.Equal("", s.Label(Remind));
                     s.Do("wait 11");
-                    Assert.Equal("您已经超过1分钟未保存了", s.Label("UI Root/MainRoot/Top/SaveRemind/RemindLabel"));
+                    Assert.Equal("您已经超过1分钟未保存了", s.Label(Remind));
+                    Assert.Equal(660f, s.Find(Remind).transform.parent.localPosition.y);
                 }
             }
             finally
@@ -139,13 +143,12 @@ namespace Tests
                 Assert.Equal("已保存", s.Label("UI Root/warningMessage/Remind/RemindLabel"));
                 MessageTool.Begin();
                 MessageTool.LastingRemind("正在加载");
-                Assert.True(s.Active("UI Root/warningMessage/LastingRemind"));
-                Assert.Equal("正在加载", s.Label("UI Root/warningMessage/LastingRemind/LastingLabel"));
+                Assert.True(s.Active(Lasting) && s.Label(Lasting + "/LastingLabel") == "正在加载");
                 MessageTool.End(0.5f);
                 s.Do("wait 0.4");
-                Assert.True(s.Active("UI Root/warningMessage/LastingRemind"));
+                Assert.True(s.Active(Lasting));
                 s.Do("wait 0.2");
-                Assert.False(s.Active("UI Root/warningMessage/LastingRemind"));
+                Assert.False(s.Active(Lasting));
             }
         }
 
@@ -157,6 +160,16 @@ namespace Tests
                 "type " + window + "widthText 3000", "click " + window + "SureButton", "click " + menu + "Right/Complete", "frames 2");
         }
 
+        /// <summary>Drags the product at index of a type tab into the room at a world point.</summary>
+        public static string[] Drop(string type, int index, Vector3 world)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(world);
+            return new[] { "click UI Root/MainRoot/Left/ProduceType/Grid/" + type, "frames 2",
+                string.Format(CultureInfo.InvariantCulture, "drop UI Root/MainRoot/Left/SeriousAndProduce/Produce/Grid/Item{0} {1} {2}", index, p.x, p.y), "frames 2" };
+        }
+
+        static string Mouse(Vector3 p) { return FormattableString.Invariant($"mouse {p.x} {p.y}"); }
+
         [Fact]
         public void F8_MeasuringAlongAFourMetreWallGives4000()
         {
@@ -166,7 +179,7 @@ namespace Tests
                 Vector3 a = Camera.main.WorldToScreenPoint(new Vector3(-2f, 0f, 1f)), b = Camera.main.WorldToScreenPoint(new Vector3(2f, 0f, 1f));
                 s.Do("click " + Bar + "RangingButton");
                 Assert.True(s.Active(Bar + "RangingButton/RangingButtonSprite"));
-                s.Do("mouse " + a.x + " " + a.y, "press", "release", "mouse " + (a.x + b.x) / 2 + " " + (a.y + b.y) / 2, "mouse " + b.x + " " + (b.y + 3), "press", "release");
+                s.Do(Mouse(a), "press", "release", Mouse((a + b) / 2), Mouse(b + new Vector3(0f, 3f, 0f)), "press", "release");
                 Assert.Equal("4000", s.Label("UI Root/MainRoot/Ranging1"));
             }
         }
@@ -198,6 +211,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ABookOpenedAfterAnotherStartsAtItsFirstPage()
+        {
+            using (Session s = Main())
+            {
+                s.Do("click UI Root/MainRoot/UI/OperatorSchema/Atlas", "frames 2", "click " + Shelf + "catalog", "click " + Book + "Next",
+                    "click " + Book + "TopBanner/Back", "click " + Shelf + "lookbook");
+                Assert.Equal("1/2", s.Label(Book + "Texture/Label"));
+            }
+        }
+
+        [Fact]
         public void F10_FullScreenHelpSearchAndTheScreenHelpers()
         {
             using (Session s = Main())
@@ -222,6 +246,25 @@ namespace Tests
                 var clock = System.Diagnostics.Stopwatch.StartNew();
                 while (clock.ElapsedMilliseconds < 600) s.Do("frames 1");
                 Assert.True((float)typeof(ShowFPS).GetField("fps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Find("Screen").GetComponent<ShowFPS>()) > 0f);
+            }
+        }
+
+        [Fact]
+        public void F10_RoamHidesTheLeftPanelAndItsShowButtonBringsItBack_TheMinimapLogs()
+        {
+            const string view = "UI Root/MainRoot/UI/Right/LookTypeSwitch/";
+            using (Session s = Room())
+            {
+                // The first hide only makes the panel's tween; the second hides it.
+                s.Do("click " + view + "Roam", "click " + view + "2D", "click " + view + "Roam", "wait 0.6");
+                Assert.True(s.Active("UI Root/MainRoot/Left") && s.Active("UI Root/MainRoot/ShowButton(Clone)"));
+                s.Do("wait 0.2");
+                Assert.False(s.Active("UI Root/MainRoot/Left"));
+                s.Do("click UI Root/MainRoot/ShowButton(Clone)/Button");
+                Assert.True(s.Active("UI Root/MainRoot/Left"));
+                Assert.False(s.Active("UI Root/MainRoot/ShowButton(Clone)"));
+                s.Do("open Jy/MinMapCamera");
+                Assert.Equal("开始查找", File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Log.txt")).Trim());
             }
         }
     }

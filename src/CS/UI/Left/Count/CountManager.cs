@@ -175,6 +175,8 @@ namespace CS.UI.Left.Count
             }
 
             gameObj = null;
+            // The next room's total starts from nothing, as its rows do.
+            if (totalLabel != null) totalLabel.text = string.Empty;
 
             if (grid) grid.repositionNow = true;
         }
