@@ -31,6 +31,7 @@ namespace Host
             Add("MainController", (Transform)null).AddComponent<MainController>().uiMainRoot = mainRoot;
             BuildDrawParts(mainRoot, camera);
             BuildTopBar(mainRoot, camera);
+            BuildEditParts(mainRoot);
         }
     }
 }

@@ -76,8 +76,8 @@ public class ModelAstrict {
         float modelLength = (data.meshSize.x * Mathf.Abs(model.transform.lossyScale.x)) / 2;
         float modelWidth = (data.meshSize.x * Mathf.Abs(model.transform.lossyScale.z)) / 2;
         Line line = new Line();
-        Vector3 leftV3 = item.wallPoint[0].position;
-        Vector3 rightV3 = item.wallPoint[1].position;
+        Vector3 leftV3 = item.wallPoint[3].position;
+        Vector3 rightV3 = item.wallPoint[2].position;
         // Both wall ends are lifted to the model's height so all distances are measured in the
         // horizontal plane.
         leftV3.y = model.transform.position.y;

@@ -91,6 +91,9 @@ namespace Tests
         [Fact]
         public void F5_UnsavedForTheRemindTimeShowsTheReminder()
         {
+            // The settings as the program reads them from the checkout, with time.remind made 60 s.
+            Player.DataPath = Path.Combine(Host.World.Root, "Assets");
+            int remind = ConfigData.instance.GetInt("time", "remind");
             JsonData config = (JsonData)typeof(ConfigData).GetField("jsonData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             config["time"]["remind"] = 60;
             try
@@ -106,7 +109,7 @@ namespace Tests
             }
             finally
             {
-                config["time"]["remind"] = 600;
+                config["time"]["remind"] = remind;
             }
         }
 

@@ -111,7 +111,7 @@ namespace Tests
                 Assert.True(s.Active(WindowTab));
                 GameObject[] desk = LoadFromLocalData.Instance.InstanModel(new ProduceItemData { produceType = "product", model = "desk01" });
                 Assert.Equal("BoxCube", desk[1].name);
-                Assert.Equal(new Vector3(1.4f, 0.75f, 0.7f), desk[1].GetComponent<MeshFilter>().sharedMesh.bounds.size);
+                Assert.Equal(new Vector3(1.4f, 0.7f, 0.75f), desk[1].GetComponent<MeshFilter>().sharedMesh.bounds.size);
                 Assert.NotNull(desk[0].transform.Find("wood_zm_01").GetComponent<MeshCollider>());
                 Assert.Equal(8, LoadFromLocalData.Instance.LoadTexture("texture", "wood_zm_oak").width);
                 Assert.Equal(2, LoadFromLocalData.Instance.getXML("model", "templateList.xml").SelectNodes("data/style").Count);

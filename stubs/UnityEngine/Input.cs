@@ -24,6 +24,7 @@ namespace UnityEngine
         static Vector3 mouse;
         static int clicks;
         static float lastClickTime = -10f;
+        static Vector3 lastClickPos;
         internal static readonly List<Event> events = new List<Event>();
         public static readonly List<Touch> touches = new List<Touch>();
 
@@ -52,8 +53,10 @@ namespace UnityEngine
         public static void Press(int button)
         {
             held[button] = down[button] = true;
-            clicks = Time.time - lastClickTime < 0.3f ? clicks + 1 : 1;
+            // A press soon after the last one, at about the same place, counts on (a double click).
+            clicks = Time.time - lastClickTime < 0.3f && (mouse - lastClickPos).magnitude < 5f ? clicks + 1 : 1;
             lastClickTime = Time.time;
+            lastClickPos = mouse;
             events.Add(new Event { type = EventType.MouseDown, button = button, clickCount = clicks, mousePosition = GuiPoint() });
         }
         public static void Release(int button)
