@@ -128,6 +128,7 @@ namespace Tests
                 string shot = Directory.GetFiles(folder).Except(before).Single();
                 byte[] png = File.ReadAllBytes(shot);
                 File.Delete(shot);
+                if (before.Length == 0) Directory.Delete(folder);
                 Assert.Equal(new[] { 1920, 1080 }, new[] { png[19] | png[18] << 8, png[23] | png[22] << 8 });
                 Assert.Equal("图片已保存到:桌面->MUDA截图文件夹", s.Label("UI Root/warningMessage/Remind/RemindLabel"));
                 Assert.True(s.Active("UI Root/ScreenButton(Clone)/TakeButton"));
@@ -244,7 +245,7 @@ namespace Tests
                 s.Do("type " + Bar + "SearchInput 沙发", "click " + Bar + "SearchButton");
                 Assert.Equal("沙发", Debug.Lines.Last());
                 var webcam = (WebCamTexture)s.Find("WebCam").GetComponent<Renderer>().material.mainTexture;
-                Assert.True(webcam.requestedWidth == 400 && webcam.requestedHeight == 300 && webcam.isPlaying);
+                Assert.True(webcam.requestedWidth == 400 && webcam.requestedHeight == 300 && !webcam.isPlaying);
                 // Frames over more than the FPS interval of real time give a rate.
                 var clock = System.Diagnostics.Stopwatch.StartNew();
                 while (clock.ElapsedMilliseconds < 600) s.Do("frames 1");

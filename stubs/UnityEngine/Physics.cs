@@ -166,10 +166,12 @@ namespace UnityEngine
             int[] tris = m.tris;
             float best = float.PositiveInfinity;
             Vector3 bestNormal = Vector3.zero;
-            Vector3 dir = ray.direction;
+            Vector3 dir = ray.direction, ls = transform.lossyScale;
+            // A mirrored object (negative scale on one or three axes) keeps its faces outward, as in Unity.
+            int second = ls.x * ls.y * ls.z < 0f ? 2 : 1;
             for (int t = 0; t + 2 < tris.Length; t += 3)
             {
-                Vector3 a = w[tris[t]], e1 = w[tris[t + 1]] - a, e2 = w[tris[t + 2]] - a;
+                Vector3 a = w[tris[t]], e1 = w[tris[t + second]] - a, e2 = w[tris[t + 3 - second]] - a;
                 Vector3 p = Vector3.Cross(dir, e2);
                 float det = Vector3.Dot(e1, p);
                 if (det < 1e-12f) continue;

@@ -443,7 +443,7 @@ namespace UnityEngine
         public bool isFrontFacing { get; }
     }
 
-    /// <summary>No camera device is here: the device list is empty and Play only records that it plays.</summary>
+    /// <summary>No camera device is here: the device list is empty, and Play finds no device to start, as Unity does then.</summary>
     public class WebCamTexture : Texture
     {
         public WebCamTexture(int requestedWidth, int requestedHeight, int requestedFPS)
@@ -457,7 +457,11 @@ namespace UnityEngine
         public int requestedHeight { get; set; }
         public float requestedFPS { get; set; }
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play()
+        {
+            if (devices.Length == 0) Debug.LogError("Cannot start the web camera: no device found");
+            else isPlaying = true;
+        }
         public void Stop() { isPlaying = false; }
     }
 
