@@ -18,23 +18,18 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Xml;
 
 namespace Stubs
 {
-    public sealed class ContentServer
+    public sealed class ContentServer : LocalServer
     {
-        readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, byte[]> bundles = new Dictionary<string, byte[]>();
         readonly string produce;
 
-        public int Port { get; private set; }
-
         /// <summary>Zips every folder under bundleFolder; produceXml is read on each request.</summary>
-        public ContentServer(int port, string bundleFolder, string produceXml)
+        public ContentServer(int port, string bundleFolder, string produceXml) : base(port)
         {
-            Port = port;
             produce = produceXml;
             foreach (string dir in Directory.GetDirectories(bundleFolder)) bundles[Path.GetFileName(dir)] = Pack(dir);
         }
@@ -90,33 +85,8 @@ namespace Stubs
             return "{\"id\":\"" + id + "\",\"msg\":\"" + messages[id] + "\",\"data\":{\"path\":[" + paths + "],\"ver\":[" + vers + "]}}";
         }
 
-        public void Start()
+        protected override void Answer(HttpListenerContext context)
         {
-            listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
-            listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "ContentServer" }.Start();
-        }
-
-        void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Answer(context); }
-                catch (Exception e)
-                {
-                    Console.WriteLine("ContentServer: " + e.Message);
-                    context.Response.StatusCode = 500;
-                    context.Response.Close();
-                }
-            }
-        }
-
-        void Answer(HttpListenerContext context)
-        {
-            HttpListenerResponse response = context.Response;
             string body;
             using (var reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
             var form = new Dictionary<string, string>();
@@ -138,13 +108,7 @@ namespace Stubs
             }
             else if (post && path.EndsWith("/xml")) reply = Encoding.UTF8.GetBytes(File.ReadAllText(produce).TrimStart('\uFEFF'));
             else if (!post && path.EndsWith(".unity3d") && bundles.ContainsKey(name)) reply = bundles[name];
-            if (reply == null) response.StatusCode = 404;
-            else
-            {
-                response.ContentLength64 = reply.Length;
-                response.OutputStream.Write(reply, 0, reply.Length);
-            }
-            response.Close();
+            Send(context.Response, reply);
         }
     }
 }
