@@ -1,7 +1,7 @@
 // MainSence's parts for editing placed items (jobs E1-E10), as the scene holds them: the context
 // menu of a double-clicked item (AnchorCenter/UIRightMenu, UI_RightMenu) with the wall items' menu
-// beside it, the product info panel (UIInfo) and the holders of the texture panels (ChangeTex,
-// Comment). The function menu comes from its view (SelectObject loads BRATALIN/AnchorMenu); the
+// beside it, the product info panel (UIInfo) and the holders of the texture panels (ChangeTex with
+// TexButton, Comment). The function menu is a view (SelectObject loads BRATALIN/AnchorMenu); the
 // Multiple button and GlobalButtonManger come with the top bar.
 using CS.UI;
 using UnityEngine;
@@ -10,27 +10,21 @@ namespace Host
 {
     public static partial class SceneBuilders
     {
-        static GameObject Label(string name, GameObject parent, float x, float y)
-        {
-            GameObject go = UI(name, parent, x, y);
-            go.AddComponent<UILabel>();
-            return go;
-        }
-
         /// <summary>Adds the edit menus and panels under "UI Root", beside MainRoot.</summary>
         static void BuildEditParts(GameObject mainRoot)
         {
             GameObject uiRoot = mainRoot.transform.parent.gameObject;
             // The info panel in the middle of the screen; UI_RightMenu finds it when it wakes and hides it.
             GameObject info = UI("UIInfo", uiRoot, 0f, 0f);
-            UI<UITexture>("Texture", info, -300f, 0f);
+            UI("Texture", info, -300f, 0f).AddComponent<UITexture>();
             GameObject back = UI("Label_BackGround", info, 0f, 0f);
             string[] labels = { "ProduceName", "Label_type", "Label_price", "Label_series", "Label_length", "Label_Wile", "Label_high" };
-            for (int i = 0; i < labels.Length; i++) Label(labels[i], back, 0f, 150f - 50f * i);
+            for (int i = 0; i < labels.Length; i++) UI(labels[i], back, 0f, 150f - 50f * i).AddComponent<UILabel>();
             Button("Sprite_close", info).transform.localPosition = new Vector3(400f, 200f, 0f);
             info.AddComponent<UIInfo>();
 
-            // The menus are put at the mouse; their buttons run down to its right.
+            // The menus are put at the mouse; their buttons run down to its right. Nothing in the
+            // scripts shows the wall items' menu, so it stays hidden.
             GameObject center = UI("AnchorCenter", uiRoot, 0f, 0f);
             GameObject menu = UI("UIRightMenu", center, 0f, 0f);
             string[] buttons = { "Button_edit", "Button_batchCopy", "Button_mirror", "Button_delete", "Button_info" };
@@ -42,13 +36,8 @@ namespace Host
             Button("Button_delete", wallMenu).transform.localPosition = new Vector3(70f, -97f, 0f);
             wallMenu.AddComponent<UIWallRightMenu>();
 
-            UI("ChangeTex", uiRoot, 0f, 0f);
+            UI("ChangeTex", uiRoot, 0f, 0f).AddComponent<TexButton>();
             UI("Comment", uiRoot, 0f, 0f);
-        }
-
-        static T UI<T>(string name, GameObject parent, float x, float y) where T : Component
-        {
-            return UI(name, parent, x, y).AddComponent<T>();
         }
     }
 }

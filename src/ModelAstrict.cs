@@ -205,8 +205,8 @@ public class ModelAstrict {
     {
         Line modelLine = GetLeftRightVertex(model, data);
         WallInfo wall = data.belongWall.GetComponent<WallInfo>();
-        Vector3 left = wall.wallPoint[0].position;//获取墙 左顶点
-        Vector3 right = wall.wallPoint[1].position;//右顶点
+        Vector3 left = wall.wallPoint[3].position;//获取墙 左顶点
+        Vector3 right = wall.wallPoint[2].position;//右顶点
         // The horizontal fit runs first, so the height clamp uses the moved position.
         if (ScopeOut(modelLine, wall, left, right)) {
             SetModelPosition(model, data, left, right);

@@ -78,6 +78,11 @@ namespace CS.Drag
                 }
                 yield return new WaitForFixedUpdate();
             }
+            // The move of the last step before the release is applied to the area too.
+            if (!IsDraw)
+            {
+                MonoSingleton<CeilingController>.Instance.dragSet.GetButtonPosition();
+            }
         }
     }
 }

@@ -195,14 +195,14 @@ namespace CS.Drag
 
                             if (left > 0.8f && left <= 1)
                             {
-                                // Translates along world left or right, not the item's own axis,
-                                // while the test above uses the item's axis.
-                                target.transform.Translate(Vector3.left * mouseVector.magnitude * wallMoveSpeed2D, UnityEngine.Space.World);
+                                // Moves along the item's own left or right, the axis the test above
+                                // uses, so the item stays on its wall.
+                                target.transform.Translate(Vector3.left * mouseVector.magnitude * wallMoveSpeed2D, UnityEngine.Space.Self);
 
                             }
                             else if (left < -0.8f && left >= -1)
                             {
-                                target.transform.Translate(Vector3.right * mouseVector.magnitude * wallMoveSpeed2D, UnityEngine.Space.World);
+                                target.transform.Translate(Vector3.right * mouseVector.magnitude * wallMoveSpeed2D, UnityEngine.Space.Self);
 
                             }
                             lastPoint = nextPoint;
