@@ -170,13 +170,13 @@ namespace Tests
                 s.Do("mouse 700 400", "drag 700 400 800 400", "wheel 1");
                 Near(plan + new Vector3(-1f, 0, 0), cam.position);
                 Assert.Equal(0.75f * RoomInfo.instance.PoleDistance - 1, Camera.main.orthographicSize, 4);
-                // Roam (Config speed): orbit 3 degrees a pixel, zoom 5 units a wheel step, pan 1 unit a pixel.
+                // Roam (Config speed): orbit 3 degrees a pixel, zoom 5 units a wheel step, pan 0.01 unit a pixel.
                 s.Do("click " + Switch + "Roam", "mouse 700 400", "drag 700 400 737.5 400");
                 Near(new Vector3(0, 90, 0), cam.eulerAngles);
                 Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance, 0, 0), cam.position);
                 s.Do("wheel 0.2");
                 Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance + 1, 0, 0), cam.position);
-                s.Do("press 1", "mouse 702 400", "mouse 704 400", "release 1");
+                s.Do("press 1", "mouse 702 400", "mouse 902 400", "release 1");
                 Near(new Vector3(-0.74f * RoomInfo.instance.PoleDistance + 1, 0, 2), cam.position);
             }
         }
