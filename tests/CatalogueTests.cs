@@ -18,35 +18,8 @@ namespace Tests
         const string Series = Left + "SeriousAndProduce/Serious/Grid";
         const string Rows = Left + "Count/Grid";
         const string Total = Left + "Count/Total";
-        const string Menu = "UI Root/DrawWallScene(Clone)/DrawMenu/";
-        const string Window = Menu + "Left/InputParameterWindow(Clone)/";
         const string Message = "UI Root/warningMessage/Remind/RemindLabel";
 
-        static Session Updated()
-        {
-            return new Session("CheckUpdates").Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3");
-        }
-
-        /// <summary>The draw scene opened, a 4000 x 3000 mm room drawn by parameters and built.</summary>
-        static readonly string[] Draw = { "click UI Root/MainRoot/Top/AnchorTop/DrawWall", "frames 2", "click " + Menu + "Left/DrawByParameter",
-            "type " + Window + "LegthText 4000", "type " + Window + "widthText 3000", "click " + Window + "SureButton",
-            "click " + Menu + "Right/Complete", "frames 2" };
-
-        /// <summary>The room built, seen in 2D (or Roam).</summary>
-        static Session Built(bool roam = false)
-        {
-            Session s = Updated().Do(Draw);
-            // Roam slides the left panel aside; its show button brings it back.
-            return roam ? s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam", "wait 1", "click UI Root/MainRoot/ShowButton(Clone)/Button", "wait 1") : s;
-        }
-
-        /// <summary>Picks a type tab and drags its product at index into the room at a world point (or a screen point).</summary>
-        static void Drop(Session s, string type, int index, Vector3 world, bool screen = false)
-        {
-            Vector3 p = screen ? world : Camera.main.WorldToScreenPoint(world);
-            s.Do("click " + Left + "ProduceType/Grid/" + type, "frames 2",
-                string.Format(CultureInfo.InvariantCulture, "drop {0}/Item{1} {2} {3}", List, index, p.x, p.y), "frames 2");
-        }
 
         static GameObject[] Placed(string productID)
         {
@@ -71,7 +44,7 @@ namespace Tests
         [Fact]
         public void C1_TypeTabsShowTheirSeriesAndProductsWithIcons()
         {
-            using (Session s = Updated())
+            using (Session s = Session.Updated())
             {
                 foreach (var tab in new[] { new[] { "window", "门 窗", "3" }, new[] { "product", "桌子 沙发 地毯隔断", "4" },
                     new[] { "environment", "吊顶 地面 墙面", "3" }, new[] { "decoration", "灯具 摆件", "3" } })
@@ -90,7 +63,7 @@ namespace Tests
         [Fact]
         public void C2_ASeriesButtonFiltersTheList_ClickedAgainShowsAll()
         {
-            using (Session s = Updated())
+            using (Session s = Session.Updated())
             {
                 s.Do("click " + Left + "ProduceType/Grid/product", "frames 2", "click " + Series + "/3", "frames 2");
                 Assert.Equal(2, s.Find(List).transform.childCount);
@@ -106,11 +79,11 @@ namespace Tests
         [Fact]
         public void C3_ProductsGoOntoFloorWallAndCeiling_TheDoorCutsItsWall()
         {
-            using (Session s = Built(true))
+            using (Session s = Session.Built(true))
             {
-                Drop(s, "product", 0, new Vector3(0.5f, -1.4f, 0.2f));
-                Drop(s, "window", 0, new Vector3(0.5f, 0f, 1.38f));
-                Drop(s, "decoration", 0, new Vector3(-0.5f, 1.2f, 0.5f));
+                s.Do(Session.Drop("product", 0, new Vector3(0.5f, -1.4f, 0.2f)));
+                s.Do(Session.Drop("window", 0, new Vector3(0.5f, 0f, 1.38f)));
+                s.Do(Session.Drop("decoration", 0, new Vector3(-0.5f, 1.2f, 0.5f)));
                 GameObject desk = Placed("P001").Single(), door = Placed("D001").Single(), lamp = Placed("C001").Single();
                 Near(new Vector3(0.5f, desk.transform.position.y, 0.2f), desk.transform.position);
                 Assert.True(desk.transform.position.y > -1.4f && lamp.transform.position.y > 1.2f);
@@ -122,13 +95,13 @@ namespace Tests
                 Assert.Contains(BooleanRT.Cuts, c => c.Key.name == "Ceiling" && c.Value == lamp.transform.Find("BoxCube"));
                 Assert.Equal(new[] { "P001", "D001", "C001" }, SpaceData.Instance.modelInRoom.Values.Select(d => d.productID));
 
-                Drop(s, "decoration", 2, desk.transform.position);
+                s.Do(Session.Drop("decoration", 2, desk.transform.position));
                 GameObject vase = Placed("C003").Single();
                 Assert.True(vase.transform.parent == desk.transform && vase.transform.position.y > desk.transform.position.y);
-                Drop(s, "product", 1, desk.transform.position);
+                s.Do(Session.Drop("product", 1, desk.transform.position));
                 Assert.Equal("当前物体与drag不匹配", s.Label(Message));
                 Assert.Empty(Placed("P002"));
-                Drop(s, "environment", 2, new Vector3(-1f, 0.5f, 1.38f));
+                s.Do(Session.Drop("environment", 2, new Vector3(-1f, 0.5f, 1.38f)));
                 Assert.Equal("wall02", s.Find("Room/Wall/Inside0").GetComponent<MeshRenderer>().material.mainTexture.name);
                 Assert.Equal("E003", SpaceData.Instance.roomTexture["Inside0"].productID);
             }
@@ -137,14 +110,14 @@ namespace Tests
         [Fact]
         public void C4_RowsCountEachProductAtItsPrice_TheTotalFollowsAddsAndDeletes()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 var products = LoadProduceAndSeriousData.Instance().products.ProduceItemList;
                 products[0].price = 30;
                 products[1].price = 50;
-                Drop(s, "product", 0, new Vector3(-1f, -1.4f, 0f));
-                Drop(s, "product", 0, new Vector3(1f, -1.4f, 0f));
-                Drop(s, "product", 1, new Vector3(0f, -1.4f, -0.8f));
+                s.Do(Session.Drop("product", 0, new Vector3(-1f, -1.4f, 0f)));
+                s.Do(Session.Drop("product", 0, new Vector3(1f, -1.4f, 0f)));
+                s.Do(Session.Drop("product", 1, new Vector3(0f, -1.4f, -0.8f)));
                 Assert.Equal(new[] { "办公桌", "30", "2" }, Row(s, 0));
                 Assert.Equal(new[] { "三人沙发", "50", "1" }, Row(s, 1));
                 Assert.Equal("110", s.Label(Total));
@@ -161,14 +134,14 @@ namespace Tests
         [Fact]
         public void ANewRoomStartsTheRowsAndTheTotalAfresh()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
-                Drop(s, "product", 0, new Vector3(0f, -1.4f, 0f));
+                s.Do(Session.Drop("product", 0, new Vector3(0f, -1.4f, 0f)));
                 Assert.Equal("900", s.Label(Total));
-                s.Do(Draw);
+                s.Do(Session.OpenDraw).Do(Session.DrawByParameters);
                 Assert.Equal("", s.Label(Total));
                 Assert.All(Names(s, Rows), Assert.Empty);
-                Drop(s, "product", 0, new Vector3(0f, -1.4f, 0f));
+                s.Do(Session.Drop("product", 0, new Vector3(0f, -1.4f, 0f)));
                 Assert.Equal("900", s.Label(Total));
             }
         }
@@ -176,11 +149,11 @@ namespace Tests
         [Fact]
         public void AFloorProductOverAWallIsRefused_OverNothingItIsLetGo()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
-                Drop(s, "product", 0, s.Find("Room/Wall/Upward").GetComponent<Renderer>().bounds.center);
+                s.Do(Session.Drop("product", 0, s.Find("Room/Wall/Upward").GetComponent<Renderer>().bounds.center));
                 Assert.Equal("当前物体与Wall不匹配", s.Label(Message));
-                Drop(s, "product", 0, new Vector3(1900f, 100f), true);
+                s.Do(Session.Drop("product", 0, new Vector3(1900f, 100f), true));
                 Assert.Empty(Placed("P001"));
                 Assert.Equal(4, s.Find(List).transform.childCount);
                 Assert.Equal("", s.Label(Total));

@@ -10,25 +10,13 @@ namespace Tests
     /// <summary>Drawing the room three ways, building it, and viewing it in 2D and Roam (jobs D1-D6).</summary>
     public class DrawTests
     {
-        const string Menu = "UI Root/DrawWallScene(Clone)/DrawMenu/";
-        const string Window = Menu + "Left/InputParameterWindow(Clone)/";
+        const string Menu = Session.Menu, Window = Session.Window;
         const string Picker = "UI Root/AnchorSpaceMode/";
         const string Message = "UI Root/warningMessage/Remind/RemindLabel";
         const string Switch = "UI Root/MainRoot/UI/Right/LookTypeSwitch/";
 
         /// <summary>MainSence after the update, the draw scene opened with the top bar's draw-wall button.</summary>
-        static Session Drawing()
-        {
-            return new Session("CheckUpdates").Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3",
-                "click UI Root/MainRoot/Top/AnchorTop/DrawWall", "frames 2");
-        }
-
-        /// <summary>A 4000 x 3000 mm room drawn by parameters and completed: the 2D view of it.</summary>
-        static Session Built()
-        {
-            return Drawing().Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 4000",
-                "type " + Window + "widthText 3000", "click " + Window + "SureButton", "click " + Menu + "Right/Complete", "frames 2");
-        }
+        static Session Drawing() { return Session.Updated().Do(Session.OpenDraw); }
 
         static string[] Labels(Session s)
         {
@@ -124,7 +112,7 @@ namespace Tests
         [Fact]
         public void D4_CompleteBuildsWallsFloorAndCeilingUnderRoom()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 Assert.Equal(4, s.Find("Room").GetComponentsInChildren<WallInfo>().Length);
                 Assert.Equal(4, RoomInfo.instance.WallInfo.Length);
@@ -140,7 +128,7 @@ namespace Tests
         [Fact]
         public void D5_TwoDAndRoamSwitchCameraLightsCeilingAndWalls()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 Camera cam = Camera.main;
                 float r = RoomInfo.instance.PoleDistance;
@@ -163,7 +151,7 @@ namespace Tests
         [Fact]
         public void D6_CameraRoamPansAndZoomsIn2D_OrbitsZoomsAndPansInRoam()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 Transform cam = Camera.main.transform;
                 Vector3 plan = cam.position;
@@ -184,7 +172,7 @@ namespace Tests
         [Fact]
         public void D6_CameraScriptsMoveTheirObjects_TheMinimapFliesToTheFloor()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 var orbiter = new GameObject("Orbiter");
                 orbiter.transform.position = new Vector3(0, 0, -5);
@@ -257,7 +245,7 @@ namespace Tests
         [Fact]
         public void OrbitingToACornerHidesOnlyTheTwoNearWalls()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 s.Do("click " + Switch + "Roam", "mouse 700 400", "drag 700 400 718.75 400", "frames 3");
                 Assert.Equal(new[] { 0f, 2f, -1000f, -1002f }, WallsX(s));

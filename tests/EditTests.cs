@@ -12,22 +12,11 @@ namespace Tests
     /// <summary>Editing placed items: select, move, rotate, resize, info, mirror, delete, copy, multi-select, ceiling, tiling, materials (jobs E1-E10).</summary>
     public class EditTests
     {
-        const string Menu = "UI Root/DrawWallScene(Clone)/DrawMenu/";
-        const string Window = Menu + "Left/InputParameterWindow(Clone)/";
         const string Fun = "UI Root/AnchorMenu/Panel/";
         const string RightMenu = "UI Root/AnchorCenter/UIRightMenu";
-        const string Roam = "click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam";
+        const string Roam = Session.Roam;
         const string Message = "UI Root/warningMessage/Remind/RemindLabel";
 
-        /// <summary>A 4000 x 3000 mm room, built and seen in 2D (or Roam).</summary>
-        static Session Built(bool roam = false)
-        {
-            Session s = new Session("CheckUpdates").Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3",
-                "click UI Root/MainRoot/Top/AnchorTop/DrawWall", "frames 2", "click " + Menu + "Left/DrawByParameter",
-                "type " + Window + "LegthText 4000", "type " + Window + "widthText 3000", "click " + Window + "SureButton",
-                "click " + Menu + "Right/Complete", "frames 2");
-            return roam ? s.Do(Roam, "wait 1", "click UI Root/MainRoot/ShowButton(Clone)/Button", "wait 1") : s;
-        }
 
         static string Cmd(string format, params object[] args) { return string.Format(CultureInfo.InvariantCulture, format, args); }
         static Vector3 Px(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
@@ -44,10 +33,7 @@ namespace Tests
         /// <summary>Drags the product of a type tab at index onto a world point (or a screen point); the placed item.</summary>
         static GameObject Place(Session s, string type, int index, Vector3 world, bool screen = false)
         {
-            const string left = "UI Root/MainRoot/Left/";
-            Vector3 p = screen ? world : Px(world);
-            s.Do("click " + left + "ProduceType/Grid/" + type, "frames 2",
-                Cmd("drop {0}SeriousAndProduce/Produce/Grid/Item{1} {2} {3}", left, index, p.x, p.y), "frames 2");
+            s.Do(Session.Drop(type, index, world, screen));
             return Object.FindObjectsOfType<ItemData>().Last().gameObject;
         }
 
@@ -78,7 +64,7 @@ namespace Tests
         [Fact]
         public void E1_ClickSelects_DoubleClickOpensTheMenuAtTheMouse_EmptyFloorCancels()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 GameObject desk = Selected(s);
                 SelectObject select = Camera.main.GetComponent<SelectObject>();
@@ -101,7 +87,7 @@ namespace Tests
         [Fact]
         public void E2_DraggedThroughAWallComesBackAgainstIt_ADecorationRestsOnTheDesk()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 GameObject vase = Place(s, "decoration", 2, new Vector3(-1f, -1.4f, -0.5f));
                 GameObject desk = Selected(s);
@@ -120,7 +106,7 @@ namespace Tests
         [Fact]
         public void E3_Angle450TurnsTo90_TheDialTurnsIn5DegreeSteps()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 GameObject desk = Selected(s);
                 s.Do("type " + Fun + "Rotate/InputAngle 450");
@@ -137,7 +123,7 @@ namespace Tests
         [Fact]
         public void E4_Length600HalvesA1200Partition_TheOtherSizesFollowWhileProportional()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 GameObject partition = Selected(s, 3);
                 Assert.Equal("1200", Value(s, Fun + "Scale/Length"));
@@ -154,7 +140,7 @@ namespace Tests
         [Fact]
         public void E5_InfoShowsTheProduct_MirrorFlipsX_DeleteCountsDown_AWallItemIsNotMirrored()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 GameObject desk = Selected(s);
                 Click(s, desk.transform.position, true);
@@ -183,7 +169,7 @@ namespace Tests
         [Fact]
         public void E6_ThreeCopiesToTheLeft_21IsTooMany_ACeilingIsNotCopied()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 const string panel = "UI Root/BacthCopy/";
                 GameObject desk = Selected(s);
@@ -208,7 +194,7 @@ namespace Tests
         [Fact]
         public void E7_MultipleThenARectangleSelectsTheItemsInside_BatchCopyRotateDelete()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 const string batch = "UI Root/BatchRightMenu/Bg/";
                 GameObject desk = Place(s, "product", 0, new Vector3(-1f, -1.4f, 0.4f));
@@ -238,7 +224,7 @@ namespace Tests
         [Fact]
         public void E8_EditGivesFourHandles_ADraggedHandleResizesTheCeilingOnRoam()
         {
-            using (Session s = Built(true))
+            using (Session s = Session.Built(true))
             {
                 GameObject ceiling = Place(s, "environment", 0, new Vector3(0f, 1.2f, 0f));
                 Vector3 before = ceiling.transform.localScale;
@@ -263,7 +249,7 @@ namespace Tests
         [Fact]
         public void E9_RightClickOnTheFloorOrAWallShowsTheTilingBar_MovingItSetsTheTiling()
         {
-            using (Session s = Built(true))
+            using (Session s = Session.Built(true))
             {
                 Vector3 floor = new Vector3(0.5f, -1.4f, 0f), wall = new Vector3(-1f, 0.5f, 1.38f);
                 s.Do(At(floor), "press 1", "release 1", "frames 2");
@@ -282,7 +268,7 @@ namespace Tests
         [Fact]
         public void E10_PartsByNameCode_APartShowsItsSwatches_ASwatchIsAppliedAndRecorded()
         {
-            using (Session s = Built())
+            using (Session s = Session.Built())
             {
                 const string colour = Fun + "Colour/";
                 GameObject desk = Selected(s);
@@ -311,7 +297,7 @@ namespace Tests
         [Fact]
         public void ADoorDraggedAlongItsWallFollowsTheMouse_AndStopsAtTheInsideCorner()
         {
-            using (Session s = Built(true))
+            using (Session s = Session.Built(true))
             {
                 GameObject door = Place(s, "window", 0, new Vector3(1047.4f, 540f, 0f), true);
                 s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/2D", "wait 1");

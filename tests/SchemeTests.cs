@@ -21,7 +21,7 @@ namespace Tests
         /// <summary>The 4 x 3 m room with a desk and an oak floor.</summary>
         static Session Furnished()
         {
-            return TopBarTests.Room().Do(TopBarTests.Drop("product", 0, new Vector3(-1f, -1.4f, 0f))).Do(TopBarTests.Drop("environment", 1, new Vector3(1f, -1.4f, -1f)));
+            return TopBarTests.Room().Do(Session.Drop("product", 0, new Vector3(-1f, -1.4f, 0f))).Do(Session.Drop("environment", 1, new Vector3(1f, -1.4f, -1f)));
         }
 
         [Fact]
@@ -45,7 +45,7 @@ namespace Tests
                 Assert.False(s.Active(Box));
                 s.Do(TopBarTests.SaveAs("plan"));
                 Assert.Equal("保存失败，该名称已存在", s.Label(Box + "Prompt"));
-                s.Do("click " + Box + "bgCollider").Do(TopBarTests.Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("popup " + File_ + "保存");
+                s.Do("click " + Box + "bgCollider").Do(Session.Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("popup " + File_ + "保存");
                 Assert.Contains("productID=\"P002\"", File.ReadAllText(Scheme("plan")));
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -23,6 +24,36 @@ namespace Tests
             world = new World(Persistent);
             shell = new Shell(Output);
             world.Start(scene);
+        }
+
+        public const string Menu = "UI Root/DrawWallScene(Clone)/DrawMenu/";
+        public const string Window = Menu + "Left/InputParameterWindow(Clone)/";
+        public const string Roam = "click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam";
+        /// <summary>The top bar's draw-wall button: the draw scene opens.</summary>
+        public static readonly string[] OpenDraw = { "click UI Root/MainRoot/Top/AnchorTop/DrawWall", "frames 2" };
+        /// <summary>A 4000 x 3000 mm room drawn by parameters and completed: the room built, seen in 2D.</summary>
+        public static readonly string[] DrawByParameters = { "click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 4000",
+            "type " + Window + "widthText 3000", "click " + Window + "SureButton", "click " + Menu + "Right/Complete", "frames 2" };
+
+        /// <summary>MainSence after a first start that accepts the update.</summary>
+        public static Session Updated()
+        {
+            return new Session("CheckUpdates").Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3");
+        }
+
+        /// <summary>The 4000 x 3000 mm room built, seen in 2D, or in Roam with the left panel shown again.</summary>
+        public static Session Built(bool roam = false)
+        {
+            Session s = Updated().Do(OpenDraw).Do(DrawByParameters);
+            return roam ? s.Do(Roam, "wait 1", "click UI Root/MainRoot/ShowButton(Clone)/Button", "wait 1") : s;
+        }
+
+        /// <summary>Picks a type tab and drags its product at index into the room, onto a world point (or a screen point).</summary>
+        public static string[] Drop(string type, int index, Vector3 point, bool screen = false)
+        {
+            Vector3 p = screen ? point : Camera.main.WorldToScreenPoint(point);
+            return new[] { "click UI Root/MainRoot/Left/ProduceType/Grid/" + type, "frames 2",
+                string.Format(CultureInfo.InvariantCulture, "drop UI Root/MainRoot/Left/SeriousAndProduce/Produce/Grid/Item{0} {1} {2}", index, p.x, p.y), "frames 2" };
         }
 
         public Session Do(params string[] commands)

@@ -72,7 +72,7 @@ namespace Tests
             }
             Assert.Contains("关闭了", output.ToString());
             Assert.DoesNotContain("MainRoot", output.ToString());
-            using (Session s = Room().Do(Drop("product", 0, new Vector3(-1f, -1.4f, 0f))))
+            using (Session s = Room().Do(Session.Drop("product", 0, new Vector3(-1f, -1.4f, 0f))))
             {
                 s.Do("click " + Bar + "ExitButton");
                 Assert.Equal("当前项目未保存，是否需要退出", s.Label(Close + "LabelDescribe"));
@@ -80,7 +80,7 @@ namespace Tests
                 Assert.False(s.Active(Close));
                 s.Do("click " + Bar + "ExitButton", "click " + Close + "ButtonNo");
                 Assert.False(s.Active(Close) || Player.QuitRequested);
-                s.Do(SaveAs("plan")).Do(Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("click " + Bar + "ExitButton");
+                s.Do(SaveAs("plan")).Do(Session.Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("click " + Bar + "ExitButton");
                 Assert.Equal("是否在关闭之前存储对\"plan\"的更改", s.Label(Close + "LabelDescribe"));
                 s.Do("click " + Close + "ButtonYes");
                 Assert.Contains("P002", File.ReadAllText(Path.Combine(Player.DataPath, "Resources", "Model", "plan.xml")));
@@ -156,21 +156,8 @@ namespace Tests
             }
         }
 
-        /// <summary>Main with a room of 4000 x 3000 mm drawn by parameters and built, seen in 2D.</summary>
-        public static Session Room()
-        {
-            const string menu = "UI Root/DrawWallScene(Clone)/DrawMenu/", window = menu + "Left/InputParameterWindow(Clone)/";
-            return Main().Do("click " + Bar + "DrawWall", "frames 2", "click " + menu + "Left/DrawByParameter", "type " + window + "LegthText 4000",
-                "type " + window + "widthText 3000", "click " + window + "SureButton", "click " + menu + "Right/Complete", "frames 2");
-        }
-
-        /// <summary>Drags the product at index of a type tab into the room at a world point.</summary>
-        public static string[] Drop(string type, int index, Vector3 world)
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(world);
-            return new[] { "click UI Root/MainRoot/Left/ProduceType/Grid/" + type, "frames 2",
-                string.Format(CultureInfo.InvariantCulture, "drop UI Root/MainRoot/Left/SeriousAndProduce/Produce/Grid/Item{0} {1} {2}", index, p.x, p.y), "frames 2" };
-        }
+        /// <summary>Main with the 4000 x 3000 mm room built, seen in 2D.</summary>
+        public static Session Room() { return Main().Do(Session.OpenDraw).Do(Session.DrawByParameters); }
 
         static string Mouse(Vector3 p) { return FormattableString.Invariant($"mouse {p.x} {p.y}"); }
 

@@ -18,11 +18,6 @@ namespace Tests
         const string Names = "window-environment-product-decoration-model-book-texture";
         static readonly string Produce = Path.Combine(World.Root, "Assets", "Resources", "data", "produce.xml");
 
-        /// <summary>A first start that accepts the update.</summary>
-        static Session Updated()
-        {
-            return new Session("CheckUpdates").Do("wait 2", "click UpdateTip(Clone)/Yes", "wait 3");
-        }
 
         [Fact]
         public void B1_NewerBundlesBringUpdateTip_YesDownloadsThemAndOpensTheCatalogue()
@@ -53,7 +48,7 @@ namespace Tests
                 Assert.Equal("本地数据为空,请重新登录后下载", s.Label(Lasting));
                 Assert.Null(s.Find(WindowTab));
             }
-            using (Session first = Updated())
+            using (Session first = Session.Updated())
             using (var again = new Session("CheckUpdates", first.Persistent))
             {
                 again.Do("wait 3");
@@ -70,7 +65,7 @@ namespace Tests
                 s.Do("network off", "scene CheckUpdates", "frames 2");
                 Assert.Equal("资源未下载完成,请重新登录下载", s.Label("UI Root/warningMessage/Remind/RemindLabel"));
             }
-            using (Session first = Updated())
+            using (Session first = Session.Updated())
             using (var again = new Session(SceneBuilders.First, first.Persistent))
             {
                 again.Do("network off", "scene CheckUpdates", "frames 2");
