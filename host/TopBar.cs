@@ -65,7 +65,9 @@ namespace Host
 
             foreach (string label in new[] { "Ranging1", "Ranging2", "RangingBias" }) Add<UILabel>(label, mainRoot);
             camera.AddComponent<Ranging>();
-            Button("Atlas", Add<OperatorSchema>("OperatorSchema", mainRoot.transform.Find("UI").gameObject).gameObject);
+            OperatorSchema schema = Add<OperatorSchema>("OperatorSchema", mainRoot.transform.Find("UI").gameObject);
+            schema.transform.localPosition = new Vector3(1200f, 600f, 0f);
+            Button("Atlas", schema.gameObject);
 
             GameObject screen = Add("Screen", (Transform)null);
             screen.AddComponent<ShowFPS>();
