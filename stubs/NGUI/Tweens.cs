@@ -58,7 +58,6 @@ public abstract class UITweener : MonoBehaviour
         waitSet = false;
         enabled = true;
     }
-    public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
 
     /// <summary>Puts the tween back at the start of its direction.</summary>

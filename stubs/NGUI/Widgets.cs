@@ -60,18 +60,13 @@ public class UILabel : UIWidget
     public UIFont bitmapFont;
 }
 
-/// <summary>A sprite sheet: its material and the names of the sprites in it.</summary>
-public class UIAtlas : MonoBehaviour
-{
-    public Material spriteMaterial;
-    public List<string> spriteList = new List<string>();
-}
+/// <summary>A sprite sheet; the scripts only hand it on.</summary>
+public class UIAtlas : MonoBehaviour { }
 
 /// <summary>A bitmap font drawn from an atlas.</summary>
 public class UIFont : MonoBehaviour
 {
     public UIAtlas atlas;
-    public int defaultSize = 16;
 }
 
 public static class NGUIText

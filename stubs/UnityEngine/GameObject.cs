@@ -192,7 +192,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
@@ -246,11 +245,6 @@ namespace UnityEngine
         }
         public Transform FindChild(string name) { return Find(name); }
         public Transform GetChild(int index) { return children[index]; }
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
-            return false;
-        }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 }

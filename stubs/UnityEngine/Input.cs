@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -19,7 +18,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Vector3 mouse;
         static int clicks;
@@ -34,9 +33,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return up[button]; }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool anyKey { get { return keys.Count > 0 || held.Any(b => b); } }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
@@ -72,16 +68,14 @@ namespace UnityEngine
         }
         public static void SetKey(KeyCode key, bool pressed)
         {
-            if (pressed && keys.Add(key)) keysDown.Add(key);
-            if (!pressed && keys.Remove(key)) keysUp.Add(key);
+            if (pressed) keys.Add(key);
+            else keys.Remove(key);
         }
         static Vector2 GuiPoint() { return new Vector2(mouse.x, Screen.height - mouse.y); }
 
         internal static void EndFrame()
         {
             for (int i = 0; i < 3; i++) down[i] = up[i] = false;
-            keysDown.Clear();
-            keysUp.Clear();
             axes.Clear();
             events.Clear();
         }

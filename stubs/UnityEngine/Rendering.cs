@@ -24,7 +24,6 @@ namespace UnityEngine
         Vector3[] norms = new Vector3[0];
         Bounds box;
 
-        public int vertexCount { get { return verts.Length; } }
         public Bounds bounds { get { return box; } set { box = value; } }
 
         public Vector3[] vertices
@@ -236,9 +235,6 @@ namespace UnityEngine
         float widthStart = 1f, widthEnd = 1f;
 
         public bool useWorldSpace { get; set; } = true;
-        public int positionCount { get { return points.Length; } }
-        public float startWidth { get { return widthStart; } }
-        public float endWidth { get { return widthEnd; } }
         public Vector3 GetPosition(int index) { return points[index]; }
 
         public void SetVertexCount(int count) { Array.Resize(ref points, Math.Max(count, 0)); }
@@ -396,15 +392,6 @@ namespace UnityEngine
         /// <summary>Nothing is drawn on the screen, so the pixels read stay blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
 
-        /// <summary>Takes the size of a PNG, JPEG or TGA image; false (and 8x8) when the data is none of them.</summary>
-        public bool LoadImage(byte[] data)
-        {
-            int[] size = ImageSize(data);
-            w = size == null ? 8 : size[0];
-            h = size == null ? 8 : size[1];
-            return size != null;
-        }
-
         internal static Texture2D FromPng(byte[] data)
         {
             int[] size = ImageSize(data) ?? new[] { 1, 1 };
@@ -440,7 +427,6 @@ namespace UnityEngine
     public struct WebCamDevice
     {
         public string name { get; }
-        public bool isFrontFacing { get; }
     }
 
     /// <summary>No camera device is here: the device list is empty, and Play finds no device to start, as Unity does then.</summary>
@@ -498,9 +484,6 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
-        public const int LINE_STRIP = 2;
-        public const int TRIANGLES = 4;
-        public const int TRIANGLE_STRIP = 5;
         public const int QUADS = 7;
         public static void PushMatrix() { }
         public static void PopMatrix() { }

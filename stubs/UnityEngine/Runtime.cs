@@ -22,7 +22,6 @@ namespace UnityEngine
             if (Echo) Console.WriteLine(line);
         }
         public static void Log(object message) { Write("", message); }
-        public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
@@ -132,10 +131,8 @@ namespace UnityEngine
     public class AsyncOperation : CustomYieldInstruction
     {
         internal bool done;
-        internal Action onDone;
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public override bool keepWaiting { get { return !done; } }
     }
 }
