@@ -233,10 +233,12 @@ namespace UnityEngine.SceneManagement
             waiting.Add(op);
             return op;
         }
+        /// <summary>Destroys the scene's objects; false when no object of that scene is loaded.</summary>
         public static bool UnloadScene(string sceneName)
         {
+            bool loaded = Player.SceneObjects().Any(g => g.sceneName == sceneName);
             Player.ClearScene(g => g.sceneName == sceneName);
-            return true;
+            return loaded;
         }
 
         internal static void LoadPending()
