@@ -49,6 +49,15 @@ public class EventDelegate
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
     }
 
+    /// <summary>Runs the list with the sender as its class's `current`, as NGUI sets it during the calls.</summary>
+    internal static void Execute<T>(ref T current, T sender, List<EventDelegate> list) where T : class
+    {
+        T before = current;
+        current = sender;
+        Execute(list);
+        current = before;
+    }
+
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
@@ -104,10 +113,7 @@ public class UIButton : MonoBehaviour
     void OnClick()
     {
         if (!isEnabled) return;
-        UIButton before = current;
-        current = this;
-        EventDelegate.Execute(onClick);
-        current = before;
+        EventDelegate.Execute(ref current, this, onClick);
     }
 }
 

@@ -28,10 +28,7 @@ public class UIInput : MonoBehaviour
             if (mValue == value) return;
             mValue = value;
             if (label != null) label.text = value;
-            UIInput before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            EventDelegate.Execute(ref current, this, onChange);
         }
     }
 
@@ -101,10 +98,7 @@ public class UIToggle : MonoBehaviour
                 if (other != this && other.group == group && other.isActive) other.Set(false);
         isActive = state;
         if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
-        UIToggle before = current;
-        current = this;
-        EventDelegate.Execute(onChange);
-        current = before;
+        EventDelegate.Execute(ref current, this, onChange);
     }
 }
 
@@ -124,10 +118,7 @@ public class UIPopupList : MonoBehaviour
         {
             if (mSelectedItem == value) return;
             mSelectedItem = value;
-            UIPopupList before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            EventDelegate.Execute(ref current, this, onChange);
         }
     }
 }
@@ -150,10 +141,7 @@ public class UIScrollBar : MonoBehaviour
             float v = Mathf.Clamp01(value);
             if (v == mValue) return;
             mValue = v;
-            UIScrollBar before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
+            EventDelegate.Execute(ref current, this, onChange);
         }
     }
 

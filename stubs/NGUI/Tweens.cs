@@ -42,10 +42,7 @@ public abstract class UITweener : MonoBehaviour
         if (forward ? factor < 1f : factor > 0f) return;
         enabled = false;
         waitSet = false;
-        UITweener before = current;
-        current = this;
-        EventDelegate.Execute(onFinished);
-        current = before;
+        EventDelegate.Execute(ref current, this, onFinished);
     }
 
     /// <summary>Sets the tweened value for a factor from 0 (from) to 1 (to).</summary>
@@ -119,9 +116,6 @@ public class UIPlayTween : MonoBehaviour
         playing.Clear();
         GameObject go = tweenTarget != null ? tweenTarget : gameObject;
         if ((int)disableWhenFinished == (playedForward ? 1 : -1)) go.SetActive(false);
-        UIPlayTween before = current;
-        current = this;
-        EventDelegate.Execute(onFinished);
-        current = before;
+        EventDelegate.Execute(ref current, this, onFinished);
     }
 }
