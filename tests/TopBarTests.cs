@@ -145,6 +145,9 @@ namespace Tests
             {
                 MessageTool.Prompted("已保存");
                 Assert.Equal("已保存", s.Label("UI Root/warningMessage/Remind/RemindLabel"));
+                Assert.True(s.Active("UI Root/warningMessage/Remind"));
+                s.Do("wait 2.1");
+                Assert.False(s.Active("UI Root/warningMessage/Remind"));
                 MessageTool.Begin();
                 MessageTool.LastingRemind("正在加载");
                 Assert.True(s.Active(Lasting) && s.Label(Lasting + "/LastingLabel") == "正在加载");
