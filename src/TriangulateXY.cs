@@ -11,26 +11,23 @@ public static class TriangulateXY
 {
     public static float Area(Vector3[] points)
     {
-        float[] u = new float[points.Length];
-        float[] v = new float[points.Length];
-        for (int i = 0; i < points.Length; i++)
-        {
-            u[i] = points[i].x;
-            v[i] = points[i].y;
-        }
-        return Area(u, v);
+        return Area(Coordinates(points, 0), Coordinates(points, 1));
     }
 
     public static int[] Points(Vector3[] points)
     {
-        float[] u = new float[points.Length];
-        float[] v = new float[points.Length];
+        return Points(Coordinates(points, 0), Coordinates(points, 1));
+    }
+
+    // One coordinate of every point: 0 x, 1 y, 2 z.
+    internal static float[] Coordinates(Vector3[] points, int axis)
+    {
+        float[] c = new float[points.Length];
         for (int i = 0; i < points.Length; i++)
         {
-            u[i] = points[i].x;
-            v[i] = points[i].y;
+            c[i] = axis == 0 ? points[i].x : axis == 1 ? points[i].y : points[i].z;
         }
-        return Points(u, v);
+        return c;
     }
 
     // Shoelace area in the (u, v) plane, positive when u turns towards v.

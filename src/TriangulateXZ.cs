@@ -10,25 +10,11 @@ public static class TriangulateXZ
 {
     public static float Area(Vector3[] points)
     {
-        float[] u = new float[points.Length];
-        float[] v = new float[points.Length];
-        for (int i = 0; i < points.Length; i++)
-        {
-            u[i] = points[i].z;
-            v[i] = points[i].x;
-        }
-        return TriangulateXY.Area(u, v);
+        return TriangulateXY.Area(TriangulateXY.Coordinates(points, 2), TriangulateXY.Coordinates(points, 0));
     }
 
     public static int[] Points(Vector3[] points)
     {
-        float[] u = new float[points.Length];
-        float[] v = new float[points.Length];
-        for (int i = 0; i < points.Length; i++)
-        {
-            u[i] = points[i].z;
-            v[i] = points[i].x;
-        }
-        return TriangulateXY.Points(u, v);
+        return TriangulateXY.Points(TriangulateXY.Coordinates(points, 2), TriangulateXY.Coordinates(points, 0));
     }
 }
