@@ -31,6 +31,8 @@ namespace Tests
                 Assert.False(PlayerPrefs.HasKey("account"));
                 s.Do("network off", "click " + Page + "InputUser/ButtonRegisters");
                 Assert.Equal("当前网络不可用", s.Label(Page + "LabelDescribe"));
+                s.Do("network on", "click " + Page + "InputUser/ButtonRegisters", "frames 2");
+                Assert.Equal("账号或密码错误", s.Label(Page + "LabelDescribe"));
             }
         }
 

@@ -369,6 +369,10 @@ namespace CS.Logic
                 {
                     label.text = "当前网络不可用";
                 }
+                if (Done != null)
+                {
+                    Done();
+                }
                 return true;
             }
             return false;
