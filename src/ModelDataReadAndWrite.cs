@@ -264,7 +264,6 @@ public class ModelDataReadAndWrite
     /// <returns></returns>
     public bool Read(string modelName, bool isScenario = true)
     {
-        CS.Data.SpaceData.SpaceData.Instance.Reset();
         if (isScenario)
         {
             doc = MonoSingleton<SelectModel>.Instance.getXML(ProduceTypeEnum.model.ToString(), modelName);
@@ -290,6 +289,7 @@ public class ModelDataReadAndWrite
                 return false;
             }
         }
+        CS.Data.SpaceData.SpaceData.Instance.Reset();
         // The sections are read in a fixed order: points, camera, room textures, then models.
         XmlNode xn = doc.SelectSingleNode("root");
         GetSpacePoint(xn.SelectSingleNode("positions"));

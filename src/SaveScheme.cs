@@ -36,11 +36,11 @@ public class SaveScheme:MonoBehaviour
            
         }
         //存档
-        ModelDataReadAndWrite.Instance.fileName = mInput.value.ToString();
         int writeFlag = ModelDataReadAndWrite.Instance.Write(mInput.value.ToString(),true);
         switch (writeFlag)
         {
             case 0:
+                ModelDataReadAndWrite.Instance.fileName = mInput.value.ToString();
                 mPrompt.text = "保存成功";
                 StartCoroutine(SaveWin());
                 RecordScenarioList.Instance.AddScenario(mInput.value.ToString());

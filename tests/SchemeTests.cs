@@ -30,7 +30,8 @@ namespace Tests
             using (Session s = Furnished())
             {
                 // The camera's place is recorded by a right-button pan in Roam.
-                s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam", "mouse 700 500", "press 1", "mouse 740 500", "release 1");
+                s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam", "mouse 700 500", "press 1", "mouse 740 500", "release 1",
+                    "wait 1", "click UI Root/MainRoot/ShowButton(Clone)/Button", "wait 1");
                 s.Do("popup " + File_ + "保存", "click " + Box + "Button_affirm");
                 Assert.Equal("方案名不能为空", s.Label(Box + "Prompt"));
                 s.Do("type " + Box + "Input plan", "click " + Box + "Button_affirm");
@@ -43,10 +44,13 @@ namespace Tests
                 Assert.Contains("name=\"plan\"", File.ReadAllText(Scheme("MyScenarioList")));
                 s.Do("wait 1.1");
                 Assert.False(s.Active(Box));
-                s.Do(TopBarTests.SaveAs("plan"));
+                s.Do(TopBarTests.SaveAs("other")).Do("wait 1.1").Do(TopBarTests.SaveAs("plan"));
                 Assert.Equal("保存失败，该名称已存在", s.Label(Box + "Prompt"));
+                // A refused name leaves "other" the current scheme, and a repeated 保存 saves again.
                 s.Do("click " + Box + "bgCollider").Do(Session.Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("popup " + File_ + "保存");
-                Assert.Contains("productID=\"P002\"", File.ReadAllText(Scheme("plan")));
+                Assert.DoesNotContain("productID=\"P002\"", File.ReadAllText(Scheme("plan")));
+                s.Do(Session.Drop("product", 1, new Vector3(0f, -1.4f, -0.5f))).Do("popup " + File_ + "保存");
+                Assert.Equal(3, File.ReadAllText(Scheme("other")).Split("productID=\"P002\"").Length);
             }
         }
 
@@ -57,7 +61,10 @@ namespace Tests
             {
                 s.Do("popup " + File_ + "打开");
                 Assert.Equal(new[] { "暂时没有保存项目" }, Listed(s));
-                s.Do("click UI Root/LoadScheme/BGCollider").Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
+                // The placeholder row opens nothing and names nothing: 保存 still asks for a name.
+                s.Do("click " + Rows + "/LoadButton/Button", "click UI Root/LoadScheme/BGCollider", "popup " + File_ + "保存");
+                Assert.True(s.Active(Box));
+                s.Do("click " + Box + "bgCollider").Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
                 Vector3[] saved = SpaceData.Instance.Point3.ToArray();
                 Vector3 desk = DeskAt();
                 const string menu = "UI Root/DrawWallScene(Clone)/DrawMenu/", window = menu + "Left/InputParameterWindow(Clone)/";

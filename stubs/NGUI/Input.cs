@@ -110,15 +110,16 @@ public class UIPopupList : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] string mSelectedItem;
 
-    /// <summary>The chosen item; choosing another runs onChange.</summary>
+    /// <summary>The chosen item while onChange runs; the choice is cleared after it (NGUI keeps it only when
+    /// keepValue is set, which nothing here sets), so choosing the same item again runs onChange again.</summary>
     public string value
     {
         get { return mSelectedItem; }
         set
         {
-            if (mSelectedItem == value) return;
             mSelectedItem = value;
             EventDelegate.Execute(ref current, this, onChange);
+            mSelectedItem = null;
         }
     }
 }

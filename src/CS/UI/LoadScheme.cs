@@ -72,12 +72,12 @@ namespace CS.UI
             Transform transName = button.transform.Find("Label");
             UILabel labelName = transName.GetComponent<UILabel>();
             string fileName = labelName.text;
-            ModelDataReadAndWrite.Instance.fileName = fileName + ".xml";
             // The scene is cleared only after Read succeeds, so a failed load keeps the current
             // scene.
             bool b = ModelDataReadAndWrite.Instance.Read(fileName, false);
             if (b == true)
             {
+                ModelDataReadAndWrite.Instance.fileName = fileName + ".xml";
                 MonoSingleton<CreateSpaces>.Instance.spaceMan.Empty();
                 ClearAll.ClearUnUsed();
                 // 重置摄像机参数为模型的参数 
