@@ -19,7 +19,9 @@ namespace Host
             GameObject camera = Add("Main Camera", (Transform)null);
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
-            GameObject mainRoot = Add("MainRoot", Add("UI Root", (Transform)null));
+            GameObject uiRoot = Add("UI Root", (Transform)null);
+            uiRoot.layer = 5;
+            GameObject mainRoot = Add("MainRoot", uiRoot);
             Add("UI", mainRoot);
             GameObject left = Add("Left", mainRoot);
             GameObject types = Add("ProduceType", left);

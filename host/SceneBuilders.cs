@@ -31,7 +31,10 @@ namespace Host
         static GameObject Add(string name, Transform parent)
         {
             var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
+            if (parent == null) return go;
+            // What a scene holds under a root sits on the root's layer (NGUI's roots: the UI layer).
+            go.transform.SetParent(parent, false);
+            go.layer = parent.gameObject.layer;
             return go;
         }
 

@@ -88,6 +88,7 @@ namespace Host
         {
             // Its camera sees the book's widgets in pixels of a 1080 high screen, above the main UI.
             GameObject root = Add("Book Root", (Transform)null);
+            root.layer = 5;
             Camera cam = Add<Camera>("Camera", root);
             cam.orthographic = true;
             cam.orthographicSize = 540f;

@@ -55,7 +55,8 @@ namespace Tests
         [Fact]
         public void F4_ExitQuitsWhenSaved_WithChangesAsksFirst()
         {
-            // Nothing changed: the program quits at once and the host reads no further command.
+            // Nothing changed (as at a fresh start): the program quits at once and the host reads no further command.
+            SelectModeDataDictionary.Instance.saveState = false;
             var output = new StringWriter();
             TextWriter console = Console.Out;
             string persistent = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
@@ -82,7 +83,9 @@ namespace Tests
                 Assert.False(s.Active(Close) || Player.QuitRequested);
                 s.Do(SaveAs("plan")).Do(Session.Drop("product", 1, new Vector3(1f, -1.4f, 0.5f))).Do("click " + Bar + "ExitButton");
                 Assert.Equal("是否在关闭之前存储对\"plan\"的更改", s.Label(Close + "LabelDescribe"));
-                s.Do("click " + Close + "ButtonYes");
+                // The question is on the UI layer, where the UI camera shows it to a mouse click.
+                Vector3 yes = s.Find("UI Root/Camera").GetComponent<Camera>().WorldToScreenPoint(s.Find(Close + "ButtonYes").transform.position);
+                s.Do(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", yes.x, yes.y), "press", "release");
                 Assert.Contains("P002", File.ReadAllText(Path.Combine(Player.DataPath, "Resources", "Model", "plan.xml")));
                 Assert.True(Player.QuitRequested);
             }
@@ -181,7 +184,7 @@ namespace Tests
         [Fact]
         public void F9_BookCatalogueShelfPagesAndBack()
         {
-            using (Session s = Main())
+            using (Session s = Room())
             {
                 s.Do("click " + Bar + "Atlas", "frames 2");
                 Assert.False(s.Active("UI Root/MainRoot"));
@@ -193,9 +196,11 @@ namespace Tests
                 Assert.Equal("2/2", s.Label(Book + "Texture/Label"));
                 s.Do("click " + Book + "Prev");
                 Assert.Equal("1/2", s.Label(Book + "Texture/Label"));
-                // A swipe to the left turns to the next page.
+                // A swipe to the left turns to the next page, and leaves the room's camera where it is.
+                Vector3 eye = Camera.main.transform.position;
                 s.Do("mouse 960 540", "press", "mouse 900 540", "mouse 800 540", "release", "frames 2");
                 Assert.Equal("2/2", s.Label(Book + "Texture/Label"));
+                Assert.Equal(eye, Camera.main.transform.position);
                 s.Do("click " + Book + "TopBanner/Back");
                 Assert.True(s.Active(Shelf + "lookbook"));
                 s.Do("click Book Root/BookMain/BackMain", "frames 2");

@@ -211,6 +211,8 @@ public class UICamera : MonoBehaviour
         foreach (UICamera uc in List())
         {
             Camera cam = uc.cachedCamera;
+            // As NGUI, a camera takes only points on its screen (here each camera has the whole screen).
+            if (inPos.x < 0f || inPos.y < 0f || inPos.x > Screen.width || inPos.y > Screen.height) continue;
             Ray ray = cam.ScreenPointToRay(inPos);
             int mask = cam.cullingMask & uc.eventReceiverMask;
             bool found;
