@@ -13,6 +13,7 @@ namespace Tests
         const string File_ = TopBarTests.Bar + "File ";
         const string Box = "UI Root/SaveScheme/";
         const string Rows = "UI Root/LoadScheme/Scroll View/Grid";
+        const string Roam = "UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam";
 
         static string Scheme(string name) { return Path.Combine(Player.DataPath, "Resources", "Model", name + ".xml"); }
         static string[] Listed(Session s) { return s.Find(Rows).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
@@ -30,7 +31,7 @@ namespace Tests
             using (Session s = Furnished())
             {
                 // The camera's place is recorded by a right-button pan in Roam.
-                s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam", "mouse 700 500", "press 1", "mouse 740 500", "release 1");
+                s.Do("click " + Roam, "mouse 700 500", "press 1", "mouse 740 500", "release 1");
                 s.Do("popup " + File_ + "保存", "click " + Box + "Button_affirm");
                 Assert.Equal("方案名不能为空", s.Label(Box + "Prompt"));
                 s.Do("type " + Box + "Input plan", "click " + Box + "Button_affirm");
@@ -57,7 +58,9 @@ namespace Tests
             {
                 s.Do("popup " + File_ + "打开");
                 Assert.Equal(new[] { "暂时没有保存项目" }, Listed(s));
-                s.Do("click UI Root/LoadScheme/BGCollider").Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
+                s.Do("click UI Root/LoadScheme/BGCollider", "click " + Roam, "mouse 700 500", "press 1", "mouse 700 540", "release 1");
+                Vector3 pose = Camera.main.transform.position;
+                s.Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
                 Vector3[] saved = SpaceData.Instance.Point3.ToArray();
                 Vector3 desk = DeskAt();
                 const string menu = "UI Root/DrawWallScene(Clone)/DrawMenu/", window = menu + "Left/InputParameterWindow(Clone)/";
@@ -73,6 +76,8 @@ namespace Tests
                 Assert.Equal(desk, DeskAt());
                 Assert.Equal("floor02", s.Find("Room/Floor").GetComponent<Renderer>().material.mainTexture.name);
                 Assert.False(s.Active("UI Root/LoadScheme"));
+                s.Do("click " + Roam);
+                Assert.Equal(pose, Camera.main.transform.position);
             }
         }
 

@@ -195,14 +195,15 @@ namespace CS.UI.Right.LookType
 						{
 							buttonManger.RangingClear();
 						}
+						cameraRoam.Set3D ();
 						// The saved camera pose is applied only on the first roam after a room is
 						// rebuilt.
 						if(recordBol)
 						{
 							recordBol = false;
 							cameraRoam.RecoveryCamera(SpaceData.Instance.CameraPosition,SpaceData.Instance.CameraRotation);
+							cameraRoam.SetCamera3D ();
 						}
-						cameraRoam.Set3D ();
 						MonoSingleton<LightController>.Instance.SetSunByType(LightController.StatusLight.Roam);
 						MonoSingleton<CeilingController>.Instance.Done();
 						Camera.main.clearFlags =CameraClearFlags.Skybox;
