@@ -67,8 +67,9 @@ namespace Tests
                 s.Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 16000");
                 Assert.Equal("长度不能大于15000mm", s.Label(Message));
                 Assert.Equal("15000", s.Find(Window + "LegthText").GetComponent<UIInput>().value);
-                s.Do("type " + Window + "LegthText 4000", "type " + Window + "widthText 3000", "type " + Window + "HeightText 3500",
-                    "click " + Window + "SureButton");
+                // An emptied input shows its label's starting text again: the height is 3500.
+                s.Do("type " + Window + "LegthText 4000", "type " + Window + "widthText 3000", "type " + Window + "HeightText 2000",
+                    "type " + Window + "HeightText", "click " + Window + "SureButton");
                 float x = 4f, z = 3f;
                 Assert.Equal(new[] { new Vector3(-2 * x / 6, 2 * z / 5, 3.5f), new Vector3(4 * x / 6, 2 * z / 5, 3.5f),
                     new Vector3(4 * x / 6, -3 * z / 5, 3.5f), new Vector3(-2 * x / 6, -3 * z / 5, 3.5f) }, SpaceData.Instance.Point3);

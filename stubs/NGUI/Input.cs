@@ -1,7 +1,8 @@
 // Stand-in for NGUI's input widgets: UIInput (text value, validation of typed characters,
-// characterLimit, onChange on every change), UIToggle (on/off, radio groups, onChange, clicked to
-// switch), UIPopupList (items and the chosen value, onChange) and UIScrollBar (value from 0 to 1,
-// onChange, set by pressing or dragging along its background).
+// characterLimit, onChange on every change, the label's starting text shown while the value is
+// empty), UIToggle (on/off, radio groups, onChange, clicked to switch), UIPopupList (items and the
+// chosen value, onChange) and UIScrollBar (value from 0 to 1, onChange, set by pressing or dragging
+// along its background).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,18 +19,31 @@ public class UIInput : MonoBehaviour
     public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] string mValue = "";
+    /// <summary>The label's text when the input starts (or is first set): shown while the value is empty.</summary>
+    string mDefaultText;
+    bool mDoInit = true;
 
     public string value
     {
         get { return mValue; }
         set
         {
+            Init();
             if (value == null) value = "";
             if (mValue == value) return;
             mValue = value;
-            if (label != null) label.text = value;
+            if (label != null) label.text = value == "" ? mDefaultText : value;
             EventDelegate.Execute(ref current, this, onChange);
         }
+    }
+
+    void Start() { Init(); }
+
+    void Init()
+    {
+        if (!mDoInit || label == null) return;
+        mDoInit = false;
+        mDefaultText = label.text;
     }
 
     /// <summary>
