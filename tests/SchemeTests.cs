@@ -30,7 +30,7 @@ namespace Tests
             using (Session s = Furnished())
             {
                 // The camera's place is recorded by a right-button pan in Roam.
-                s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/Roam", "mouse 700 500", "press 1", "mouse 740 500", "release 1",
+                s.Do(Session.Roam, "mouse 700 500", "press 1", "mouse 740 500", "release 1",
                     "wait 1", "click UI Root/MainRoot/ShowButton(Clone)/Button", "wait 1");
                 s.Do("popup " + File_ + "保存", "click " + Box + "Button_affirm");
                 Assert.Equal("方案名不能为空", s.Label(Box + "Prompt"));
@@ -64,7 +64,9 @@ namespace Tests
                 // The placeholder row opens nothing and names nothing: 保存 still asks for a name.
                 s.Do("click " + Rows + "/LoadButton/Button", "click UI Root/LoadScheme/BGCollider", "popup " + File_ + "保存");
                 Assert.True(s.Active(Box));
-                s.Do("click " + Box + "bgCollider").Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
+                s.Do("click " + Box + "bgCollider", Session.Roam, "mouse 700 500", "press 1", "mouse 700 540", "release 1");
+                Vector3 pose = Camera.main.transform.position;
+                s.Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
                 Vector3[] saved = SpaceData.Instance.Point3.ToArray();
                 Vector3 desk = DeskAt();
                 const string menu = "UI Root/DrawWallScene(Clone)/DrawMenu/", window = menu + "Left/InputParameterWindow(Clone)/";
@@ -80,6 +82,8 @@ namespace Tests
                 Assert.Equal(desk, DeskAt());
                 Assert.Equal("floor02", s.Find("Room/Floor").GetComponent<Renderer>().material.mainTexture.name);
                 Assert.False(s.Active("UI Root/LoadScheme"));
+                s.Do(Session.Roam);
+                Assert.Equal(pose, Camera.main.transform.position);
             }
         }
 
