@@ -300,6 +300,13 @@ namespace Tests
             using (Session s = Session.Built(true))
             {
                 GameObject door = Place(s, "window", 0, new Vector3(1047.4f, 540f, 0f), true);
+                // In Roam too: a door on the right wall keeps to it, and 100 px left on the screen is toward the back.
+                GameObject side = Place(s, "window", 0, new Vector3(1600f, 540f, 0f), true);
+                Vector3 at = side.transform.position, q = Px(at);
+                Click(s, at);
+                s.Do(Cmd("drag {0} {1} {2} {1}", q.x, q.y, q.x - 100), "frames 2");
+                Assert.Equal(at.x, side.transform.position.x, 4);
+                Assert.True(side.transform.position.z > at.z + 0.5f);
                 s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/2D", "wait 1");
                 Click(s, door.transform.position);
                 // 1 cm a pixel along the wall, here toward +x.

@@ -210,7 +210,7 @@ namespace CS.Drag
                         }
                         else
                         {
-                            target.transform.Translate(Vector3.left * InputTool.XDisOffset * moveSpeed, UnityEngine.Space.World);
+                            target.transform.Translate(Vector3.left * InputTool.XDisOffset * moveSpeed, UnityEngine.Space.Self);
                         }
                         break;
 
