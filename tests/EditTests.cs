@@ -117,6 +117,9 @@ namespace Tests
                 Assert.Equal(115f, desk.transform.eulerAngles.y, 2);
                 Assert.Equal(115f, s.Find(Fun + "Rotate/Vernier").transform.eulerAngles.z, 2);
                 Assert.Equal("115", Value(s, Fun + "Rotate/InputAngle"));
+                // Picked again, the dial shows its angle once.
+                Click(s, desk.transform.position);
+                Assert.Equal(115f, s.Find(Fun + "Rotate/Vernier").transform.eulerAngles.z, 2);
             }
         }
 

@@ -32,7 +32,7 @@ namespace CS.Drag
                 target = value;
                 if (target != null)
                 {
-                    SetRotation(target.transform.eulerAngles.y);
+                    SetRotation(target.transform.eulerAngles.y - transform.eulerAngles.z);
                 }
             }
         }
