@@ -137,6 +137,12 @@ namespace Tests
                 Assert.Equal("1000", Value(s, Fun + "Scale/Height"));
                 Near(new Vector3(1f, 0.5f, 0.5f), partition.transform.localScale);
                 Assert.Equal(-1.4f + 0.5f, partition.transform.position.y, 3);
+                // A resized door's wall is cut again with its new box.
+                GameObject door = Place(s, "window", 0, new Vector3(0.5f, 0f, 1.38f));
+                Click(s, door.transform.position);
+                int cuts = BooleanRT.Cuts.Count;
+                s.Do("type " + Fun + "Scale/Length 1200", "click " + Fun + "Scale/ButtonConfirm");
+                Assert.Contains(BooleanRT.Cuts.Skip(cuts), c => c.Value == door.transform.Find("BoxCube"));
             }
         }
 

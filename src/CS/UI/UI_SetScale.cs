@@ -232,6 +232,7 @@ namespace CS.UI
             // Items that cut openings have their wall holes recut, and IMPLANT items recut the
             // ceiling, after the new size is set.
             if (data.modelType == ModelType.FASTEN||
+                data.modelType == ModelType.DOOR ||
                 data.modelType == ModelType.WINDOW ||
                 data.modelType == ModelType.TOGROUNDWINDOW)
             {
