@@ -201,6 +201,23 @@ namespace Tests
         }
 
         [Fact]
+        public void E6_ACopiedVaseRestsOnWhatIsBelowIt()
+        {
+            using (Session s = Session.Built())
+            {
+                const string panel = "UI Root/BacthCopy/";
+                Place(s, "product", 0, new Vector3(0f, -1.4f, 0f));
+                GameObject vase = Place(s, "decoration", 2, new Vector3(-0.5f, -1.4f, 0f));
+                Click(s, vase.transform.position, true);
+                s.Do("click " + RightMenu + "/Button_batchCopy", "type " + panel + "Input_Number 1", "click " + panel + "left", "click " + panel + "Button_affirm", "frames 2");
+                // The vase stands on the desk; its copy, past the desk's end, on the floor.
+                Transform copy = Object.FindObjectsOfType<ItemData>().Last().transform;
+                Assert.True(copy.position.x < -0.7f);
+                Assert.Equal(-1.4f + vase.GetComponent<ItemData>().data.meshSize.y / 2, copy.position.y, 3);
+            }
+        }
+
+        [Fact]
         public void E7_MultipleThenARectangleSelectsTheItemsInside_BatchCopyRotateDelete()
         {
             using (Session s = Session.Built())

@@ -309,6 +309,7 @@ namespace CS.CreateSpace.Space
             if (data == null) { return; }
             GameObject go = Object.Instantiate(data.go, data.position, Quaternion.Euler(data.rotate)) as GameObject;
             go.transform.parent = RoomInfo.instance.Root.transform;
+            data.go = go;
             // Reads the copy's own ItemData, not the source's, so the id and the count entry below
             // belong to the new object.
             ProduceItemData itemData = go.GetComponent<ItemData>().data;
