@@ -278,13 +278,15 @@ namespace Tests
             using (Session s = Session.Built(true))
             {
                 Vector3 floor = new Vector3(0.5f, -1.4f, 0f), wall = new Vector3(-1f, 0.5f, 1.38f);
+                // A product dragged over the floor leaves the floor its own material.
+                Place(s, "product", 0, new Vector3(-1f, -1.4f, -0.8f));
                 s.Do(At(floor), "press 1", "release 1", "frames 2");
                 GameObject bar = s.Find("SetChartletScrollBar(Clone)");
                 Assert.True(bar.activeSelf);
                 Assert.Equal(0.5f, bar.GetComponent<UIScrollBar>().value, 3);
                 // 60 pixels right of the middle of the 300 wide track: 85.3 of its pixels (1536 to the screen's 1080).
                 s.Do(Cmd("drag {0} {1} {2} {1}", Px(floor).x, Px(floor).y, Px(floor).x + 60), "frames 1");
-                Assert.Equal(2f * (0.5f + 60f * 1536f / 1080f / 300f), CreateSpaces.Instance.spaceMan.GetFloorMaterial().mainTextureScale.x, 3);
+                Assert.Equal(2f * (0.5f + 60f * 1536f / 1080f / 300f), s.Find("Room/Floor").GetComponent<Renderer>().sharedMaterial.mainTextureScale.x, 3);
                 // On a wall the bar sets every wall's tiling; 30 pixels left of the middle.
                 s.Do(At(wall), "press 1", "release 1", "frames 2", Cmd("drag {0} {1} {2} {1}", Px(wall).x, Px(wall).y, Px(wall).x - 30), "frames 1");
                 Assert.All(CreateSpaces.Instance.spaceMan.GetWallMaterial(null), m => Assert.Equal(2f * (0.5f - 30f * 1536f / 1080f / 300f), m.mainTextureScale.x, 3));

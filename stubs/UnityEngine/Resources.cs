@@ -35,7 +35,9 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
-            string root = Path.Combine(Application.dataPath, "Resources", path.Replace('\\', '/'));
+            // Unity's Resources paths take '/' only; one with '\' finds nothing.
+            if (path.Contains('\\')) return null;
+            string root = Path.Combine(Application.dataPath, "Resources", path);
             Object asset = null;
             string key = root + "|" + type.Name;
             if (loaded.TryGetValue(key, out asset)) return asset;

@@ -72,7 +72,7 @@ namespace CS.Drag
                         {
                             Initialize();
                             isWall = false;
-                            mate = CreateSpaces.Instance.spaceMan.GetFloorMaterial();
+                            mate = hit.collider.GetComponent<MeshRenderer>().material;
                             // The bar maps tiling from 0 to 2 onto its 0 to 1 value, so a tiling
                             // of 1.5 shows as 0.75.
                             scrollBar.value = mate.mainTextureScale.x / 2;
@@ -138,7 +138,7 @@ namespace CS.Drag
 
         IEnumerator Load(Vector3 point)
         {
-            scrollBarPrefab = Instantiate(Resources.Load("BRATALIN\\SetChartletScrollBar"), point, Quaternion.identity) as GameObject;
+            scrollBarPrefab = Instantiate(Resources.Load("BRATALIN/SetChartletScrollBar"), point, Quaternion.identity) as GameObject;
              NGUITools.AddChild(scrollBarPrefab);
             TransformHelper.AddTagAll(SceneInfo.barTag, scrollBarPrefab);
             // The position is set again one frame later, after NGUI has set up the child.
