@@ -117,6 +117,9 @@ namespace Tests
                 Assert.Equal(115f, desk.transform.eulerAngles.y, 2);
                 Assert.Equal(115f, s.Find(Fun + "Rotate/Vernier").transform.eulerAngles.z, 2);
                 Assert.Equal("115", Value(s, Fun + "Rotate/InputAngle"));
+                // Picked again, the dial shows its angle once.
+                Click(s, desk.transform.position);
+                Assert.Equal(115f, s.Find(Fun + "Rotate/Vernier").transform.eulerAngles.z, 2);
             }
         }
 
@@ -134,6 +137,12 @@ namespace Tests
                 Assert.Equal("1000", Value(s, Fun + "Scale/Height"));
                 Near(new Vector3(1f, 0.5f, 0.5f), partition.transform.localScale);
                 Assert.Equal(-1.4f + 0.5f, partition.transform.position.y, 3);
+                // A resized door's wall is cut again with its new box.
+                GameObject door = Place(s, "window", 0, new Vector3(0.5f, 0f, 1.38f));
+                Click(s, door.transform.position);
+                int cuts = BooleanRT.Cuts.Count;
+                s.Do("type " + Fun + "Scale/Length 1200", "click " + Fun + "Scale/ButtonConfirm");
+                Assert.Contains(BooleanRT.Cuts.Skip(cuts), c => c.Value == door.transform.Find("BoxCube"));
             }
         }
 
@@ -188,6 +197,23 @@ namespace Tests
                 Click(s, ceiling.transform.position, true);
                 s.Do("click " + RightMenu + "/Button_batchCopy");
                 Assert.Equal("吊顶不可以复制", Text(s, Message));
+            }
+        }
+
+        [Fact]
+        public void E6_ACopiedVaseRestsOnWhatIsBelowIt()
+        {
+            using (Session s = Session.Built())
+            {
+                const string panel = "UI Root/BacthCopy/";
+                Place(s, "product", 0, new Vector3(0f, -1.4f, 0f));
+                GameObject vase = Place(s, "decoration", 2, new Vector3(-0.5f, -1.4f, 0f));
+                Click(s, vase.transform.position, true);
+                s.Do("click " + RightMenu + "/Button_batchCopy", "type " + panel + "Input_Number 1", "click " + panel + "left", "click " + panel + "Button_affirm", "frames 2");
+                // The vase stands on the desk; its copy, past the desk's end, on the floor.
+                Transform copy = Object.FindObjectsOfType<ItemData>().Last().transform;
+                Assert.True(copy.position.x < -0.7f);
+                Assert.Equal(-1.4f + vase.GetComponent<ItemData>().data.meshSize.y / 2, copy.position.y, 3);
             }
         }
 
@@ -252,13 +278,15 @@ namespace Tests
             using (Session s = Session.Built(true))
             {
                 Vector3 floor = new Vector3(0.5f, -1.4f, 0f), wall = new Vector3(-1f, 0.5f, 1.38f);
+                // A product dragged over the floor leaves the floor its own material.
+                Place(s, "product", 0, new Vector3(-1f, -1.4f, -0.8f));
                 s.Do(At(floor), "press 1", "release 1", "frames 2");
                 GameObject bar = s.Find("SetChartletScrollBar(Clone)");
                 Assert.True(bar.activeSelf);
                 Assert.Equal(0.5f, bar.GetComponent<UIScrollBar>().value, 3);
                 // 60 pixels right of the middle of the 300 wide track: 85.3 of its pixels (1536 to the screen's 1080).
                 s.Do(Cmd("drag {0} {1} {2} {1}", Px(floor).x, Px(floor).y, Px(floor).x + 60), "frames 1");
-                Assert.Equal(2f * (0.5f + 60f * 1536f / 1080f / 300f), CreateSpaces.Instance.spaceMan.GetFloorMaterial().mainTextureScale.x, 3);
+                Assert.Equal(2f * (0.5f + 60f * 1536f / 1080f / 300f), s.Find("Room/Floor").GetComponent<Renderer>().sharedMaterial.mainTextureScale.x, 3);
                 // On a wall the bar sets every wall's tiling; 30 pixels left of the middle.
                 s.Do(At(wall), "press 1", "release 1", "frames 2", Cmd("drag {0} {1} {2} {1}", Px(wall).x, Px(wall).y, Px(wall).x - 30), "frames 1");
                 Assert.All(CreateSpaces.Instance.spaceMan.GetWallMaterial(null), m => Assert.Equal(2f * (0.5f - 30f * 1536f / 1080f / 300f), m.mainTextureScale.x, 3));
@@ -300,6 +328,13 @@ namespace Tests
             using (Session s = Session.Built(true))
             {
                 GameObject door = Place(s, "window", 0, new Vector3(1047.4f, 540f, 0f), true);
+                // In Roam too: a door on the right wall keeps to it, and 100 px left on the screen is toward the back.
+                GameObject side = Place(s, "window", 0, new Vector3(1600f, 540f, 0f), true);
+                Vector3 at = side.transform.position, q = Px(at);
+                Click(s, at);
+                s.Do(Cmd("drag {0} {1} {2} {1}", q.x, q.y, q.x - 100), "frames 2");
+                Assert.Equal(at.x, side.transform.position.x, 4);
+                Assert.True(side.transform.position.z > at.z + 0.5f);
                 s.Do("click UI Root/MainRoot/UI/Right/LookTypeSwitch/2D", "wait 1");
                 Click(s, door.transform.position);
                 // 1 cm a pixel along the wall, here toward +x.
