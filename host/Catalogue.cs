@@ -17,7 +17,6 @@ namespace Host
         static GameObject UI(string name, GameObject parent, float x, float y)
         {
             GameObject go = Add(name, parent);
-            go.layer = 5;
             go.transform.localPosition = new Vector3(x, y, 0f);
             return go;
         }

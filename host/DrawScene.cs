@@ -20,7 +20,6 @@ namespace Host
             Transform uiRoot = mainRoot.transform.parent;
             uiRoot.localScale = Vector3.one * (2f / 1536f);
             GameObject uiCamera = Add("Camera", uiRoot);
-            uiCamera.layer = 5;
             Camera eye = uiCamera.AddComponent<Camera>();
             eye.orthographic = true;
             eye.orthographicSize = 1f;

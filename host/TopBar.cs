@@ -11,7 +11,6 @@ namespace Host
         static GameObject Widget(string name, GameObject parent)
         {
             GameObject go = Add(name, parent);
-            go.layer = 5;
             UISprite sprite = go.AddComponent<UISprite>();
             sprite.width = 100;
             sprite.height = 60;
@@ -34,7 +33,6 @@ namespace Host
             ButtonManger manger = top.AddComponent<ButtonManger>();
             manger.uiRoot = mainRoot;
             GameObject bar = Add("AnchorTop", top);
-            bar.layer = 5;
             bar.AddComponent<UIAnchor>().side = UIAnchor.Side.Top;
             UIPopupList file = Button("File", bar).AddComponent<UIPopupList>();
             file.items.AddRange(new[] { "   打 开", "   保 存", " 另 存 为" });

@@ -208,11 +208,12 @@ public class UICamera : MonoBehaviour
 
     public static bool Raycast(Vector3 inPos, out RaycastHit hit)
     {
+        hit = default(RaycastHit);
+        // As NGUI, a camera takes only points on its screen (here each camera has the whole screen).
+        if (inPos.x < 0f || inPos.y < 0f || inPos.x > Screen.width || inPos.y > Screen.height) return false;
         foreach (UICamera uc in List())
         {
             Camera cam = uc.cachedCamera;
-            // As NGUI, a camera takes only points on its screen (here each camera has the whole screen).
-            if (inPos.x < 0f || inPos.y < 0f || inPos.x > Screen.width || inPos.y > Screen.height) continue;
             Ray ray = cam.ScreenPointToRay(inPos);
             int mask = cam.cullingMask & uc.eventReceiverMask;
             bool found;

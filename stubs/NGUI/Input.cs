@@ -21,7 +21,6 @@ public class UIInput : MonoBehaviour
     [SerializeField] string mValue = "";
     /// <summary>The label's text when the input starts (or is first set): shown while the value is empty.</summary>
     string mDefaultText;
-    bool mDoInit = true;
 
     public string value
     {
@@ -41,9 +40,7 @@ public class UIInput : MonoBehaviour
 
     void Init()
     {
-        if (!mDoInit || label == null) return;
-        mDoInit = false;
-        mDefaultText = label.text;
+        if (mDefaultText == null && label != null) mDefaultText = label.text;
     }
 
     /// <summary>
