@@ -80,15 +80,10 @@ public class ModelDataReadAndWrite
         {
             Directory.CreateDirectory(GetScenarioXML());
         }
-        if (File.Exists(modelUri))  //覆盖数据（先删除，然后保存）
+        if (File.Exists(modelUri))  //覆盖数据（新文件写好后，再删除旧文件）
         {
             //存在文件
-            if (!bol)
-            {
-                //删除文件
-                File.Delete(modelUri);
-            }
-            else
+            if (bol)
             {
                 r = 2;
                 return r;
@@ -107,11 +102,15 @@ public class ModelDataReadAndWrite
             root.AppendChild(CameraInfor(CS.Data.SpaceData.SpaceData.Instance.CameraPosition, CS.Data.SpaceData.SpaceData.Instance.CameraRotation));
         }
         doc.AppendChild(root);
-        // StartTime and clearing saveState run only after Save succeeds. If Save throws, both are
-        // skipped and 1 is returned.
+        // The document is saved beside the old file, which is replaced only once the save succeeds.
+        // StartTime and clearing saveState run only after that. If Save throws, both are skipped,
+        // the old file stays and 1 is returned.
         try
         {
-            doc.Save(modelUri);
+            doc.Save(modelUri + ".tmp");
+            //删除文件
+            File.Delete(modelUri);
+            File.Move(modelUri + ".tmp", modelUri);
             r = 0;
             MonoSingleton<CS.CreateSpace.Space.SceneManager>.Instance.StartTime();   //方案保存成功后，历史方案才打开时间戳
             CS.Data.Left.SelectModeDataDictionary.Instance.saveState = false;  //方案保存完毕

@@ -55,6 +55,20 @@ namespace Tests
         }
 
         [Fact]
+        public void F1_ASaveThatFailsKeepsTheSchemeItWouldOverwrite()
+        {
+            using (Session s = Furnished())
+            {
+                s.Do(TopBarTests.SaveAs("plan")).Do("wait 1.1");
+                string saved = File.ReadAllText(Scheme("plan"));
+                // A product of a type the program does not know cannot be written.
+                SpaceData.Instance.modelInRoom.Values.Single().produceType = "chair";
+                s.Do("popup " + File_ + "保存");
+                Assert.Equal(saved, File.ReadAllText(Scheme("plan")));
+            }
+        }
+
+        [Fact]
         public void F2_OpenListsTheSchemes_ARowBringsBackTheRoomItsProductsAndTextures()
         {
             using (Session s = Furnished())
