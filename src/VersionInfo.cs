@@ -171,6 +171,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
             return;
         }
 
+        pathList = string.Empty;
         for (int i = 0; i < path.Count; i++) {
             abPath.Add(path[i].ToString());
             if (path[i].ToString() == string.Empty) {
@@ -186,6 +187,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
             }
         }
         PlayerPrefs.SetString(pathTxt, pathList);
+        versionList = string.Empty;
         for (int j = 0; j < ver.Count; j++) {
             string itemVersion = ver[j].ToString().Replace("V", string.Empty).Replace(".", string.Empty);
             int version = int.Parse(itemVersion) - int.Parse(itemVersion.Substring(0, 1)) * 100;
@@ -214,6 +216,8 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
             MessageTool.LastingRemind("服务器数据缺少,联系我们");
             return;
         }
+        abVersion.Clear();
+        abPath.Clear();
         for (int i = 0; i < localVer.Length; i++) {
             string itemVersion = localVer[i].ToString().Replace("V", string.Empty).Replace(".", string.Empty);
             int version = int.Parse(itemVersion) - int.Parse(itemVersion.Substring(0, 1)) * 100;

@@ -36,6 +36,11 @@ namespace Tests
                 Assert.True(s.Active(WindowTab));
                 Assert.False(s.Active("UI Root/MainRoot/Left/ProduceType/Grid/product/select"));
                 Assert.Equal(3, LoadProduceAndSeriousData.Instance().doorsWindows.ProduceItemList.Count);
+                // A second update in the same run saves the same lists, not the old ones run together with the new.
+                VersionInfo.Instance.SaveData();
+                s.Do("wait 3");
+                Assert.Equal(paths, PlayerPrefs.GetString("path.txt").Split('-'));
+                Assert.Equal(Enumerable.Repeat("V1.0.1", 7), PlayerPrefs.GetString("ver.txt").Split('-'));
             }
         }
 
