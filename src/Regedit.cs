@@ -31,7 +31,7 @@ public class Regedit {
     /// 读取注册表
     /// </summary>
     public string Read() {
-        // Returns an empty string when the key is absent.
+        // Returns an empty string when the key or the value is absent.
         return GetRegistryData(Microsoft.Win32.Registry.LocalMachine, writePath, name); ;
     }
     /// <summary>
@@ -42,7 +42,7 @@ public class Regedit {
         // Checks only that the key exists, not whether the value is set.
         Microsoft.Win32.RegistryKey root = Microsoft.Win32.Registry.LocalMachine;
         // 获取子项  
-        Microsoft.Win32.RegistryKey key1 = root.OpenSubKey(writePath, true);
+        Microsoft.Win32.RegistryKey key1 = root.OpenSubKey(writePath);
         if (key1 == null) {
             return false;
         }
@@ -57,9 +57,9 @@ public class Regedit {
     /// <returns></returns>
     private string GetRegistryData(Microsoft.Win32.RegistryKey root, string subkey, string name) {
         string registData = string.Empty;
-        Microsoft.Win32.RegistryKey aimdir = root.OpenSubKey(subkey, true);
+        Microsoft.Win32.RegistryKey aimdir = root.OpenSubKey(subkey);
         if (aimdir != null) {
-            registData = aimdir.GetValue(name).ToString();
+            registData = aimdir.GetValue(name, string.Empty).ToString();
         }
         return registData;
     }
@@ -82,6 +82,9 @@ public class Regedit {
     /// <param name="name"></param>
     private void DeleteRegist(Microsoft.Win32.RegistryKey root, string subkey, string name) {
         Microsoft.Win32.RegistryKey aimdir = root.OpenSubKey(subkey, true);
+        if (aimdir == null) {
+            return;
+        }
         string[] subkeyNames;
         // Deletes the subkey called name together with all its children; it does not delete a
         // value.
@@ -101,7 +104,10 @@ public class Regedit {
     private bool IsRegistryExist(Microsoft.Win32.RegistryKey root, string subkey, string name) {
         bool _exist = false;
         string[] subkeyNames;
-        Microsoft.Win32.RegistryKey aimdir = root.OpenSubKey(subkey, true);
+        Microsoft.Win32.RegistryKey aimdir = root.OpenSubKey(subkey);
+        if (aimdir == null) {
+            return _exist;
+        }
         // Matches subkey names, not value names.
         subkeyNames = aimdir.GetSubKeyNames();
         foreach (string keyName in subkeyNames) {
