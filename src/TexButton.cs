@@ -34,9 +34,9 @@ public class TexButton : MonoSingleton<TexButton>{
                 lastUiRoot = ChangeTexFram.transform.FindChild(lastUiName).gameObject;
                 lastUiRoot.SetActive(false);
              
-                // A new panel is made only while fewer panels exist than parts. After that the
+                // A new panel is made only for a part that has none yet; otherwise the
                 // existing panel is looked up by name and shown.
-                if (texRootCount < MonoSingleton<SelectPart>.Instance.part.Count) {
+                if (ChangeTexFram.transform.FindChild(curUiName) == null) {
                     InstanceUIRoot();
                 } else {
                     curRoot = ChangeTexFram.transform.FindChild(curUiName).gameObject;
@@ -60,7 +60,7 @@ public class TexButton : MonoSingleton<TexButton>{
         uiRoot.transform.localPosition = Vector3.zero;
         uiRoot.transform.localScale = Vector3.one;
         uiRoot = GameObject.Find("UI Root(texture)(Clone)");
-        // Counts the panels created so far. It is compared with the part count above.
+        // Counts the panels created so far.
         texRootCount++;
         // This name must match buttonName + "ui", or the FindChild lookups in ChangeTex fail.
         uiRoot.name = MonoSingleton<SelectPart>.Instance.buttonName + "ui";
