@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
+using CS.Logic;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +17,7 @@ namespace Tests
             if (savedAccount)
             {
                 var code = new Code();
-                PlayerPrefs.SetString("account", code.StringToHexadecimal(code.StringToTwo("bob_secret")));
+                PlayerPrefs.SetString("account", code.StringToHexadecimal(code.StringToTwo("bob_my_secret")));
             }
             return s.Do("scene Login", "wait 6");
         }
@@ -56,6 +58,9 @@ namespace Tests
             {
                 Assert.Equal("账号或密码错误", s.Label(Page + "LabelDescribe"));
                 Assert.True(s.Active(Page + "InputUser"));
+                // The password is all that follows the account's underscore.
+                var login = Object.FindObjectOfType<RegisterSceneController>();
+                Assert.Equal("my_secret", typeof(RegisterSceneController).GetField("password", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login));
             }
         }
 

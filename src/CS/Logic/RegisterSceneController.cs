@@ -68,7 +68,7 @@ namespace CS.Logic
                     try
                     {
                         string account_local = ReadUserInfo(accountKey);
-                        string[] account_password = account_local.Split('_');
+                        string[] account_password = account_local.Split(new char[] { '_' }, 2);
 
                         account = account_password[0];
                         password = account_password[1];
