@@ -87,6 +87,11 @@ namespace Tests
                 s.Do("wait 60");
                 Assert.Equal(string.Empty, s.Label(v + "ButtonGetVerify/Back/LabelTime"));
                 Assert.True(s.Active(v + "ButtonGetVerify/Front"));
+                // A reply naming the account's phone: the page shows it masked and keeps the number to send.
+                typeof(RegisterSceneController).GetMethod("RegisterStatus", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(s.Find("Login").GetComponent<RegisterSceneController>(), new object[] { "3", "", "13912345678", s.Find(Page + "LabelDescribe").GetComponent<UILabel>() });
+                Assert.Equal("13****5678", s.Find(v + "InputTel").GetComponent<UIInput>().value);
+                Assert.Equal("13912345678", typeof(CS.UI.Login).GetField("tel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Find("Login").GetComponent<CS.UI.Login>()));
             }
         }
 

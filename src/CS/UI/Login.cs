@@ -143,8 +143,6 @@ namespace CS.UI
 
             verifyPage.SetActive(true);
 
-            this.tel = tel;
-
             if (tel != string.Empty)
             {            
                 inputTel.validation = UIInput.Validation.None;
@@ -156,6 +154,9 @@ namespace CS.UI
             {
                 inputTel.validation = UIInput.Validation.Integer;
             }
+
+            // Kept after the masked text is shown, whose onChange would store the mask as the number.
+            this.tel = tel;
         }
 
         private void ShowStartTime()
