@@ -70,6 +70,9 @@ public class SaveScheme:MonoBehaviour
 
         mInput.value = string.Empty;
 
+        // Hiding the box stops SaveWin, which would have cleared win.
+        win = false;
+
         gameObject.SetActive(false);
     }
     #endregion

@@ -55,6 +55,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ABoxClosedWithinASecondOfASaveSavesAgain()
+        {
+            using (Session s = TopBarTests.Main())
+            {
+                s.Do(TopBarTests.SaveAs("plan")).Do("click " + Box + "bgCollider").Do(TopBarTests.SaveAs("other"));
+                Assert.Equal("保存成功", s.Label(Box + "Prompt"));
+                Assert.True(File.Exists(Scheme("other")));
+            }
+        }
+
+        [Fact]
         public void F2_OpenListsTheSchemes_ARowBringsBackTheRoomItsProductsAndTextures()
         {
             using (Session s = Furnished())
