@@ -73,6 +73,21 @@ namespace Tests
                 s.Do("click " + Series + "/1", "frames 2");
                 Assert.Equal(4, s.Find(List).transform.childCount);
                 Assert.Equal(Color.black, s.Find(Series + "/1/Label").GetComponent<UILabel>().color);
+                // Another tab's series start unselected: its first button, reused, filters its list.
+                s.Do("click " + Series + "/1", "click " + Left + "ProduceType/Grid/window", "frames 2", "click " + Series + "/1", "frames 2");
+                Assert.Single(s.Find(List).GetComponentsInChildren<UITexture>());
+            }
+        }
+
+        [Fact]
+        public void AProductWithoutItsIconIsStillTheOneDragged()
+        {
+            using (Session s = Session.Built())
+            {
+                LoadProduceAndSeriousData.Instance().products.ProduceItemList[1].icon = "none";
+                s.Do(Session.Drop("product", 0, new Vector3(-1f, -1.4f, 0f))).Do(Session.Drop("product", 1, new Vector3(1f, -1.4f, 0f)));
+                Assert.Single(Placed("P001"));
+                Assert.Single(Placed("P002"));
             }
         }
 

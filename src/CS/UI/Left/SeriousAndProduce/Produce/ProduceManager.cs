@@ -59,11 +59,12 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                         wid = item.widget.GetComponent<UITexture>().width;
                     }
                 }
-                ProduceItem pi = item.widget.GetComponent<ProduceItem>();
-                if (pi != null)
-                {
-                    pi.SetItemData(loopItemData);
-                }
+            }
+            // The entry takes its product even without an icon, so a drag places this product.
+            ProduceItem pi = item.widget.GetComponent<ProduceItem>();
+            if (pi != null)
+            {
+                pi.SetItemData(loopItemData);
             }
         }
 

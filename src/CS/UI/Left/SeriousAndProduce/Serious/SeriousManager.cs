@@ -40,6 +40,8 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
             // button i shows tempList[i]. A null entry leaves its button with its previous name
             // and data.
             createSeriousItem(tempList.Count);
+            // Every button starts unselected below, so no button stays the current one.
+            currentItem = null;
             for (int i = 0; i < tempList.Count;i++ )
             {
                 if(seriousItemList.Count>i)
