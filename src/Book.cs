@@ -307,7 +307,7 @@ public class Book : MonoBehaviour
          
          if (currentPage == 0)
          {
-             SetHidePageButton(false, true);
+             SetHidePageButton(false, dir.Count > 1);
          }
 
          else if (currentPage == dir.Count - 1)
@@ -523,7 +523,7 @@ public class Book : MonoBehaviour
         else
         {
             this.uiTexture.transform.localScale = Vector3.one;
-            this.uiTexture.transform.localPosition = Vector3.one;
+            this.uiTexture.transform.localPosition = Vector3.zero;
 
             if (this.uiTexture.gameObject.GetComponent<UIDragDropItem>() != null)
                 this.uiTexture.gameObject.GetComponent<UIDragDropItem>().enabled = false;

@@ -102,10 +102,10 @@ public class Bookshelf : MonoBehaviour {
     /// <param name="bookDataObject">当前的book对象</param>
     private void  SetTex (BookDataObject bookDataObject)
     {		
-        uiTexture = NGUITools.AddWidget<UITexture>(grid.gameObject);
         Texture tex = SelectModel.Instance.LoadTexture(ProduceTypeEnum.book.ToString(), bookDataObject.coverName);
         if (tex != null)
         {
+            uiTexture = NGUITools.AddWidget<UITexture>(grid.gameObject);
             int w = bookDataObject.width;
             int h = bookDataObject.height;
             w = w > h ? w : w;
