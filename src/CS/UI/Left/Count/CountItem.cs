@@ -20,8 +20,6 @@ namespace CS.UI.Left.Count
             if (oldProduceItemData == null) { chargeBol = true; }
             else
             {
-                name = produceItemData.productID;
-
                 if (produceItemData.productID == oldProduceItemData.productID) { chargeBol = true; }
             }
 
@@ -45,6 +43,7 @@ namespace CS.UI.Left.Count
                     produceNum.text = messageStr;
 
                     oldProduceItemData = produceItemData;
+                    name = produceItemData.productID;
                 }
                 else
                 {

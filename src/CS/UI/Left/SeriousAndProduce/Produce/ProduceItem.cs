@@ -68,6 +68,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                     // Same collider as before, so nothing needs changing.
                     if (currTarget == hit.collider.gameObject) return;
                     else if (mate != null) { mate.color = Color.white; }
+                    currTarget = hit.collider.gameObject;
                 }
 
                 string tagStr = hit.collider.tag;
