@@ -140,6 +140,7 @@ public class RecordScenarioList {
             {
 				//重复了
                 Debug.Log("重复了，无法增加!!!");
+				isSame = 1;
 				return isSame;
             }
 		}

@@ -36,6 +36,8 @@ namespace CS.UI
 
         public void Begin()
         {
+            // A hide still pending from an earlier End would hide this new message.
+            StopAllCoroutines();
             Background.SetActive(true);
         }
 

@@ -8,8 +8,8 @@ namespace CS.jy
         private GameObject No;
         void Start()
         {
-            Yes = TransformHelper.FindChild(transform, "Yes").gameObject;
-            No = TransformHelper.FindChild(transform, "No").gameObject;
+            Yes = TransformHelper.FindChild(transform, "Yes")?.gameObject;
+            No = TransformHelper.FindChild(transform, "No")?.gameObject;
             // Each handler is wired only when its button exists under this object.
             if (Yes != null)
             {
