@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
+using CS.Logic;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +17,7 @@ namespace Tests
             if (savedAccount)
             {
                 var code = new Code();
-                PlayerPrefs.SetString("account", code.StringToHexadecimal(code.StringToTwo("bob_secret")));
+                PlayerPrefs.SetString("account", code.StringToHexadecimal(code.StringToTwo("bob_my_secret")));
             }
             return s.Do("scene Login", "wait 6");
         }
@@ -56,6 +58,9 @@ namespace Tests
             {
                 Assert.Equal("账号或密码错误", s.Label(Page + "LabelDescribe"));
                 Assert.True(s.Active(Page + "InputUser"));
+                // The password is all that follows the account's underscore.
+                var login = Object.FindObjectOfType<RegisterSceneController>();
+                Assert.Equal("my_secret", typeof(RegisterSceneController).GetField("password", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login));
             }
         }
 
@@ -82,6 +87,11 @@ namespace Tests
                 s.Do("wait 60");
                 Assert.Equal(string.Empty, s.Label(v + "ButtonGetVerify/Back/LabelTime"));
                 Assert.True(s.Active(v + "ButtonGetVerify/Front"));
+                // A reply naming the account's phone: the page shows it masked and keeps the number to send.
+                typeof(RegisterSceneController).GetMethod("RegisterStatus", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(s.Find("Login").GetComponent<RegisterSceneController>(), new object[] { "3", "", "13912345678", s.Find(Page + "LabelDescribe").GetComponent<UILabel>() });
+                Assert.Equal("13****5678", s.Find(v + "InputTel").GetComponent<UIInput>().value);
+                Assert.Equal("13912345678", typeof(CS.UI.Login).GetField("tel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Find("Login").GetComponent<CS.UI.Login>()));
             }
         }
 
