@@ -8,8 +8,9 @@ namespace CS.jy
         private GameObject No;
         void Start()
         {
-            Yes = TransformHelper.FindChild(transform, "Yes")?.gameObject;
-            No = TransformHelper.FindChild(transform, "No")?.gameObject;
+            Transform yes = TransformHelper.FindChild(transform, "Yes"), no = TransformHelper.FindChild(transform, "No");
+            Yes = yes != null ? yes.gameObject : null;
+            No = no != null ? no.gameObject : null;
             // Each handler is wired only when its button exists under this object.
             if (Yes != null)
             {
