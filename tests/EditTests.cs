@@ -348,5 +348,21 @@ namespace Tests
                 Assert.Equal(1.5f, door.transform.position.z, 4);
             }
         }
+
+        [Fact]
+        public void E2_ARoamDoorOnASideWallIsLiftedOutOfItsWallWhileDragged()
+        {
+            using (Session s = Session.Built(true))
+            {
+                GameObject door = Place(s, "window", 0, new Vector3(1600f, 540f, 0f), true);
+                Vector3 at = door.transform.position, q = Px(at);
+                Click(s, at);
+                s.Do(Cmd("mouse {0} {1}", q.x, q.y), "press", Cmd("mouse {0} {1}", q.x - 10, q.y));
+                // The right wall's door faces -x: it comes its depth (120 mm) into the room.
+                Assert.Equal(at.x - 0.12f, door.transform.position.x, 3);
+                s.Do("release", "frames 2");
+                Assert.Equal(at.x, door.transform.position.x, 3);
+            }
+        }
     }
 }

@@ -216,8 +216,8 @@ namespace CS.Drag
 
                     case DragDirection.wallFree:
 
-                        // Moves on the world x-y plane, so this suits walls that lie along x.
-                        target.transform.Translate(new Vector3(-InputTool.XDisOffset * moveSpeed, InputTool.YDisOffset * moveSpeed, 0), UnityEngine.Space.World);
+                        // Moves on the item's own x-y plane, the face of its wall.
+                        target.transform.Translate(new Vector3(-InputTool.XDisOffset * moveSpeed, InputTool.YDisOffset * moveSpeed, 0), UnityEngine.Space.Self);
 
                         break;
 
@@ -298,10 +298,10 @@ namespace CS.Drag
 
         IEnumerator Popup(ProduceItemData item)
         {
-            // Lifts the item forward by its scaled depth, for example meshSize.z 0.2 at scale 1.5
-            // gives 0.3. Reply moves it back by the same stored wide.
+            // Lifts the item out of its wall along its own forward by its scaled depth, for example
+            // meshSize.z 0.2 at scale 1.5 gives 0.3. Reply moves it back by the same stored wide.
             wide = item.meshSize.z * target.transform.lossyScale.z;
-            target.transform.Translate(Vector3.forward * wide, UnityEngine.Space.World);
+            target.transform.Translate(Vector3.forward * wide, UnityEngine.Space.Self);
             RidTarget();
             // Waits one frame so the moved transform is in place before the wall is recut.
             yield return null;
@@ -310,7 +310,7 @@ namespace CS.Drag
 
         IEnumerator Reply(ProduceItemData item)
         {
-            target.transform.Translate(Vector3.back * wide, UnityEngine.Space.World);
+            target.transform.Translate(Vector3.back * wide, UnityEngine.Space.Self);
             ReplyTarget();
             yield return null;
             scene.RestartBurrow(item.belongWall, item);
