@@ -364,5 +364,28 @@ namespace Tests
                 Assert.Equal(at.x, door.transform.position.x, 3);
             }
         }
+
+        [Fact]
+        public void E2_APressWithoutAMoveOnADoorOrLampIsNotCarriedToTheNextDrag()
+        {
+            using (Session s = Session.Built(true))
+            {
+                GameObject door = Place(s, "window", 0, new Vector3(1047.4f, 540f, 0f), true);
+                GameObject lamp = Place(s, "decoration", 0, new Vector3(0.5f, 1.2f, 0.5f));
+                GameObject desk = Place(s, "product", 0, new Vector3(-0.8f, -1.4f, -0.6f));
+                Transform box = desk.transform.Find("BoxCube");
+                foreach (GameObject item in new[] { door, lamp })
+                {
+                    // Selected, then pressed and let go on the spot.
+                    Click(s, item.transform.position);
+                    Click(s, item.transform.position);
+                    Click(s, desk.transform.position);
+                    Vector3 p = Px(desk.transform.position);
+                    s.Do(Cmd("drag {0} {1} {2} {1}", p.x, p.y, p.x + 20), "frames 2");
+                }
+                Assert.False(door.GetComponent<ItemData>().data.belongWall.GetComponent<WallInfo>().boxCube.Contains(box));
+                Assert.False(Object.FindObjectOfType<CS.Space.Info.CeilingInfo>().boxCube.Contains(box.gameObject));
+            }
+        }
     }
 }

@@ -129,6 +129,10 @@ namespace CS.Drag
                     burrow2D = false;
                     scene.RestartBurrow(data.belongWall, data);
                 }
+                // A press let go without moving never lifted the item, so its lift is not kept for
+                // the next drag.
+                isPopup = false;
+                ceilingIsPopup = false;
 
                 DetectionCollision(target);
                 currBox = null;
@@ -279,7 +283,7 @@ namespace CS.Drag
                 {
                     dir = DragDirection.wallFree;
                 }
-            }else if (data.modelType == ModelType.IMPLANT)
+            }else if (data.modelType == ModelType.IMPLANT && !data.isEdit)
             {
                 ceilingIsPopup = true;
             }
