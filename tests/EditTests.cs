@@ -387,5 +387,18 @@ namespace Tests
                 Assert.False(Object.FindObjectOfType<CS.Space.Info.CeilingInfo>().boxCube.Contains(box.gameObject));
             }
         }
+
+        [Fact]
+        public void E3_ASlowDragOfTheDialTurnsItInSteps()
+        {
+            using (Session s = Session.Built())
+            {
+                GameObject desk = Selected(s);
+                Vector3 c = UICamera.ScreenPointOf(s.Find(Fun + "Rotate/Vernier"));
+                // 2 pixels a frame at 50 from the centre: 2.3 degrees each, under half a step; 11.3 in all.
+                s.Do(Cmd("drag {0} {1} {0} {2}", c.x + 50, c.y, c.y + 10), "frames 1");
+                Assert.Equal(10f, desk.transform.eulerAngles.y, 2);
+            }
+        }
     }
 }

@@ -43,12 +43,15 @@ namespace CS.Drag
             {
                 endPoint = Input.mousePosition;
                 // Vectors are taken relative to the knob's screen centre so the angle between them
-                // is the swept rotation.
-                from = from - centerPoint;
+                // is the swept rotation. A sweep under half a step turns nothing and keeps its start
+                // point, so slow drags add up to a step.
                 to = endPoint - centerPoint;
-                float num = Angle_360(from, to);
+                float num = Angle_360(from - centerPoint, to);
                 SetRotation(num);
-                from = endPoint;
+                if (num != 0)
+                {
+                    from = endPoint;
+                }
             }
 		}
 
