@@ -74,7 +74,7 @@ public class ModelAstrict {
     {
         WallInfo item = wall.GetComponent<WallInfo>();
         float modelLength = (data.meshSize.x * Mathf.Abs(model.transform.lossyScale.x)) / 2;
-        float modelWidth = (data.meshSize.x * Mathf.Abs(model.transform.lossyScale.z)) / 2;
+        float modelWidth = (data.meshSize.z * Mathf.Abs(model.transform.lossyScale.z)) / 2;
         Line line = new Line();
         Vector3 leftV3 = item.wallPoint[3].position;
         Vector3 rightV3 = item.wallPoint[2].position;

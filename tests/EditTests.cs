@@ -400,5 +400,17 @@ namespace Tests
                 Assert.Equal(10f, desk.transform.eulerAngles.y, 2);
             }
         }
+
+        [Fact]
+        public void E2_APartitionDraggedThroughASideWallKeepsItsPlaceAlongIt()
+        {
+            using (Session s = Session.Built())
+            {
+                GameObject partition = Selected(s, 3);
+                Drag(s, partition.transform.position, new Vector3(2.3f, partition.transform.position.y, 1f));
+                // Edge-on to the right wall; only 100 mm thick along it, so 1 m in is clear of the corner.
+                Assert.Equal(1f, partition.transform.position.z, 3);
+            }
+        }
     }
 }
