@@ -170,11 +170,12 @@ public class DragSetScale:MonoBehaviour
         plane = CraetorMesh(polygon, DrawOrder.Up);
         plane2 = CreatorContourMesh(polygon, DrawOrder.Up, 0.03f);
 
+        // The root is recentred before the planes, built where the handles are, are parented to
+        // it, so they do not move with it. Each handle moves back to the midpoint of its edge, so
+        // it stays centred after a drag along one axis.
+        ButtonAdapt();
         plane.transform.parent = buttonRoot.transform;
         plane2.transform.parent = buttonRoot.transform;
-        // The root is recentred before the handles are reparented only by position. Each handle
-        // moves back to the midpoint of its edge, so it stays centred after a drag along one axis.
-        ButtonAdapt();
         
 
         SetBoxSize();

@@ -412,5 +412,21 @@ namespace Tests
                 Assert.Equal(1f, partition.transform.position.z, 3);
             }
         }
+
+        [Fact]
+        public void E8_TheCeilingAreaStaysBetweenTheHandlesAfterADrag()
+        {
+            using (Session s = Session.Built(true))
+            {
+                GameObject ceiling = Place(s, "environment", 0, new Vector3(0f, 1.2f, 0f));
+                Click(s, ceiling.transform.position, true);
+                s.Do("click " + RightMenu + "/Button_edit", "frames 2");
+                Transform[] handles = Object.FindObjectsOfType<CS.Drag.Drag>().Where(d => d.dragDir == DragDirection.leftRight).Select(d => d.transform).OrderBy(t => t.position.x).ToArray();
+                Drag(s, handles[1].position, handles[1].position - new Vector3(1f, 0f, 0f));
+                float middle = (handles[0].position.x + handles[1].position.x) / 2;
+                Assert.All(Object.FindObjectsOfType<MeshFilter>().Where(m => m.sharedMesh != null && m.sharedMesh.name == "vPlan" && m.transform.parent == handles[0].parent),
+                    m => Assert.Equal(middle, m.GetComponent<Renderer>().bounds.center.x, 3));
+            }
+        }
     }
 }
