@@ -41,13 +41,14 @@ public class PositionHelp {
         tran.localScale = oldScl;
 
         //设置子物体相对于父物体的偏移量  
+        // The centre was measured with the parent reset, so it is in the parent's own frame.
         foreach (Transform t in tran)
         {
-            t.position = t.position - b.center;
+            t.localPosition = t.localPosition - b.center;
         }
 
         //设置模型中心为几何中心  
-        tran.transform.position = b.center + tran.position;
+        tran.transform.position = tran.TransformPoint(b.center);
     }
     /// <summary>
     /// 获取四边形中心
