@@ -97,7 +97,7 @@ public static class TransformHelper
     /// <summary>
     /// 根据类型和名称查找对应子节点
     /// </summary>
-    public static void FinChildType<T>(Transform transform, T type, string name)
+    public static void FinChildType<T>(Transform transform, ref T type, string name)
     {
         type = FindChild(transform, name).GetComponent<T>();
     }
