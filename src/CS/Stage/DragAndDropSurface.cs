@@ -19,6 +19,8 @@ namespace CS.Stage
 				if(target)
 				{
 					GameObject showObj = NGUITools.AddChild(gameObject,target);
+					// AddChild places a copy of it, so the first instance is not left in the scene.
+					Destroy(target);
 					showObj.transform.localScale = Vector3.one;
 					Transform objectTransform = showObj.transform;
 					objectTransform.position = UICamera.lastHit.point;
