@@ -223,6 +223,11 @@ namespace CS.Drag
             if (target != null)
             {
                 CS.BRATALIN.Contours.Instance.No(target);
+                // As Cancle does, the old floor item's box collider goes off with its selection.
+                if (data.tag == SceneInfo.floorTag)
+                {
+                    boxCubu.GetComponent<MeshCollider>().enabled = false;
+                }
             }
             target = TransformHelper.FindDataParent(hit.collider.gameObject);
             // Assumes the data parent has a child named by the box name and an ItemData component;
