@@ -348,5 +348,85 @@ namespace Tests
                 Assert.Equal(1.5f, door.transform.position.z, 4);
             }
         }
+
+        [Fact]
+        public void E2_ARoamDoorOnASideWallIsLiftedOutOfItsWallWhileDragged()
+        {
+            using (Session s = Session.Built(true))
+            {
+                GameObject door = Place(s, "window", 0, new Vector3(1600f, 540f, 0f), true);
+                Vector3 at = door.transform.position, q = Px(at);
+                Click(s, at);
+                s.Do(Cmd("mouse {0} {1}", q.x, q.y), "press", Cmd("mouse {0} {1}", q.x - 10, q.y));
+                // The right wall's door faces -x: it comes its depth (120 mm) into the room.
+                Assert.Equal(at.x - 0.12f, door.transform.position.x, 3);
+                s.Do("release", "frames 2");
+                Assert.Equal(at.x, door.transform.position.x, 3);
+            }
+        }
+
+        [Fact]
+        public void E2_APressWithoutAMoveOnADoorOrLampIsNotCarriedToTheNextDrag()
+        {
+            using (Session s = Session.Built(true))
+            {
+                GameObject door = Place(s, "window", 0, new Vector3(1047.4f, 540f, 0f), true);
+                GameObject lamp = Place(s, "decoration", 0, new Vector3(0.5f, 1.2f, 0.5f));
+                GameObject desk = Place(s, "product", 0, new Vector3(-0.8f, -1.4f, -0.6f));
+                Transform box = desk.transform.Find("BoxCube");
+                foreach (GameObject item in new[] { door, lamp })
+                {
+                    // Selected, then pressed and let go on the spot.
+                    Click(s, item.transform.position);
+                    Click(s, item.transform.position);
+                    Click(s, desk.transform.position);
+                    Vector3 p = Px(desk.transform.position);
+                    s.Do(Cmd("drag {0} {1} {2} {1}", p.x, p.y, p.x + 20), "frames 2");
+                }
+                Assert.False(door.GetComponent<ItemData>().data.belongWall.GetComponent<WallInfo>().boxCube.Contains(box));
+                Assert.False(Object.FindObjectOfType<CS.Space.Info.CeilingInfo>().boxCube.Contains(box.gameObject));
+            }
+        }
+
+        [Fact]
+        public void E3_ASlowDragOfTheDialTurnsItInSteps()
+        {
+            using (Session s = Session.Built())
+            {
+                GameObject desk = Selected(s);
+                Vector3 c = UICamera.ScreenPointOf(s.Find(Fun + "Rotate/Vernier"));
+                // 2 pixels a frame at 50 from the centre: 2.3 degrees each, under half a step; 11.3 in all.
+                s.Do(Cmd("drag {0} {1} {0} {2}", c.x + 50, c.y, c.y + 10), "frames 1");
+                Assert.Equal(10f, desk.transform.eulerAngles.y, 2);
+            }
+        }
+
+        [Fact]
+        public void E2_APartitionDraggedThroughASideWallKeepsItsPlaceAlongIt()
+        {
+            using (Session s = Session.Built())
+            {
+                GameObject partition = Selected(s, 3);
+                Drag(s, partition.transform.position, new Vector3(2.3f, partition.transform.position.y, 1f));
+                // Edge-on to the right wall; only 100 mm thick along it, so 1 m in is clear of the corner.
+                Assert.Equal(1f, partition.transform.position.z, 3);
+            }
+        }
+
+        [Fact]
+        public void E8_TheCeilingAreaStaysBetweenTheHandlesAfterADrag()
+        {
+            using (Session s = Session.Built(true))
+            {
+                GameObject ceiling = Place(s, "environment", 0, new Vector3(0f, 1.2f, 0f));
+                Click(s, ceiling.transform.position, true);
+                s.Do("click " + RightMenu + "/Button_edit", "frames 2");
+                Transform[] handles = Object.FindObjectsOfType<CS.Drag.Drag>().Where(d => d.dragDir == DragDirection.leftRight).Select(d => d.transform).OrderBy(t => t.position.x).ToArray();
+                Drag(s, handles[1].position, handles[1].position - new Vector3(1f, 0f, 0f));
+                float middle = (handles[0].position.x + handles[1].position.x) / 2;
+                Assert.All(Object.FindObjectsOfType<MeshFilter>().Where(m => m.sharedMesh != null && m.sharedMesh.name == "vPlan" && m.transform.parent == handles[0].parent),
+                    m => Assert.Equal(middle, m.GetComponent<Renderer>().bounds.center.x, 3));
+            }
+        }
     }
 }
