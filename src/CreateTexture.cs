@@ -20,10 +20,8 @@ public class CreateTexture : MonoSingleton<CreateTexture>
 
     public void Load(GameObject gird, string buttonName)
     {
+        // LoadWWW makes the swatches once the download has finished.
         StartCoroutine(LoadWWW(SelectModel.Instance.path, gird, buttonName));
-        // LoadTexture runs right after the coroutine starts, before the download has finished, so
-        // it reads www as it stands then.
-        LoadTexture(gird, buttonName);
     }
 
     public void LoadTexture(GameObject gird, string buttonName)
@@ -136,9 +134,11 @@ public class CreateTexture : MonoSingleton<CreateTexture>
             // Entry 6 of the bundle tables is the texture bundle; the version lets the cache be
             // reused.
             www = WWW.LoadFromCacheOrDownload("http://" + VersionInfo.Instance.abPath[6],VersionInfo.Instance.abVersion[6]);
-            // The count is read before the download is yielded on.
-            wwwCount = www.assetBundle.GetAllAssetNames().Length;
             yield return www;
+            wwwCount = www.assetBundle.GetAllAssetNames().Length;
+            LoadTexture(gird, buttonName);
+            // The swatches come after the caller's relayout, so the grid lays them out again.
+            gird.GetComponent<UIGrid>().repositionNow = true;
         }
     }
 }
