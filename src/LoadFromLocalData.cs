@@ -181,25 +181,23 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 				MessageTool.LastingRemind((i+1) + "/" + AssetBundleName.Count + " ,正在加载资源,请耐心等待...");
 				// The one-second wait lets the progress message show before the load starts.
 				yield return new WaitForSeconds (1);
-				// The load is started without waiting, so the Clean call below runs while the
-				// bundle is still loading.
-				StartCoroutine(this.Load(path + AssetBundleName[i], version));
+				// The load is waited for, so the Clean call below frees the loaded bundle.
+				yield return StartCoroutine(this.Load(path + AssetBundleName[i], version));
 				Clean();
 				needUpdate ++;
 			} 			
-
-			// Setup finishes only once the last bundle in the list is cached, checked on every
-			// pass of the loop.
-			if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
-				if (needUpdate > 0){
-					MessageTool.LastingRemind ("加载完成");
-					MessageTool.End (1);
-				}
-				LoadProduceAndSeriousData.Instance ().loadData ();	
-				yield return null;	
-				ProduceTypeManager.Instance.SetDefaultButton(ProduceTypeEnum.window);
-		 	}
 		}
+
+		// Setup finishes once, after the loop, if the last bundle in the list is cached.
+		if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
+			if (needUpdate > 0){
+				MessageTool.LastingRemind ("加载完成");
+				MessageTool.End (1);
+			}
+			LoadProduceAndSeriousData.Instance ().loadData ();	
+			yield return null;	
+			ProduceTypeManager.Instance.SetDefaultButton(ProduceTypeEnum.window);
+	 	}
 
 	}
 	

@@ -128,19 +128,19 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
                 MessageTool.Begin();
                 MessageTool.LastingRemind((i + 1) + "/" + AssetBundleName.Count + " ,正在加载资源,请耐心等待...");
                 yield return new WaitForSeconds(1f);
-                StartCoroutine(Load(path + AssetBundleName[i], version));
+                yield return StartCoroutine(Load(path + AssetBundleName[i], version));
                 Clean();
                 needUpdate++;
             }
-            if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
-                if (needUpdate > 0) {
-                    MessageTool.LastingRemind("加载完成");
-                    MessageTool.End(1f);
-                }
-                LoadProduceAndSeriousData.Instance().loadData();
-                yield return null;
-               MonoSingleton<ProduceTypeManager>.Instance.SetDefaultButton(ProduceTypeEnum.window);
+        }
+        if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
+            if (needUpdate > 0) {
+                MessageTool.LastingRemind("加载完成");
+                MessageTool.End(1f);
             }
+            LoadProduceAndSeriousData.Instance().loadData();
+            yield return null;
+           MonoSingleton<ProduceTypeManager>.Instance.SetDefaultButton(ProduceTypeEnum.window);
         }
     }
 

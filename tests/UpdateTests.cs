@@ -14,6 +14,7 @@ namespace Tests
     public class UpdateTests
     {
         const string WindowTab = "UI Root/MainRoot/Left/ProduceType/Grid/window/select";
+        const string ProductTab = "UI Root/MainRoot/Left/ProduceType/Grid/product";
         const string Lasting = "UI Root/warningMessage/LastingRemind/LastingLabel";
         const string Names = "window-environment-product-decoration-model-book-texture";
         static readonly string Produce = Path.Combine(World.Root, "Assets", "Resources", "data", "produce.xml");
@@ -104,6 +105,15 @@ namespace Tests
                 LoadFromLocalData.Instance.StartCoroutine(LoadFromLocalData.Instance.LoadAll());
                 s.Do("wait 8");
                 Assert.True(s.Active(WindowTab));
+                // With its bundles cached, each LoadAll opens the window tab once: a tab picked just after stays.
+                LoadFromLocalData.Instance.StartCoroutine(LoadFromLocalData.Instance.LoadAll());
+                s.Do("frames 2", "click " + ProductTab, "frames 8");
+                Assert.True(s.Active(ProductTab + "/select"));
+                LoadLocalData.Instance.StartCoroutine(LoadLocalData.Instance.LoadAll());
+                s.Do("wait 8");
+                LoadLocalData.Instance.StartCoroutine(LoadLocalData.Instance.LoadAll());
+                s.Do("frames 2", "click " + ProductTab, "frames 8");
+                Assert.True(s.Active(ProductTab + "/select"));
                 GameObject[] desk = LoadFromLocalData.Instance.InstanModel(new ProduceItemData { produceType = "product", model = "desk01" });
                 Assert.Equal("BoxCube", desk[1].name);
                 Assert.Equal(new Vector3(1.4f, 0.7f, 0.75f), desk[1].GetComponent<MeshFilter>().sharedMesh.bounds.size);
