@@ -282,8 +282,7 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 	/// </param>
 	public void ChangeModelTex(GameObject model, ProduceItemData itemData) {
 		if (itemData.textList.Count > 0) {
-			// Reads from gameObj, the last instantiated model, not from the model parameter.
-			Transform[] tran = gameObj.GetComponentsInChildren<Transform> ();
+			Transform[] tran = model.GetComponentsInChildren<Transform> ();
 			// textList maps a child object name to a texture name in the texture bundle.
 			foreach (KeyValuePair<string, string> kvp in itemData.textList) {
 				string key = kvp.Key;

@@ -196,7 +196,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
     public void ChangeModelTex(GameObject model, ProduceItemData itemData) {
         if (itemData.textList.Count > 0)
         {
-            Transform[] transforms = gameObj.GetComponentsInChildren<Transform>();
+            Transform[] transforms = model.GetComponentsInChildren<Transform>();
             foreach (KeyValuePair<string, string> kv in itemData.textList)
             {
                 string partURL = kv.Key;

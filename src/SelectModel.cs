@@ -316,7 +316,7 @@ public class SelectModel : MonoSingleton<SelectModel> {
 	/// </param>
 	public void ChangeModelTex(GameObject model, ProduceItemData itemData) {
 		if (itemData.textList.Count > 0) {
-			Transform[] tran = gameObj.GetComponentsInChildren<Transform> ();
+			Transform[] tran = model.GetComponentsInChildren<Transform> ();
 			foreach (KeyValuePair<string, string> kvp in itemData.textList) {
 				string key = kvp.Key;
 				string value = kvp.Value;

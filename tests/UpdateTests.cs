@@ -133,6 +133,30 @@ namespace Tests
         }
 
         [Fact]
+        public void B4_LoadersTextureTheModelGiven()
+        {
+            using (Session s = Session.Updated())
+            {
+                var desk = new ProduceItemData { produceType = "product", model = "desk01" };
+                desk.textList["wood_zm_01"] = "wood_zm_walnut";
+                GameObject first = SelectModel.Instance.InstanModel(desk)[0];
+                SelectModel.Instance.InstanModel(desk);
+                SelectModel.Instance.ChangeModelTex(first, desk);
+                Assert.Equal("wood_zm_walnut", Top(first));
+                first = LoadLocalData.Instance.InstanModel(desk)[0];
+                LoadLocalData.Instance.InstanModel(desk);
+                LoadLocalData.Instance.ChangeModelTex(first, desk);
+                Assert.Equal("wood_zm_walnut", Top(first));
+                first = LoadFromLocalData.Instance.InstanModel(desk)[0];
+                LoadFromLocalData.Instance.InstanModel(desk);
+                LoadFromLocalData.Instance.ChangeModelTex(first, desk);
+                Assert.Equal("wood_zm_walnut", Top(first));
+            }
+        }
+
+        static string Top(GameObject desk) { return desk.transform.Find("wood_zm_01").GetComponent<Renderer>().material.mainTexture?.name; }
+
+        [Fact]
         public void B4_TheEditorVersionStampChangesTheServersAnswer()
         {
             using (var s = new Session())
