@@ -77,10 +77,12 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 	//Unpack the produce's asset bundle by type.
 	public void Unpack(ProduceTypeEnum type) {
 
-		// A bundle already opened by CreateTexture is adopted as the texture bundle, so later
-		// texture lookups reuse it instead of downloading again.
+		// A bundle already opened by CreateTexture is adopted as the texture bundle, once the bundle
+		// held so far is unloaded, so later texture lookups reuse it instead of downloading again.
 		if(CreateTexture.Instance.www != null && CreateTexture.Instance.www.assetBundle != null){
-			
+			if(www != null && www != CreateTexture.Instance.www) {
+				this.Clean();
+			}
 			currentEnum = ProduceTypeEnum.texture;
 			
 			www = CreateTexture.Instance.www;

@@ -60,6 +60,9 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
     public void Unpack(ProduceTypeEnum type) {
       
         if (CreateTexture.Instance.www != null && CreateTexture.Instance.www.assetBundle != null) {
+            if (www != null && www != CreateTexture.Instance.www) {
+                Clean();
+            }
             currentEnum = ProduceTypeEnum.texture;
             www = CreateTexture.Instance.www;
         }

@@ -56,9 +56,12 @@ public class SelectModel : MonoSingleton<SelectModel> {
 	//Unpack the produce's asset bundle by type.
 	public void Unpack(ProduceTypeEnum type) {
 
-		// A bundle already opened by CreateTexture is adopted as the texture bundle.
+		// A bundle already opened by CreateTexture is adopted as the texture bundle, once the bundle
+		// held so far is unloaded.
 		if(CreateTexture.Instance.www != null && CreateTexture.Instance.www.assetBundle != null){
-			
+			if(www != null && www != CreateTexture.Instance.www) {
+				Clean();
+			}
 			currentEnum = ProduceTypeEnum.texture;
 			
 			www = CreateTexture.Instance.www;

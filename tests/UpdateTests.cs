@@ -133,7 +133,7 @@ namespace Tests
         }
 
         [Fact]
-        public void B4_LoadersTextureTheModelGiven()
+        public void B4_LoadersTextureTheModelGiven_AndUnloadTheirBundleBeforeTakingTheSwatchesOne()
         {
             using (Session s = Session.Updated())
             {
@@ -151,6 +151,13 @@ namespace Tests
                 LoadFromLocalData.Instance.InstanModel(desk);
                 LoadFromLocalData.Instance.ChangeModelTex(first, desk);
                 Assert.Equal("wood_zm_walnut", Top(first));
+                // A door's bundle held while the part swatches load the texture bundle.
+                LoadLocalData.Instance.InstanModel(new ProduceItemData { produceType = "window", model = "door01" });
+                AssetBundle doors = LoadLocalData.Instance.www.assetBundle;
+                CreateTexture.Instance.Load(new GameObject("Swatches", typeof(UIGrid)), "wood_zm_010");
+                s.Do("frames 1");
+                LoadLocalData.Instance.InstanModel(desk);
+                Assert.True(doors == null);
             }
         }
 
