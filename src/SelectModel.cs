@@ -35,8 +35,6 @@ public class SelectModel : MonoSingleton<SelectModel> {
 	
 	private int updateIndex;
 
-	private string abName;
-	
 	private bool loodOkBol;
 	void Awake() {
 		ver = VersionInfo.Instance;
@@ -417,7 +415,7 @@ public class SelectModel : MonoSingleton<SelectModel> {
 		if (!Caching.IsVersionCached(ver.abPath[currentPackageIndex], ver.abVersion[currentPackageIndex])) {
 			// Takes path segment 5 as the bundle name, so abPath must keep a fixed depth, such as
 			// host/a/b/c/d/name.unity3d.
-			abName = (ver.abPath[currentPackageIndex].Split ('/'))[5].Replace(".unity3d", string.Empty);
+			string abName = (ver.abPath[currentPackageIndex].Split ('/'))[5].Replace(".unity3d", string.Empty);
 			StartCoroutine(LoadFirst(ver.abPath[currentPackageIndex], ver.abVersion[currentPackageIndex]));
 			
 			yield return new WaitForSeconds(0.5f);
