@@ -51,7 +51,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
 #if UNITY_IPHONE
         path = Application.dataPath + "/Raw/iOS/";
 #elif UNITY_ANDROID   
-		path = Application.dataPath + "!assets !/StreamingAssets/";
+		path = "jar:file://" + Application.dataPath + "!/assets/";
 #else    
         path = "file:///" + Application.dataPath + "/StreamingAssets/";
 #endif
