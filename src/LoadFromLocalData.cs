@@ -77,10 +77,12 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 	//Unpack the produce's asset bundle by type.
 	public void Unpack(ProduceTypeEnum type) {
 
-		// A bundle already opened by CreateTexture is adopted as the texture bundle, so later
-		// texture lookups reuse it instead of downloading again.
+		// A bundle already opened by CreateTexture is adopted as the texture bundle, once the bundle
+		// held so far is unloaded, so later texture lookups reuse it instead of downloading again.
 		if(CreateTexture.Instance.www != null && CreateTexture.Instance.www.assetBundle != null){
-			
+			if(www != null && www != CreateTexture.Instance.www) {
+				this.Clean();
+			}
 			currentEnum = ProduceTypeEnum.texture;
 			
 			www = CreateTexture.Instance.www;
@@ -181,25 +183,23 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 				MessageTool.LastingRemind((i+1) + "/" + AssetBundleName.Count + " ,正在加载资源,请耐心等待...");
 				// The one-second wait lets the progress message show before the load starts.
 				yield return new WaitForSeconds (1);
-				// The load is started without waiting, so the Clean call below runs while the
-				// bundle is still loading.
-				StartCoroutine(this.Load(path + AssetBundleName[i], version));
+				// The load is waited for, so the Clean call below frees the loaded bundle.
+				yield return StartCoroutine(this.Load(path + AssetBundleName[i], version));
 				Clean();
 				needUpdate ++;
 			} 			
-
-			// Setup finishes only once the last bundle in the list is cached, checked on every
-			// pass of the loop.
-			if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
-				if (needUpdate > 0){
-					MessageTool.LastingRemind ("加载完成");
-					MessageTool.End (1);
-				}
-				LoadProduceAndSeriousData.Instance ().loadData ();	
-				yield return null;	
-				ProduceTypeManager.Instance.SetDefaultButton(ProduceTypeEnum.window);
-		 	}
 		}
+
+		// Setup finishes once, after the loop, if the last bundle in the list is cached.
+		if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
+			if (needUpdate > 0){
+				MessageTool.LastingRemind ("加载完成");
+				MessageTool.End (1);
+			}
+			LoadProduceAndSeriousData.Instance ().loadData ();	
+			yield return null;	
+			ProduceTypeManager.Instance.SetDefaultButton(ProduceTypeEnum.window);
+	 	}
 
 	}
 	
@@ -284,8 +284,7 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 	/// </param>
 	public void ChangeModelTex(GameObject model, ProduceItemData itemData) {
 		if (itemData.textList.Count > 0) {
-			// Reads from gameObj, the last instantiated model, not from the model parameter.
-			Transform[] tran = gameObj.GetComponentsInChildren<Transform> ();
+			Transform[] tran = model.GetComponentsInChildren<Transform> ();
 			// textList maps a child object name to a texture name in the texture bundle.
 			foreach (KeyValuePair<string, string> kvp in itemData.textList) {
 				string key = kvp.Key;

@@ -51,7 +51,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
 #if UNITY_IPHONE
         path = Application.dataPath + "/Raw/iOS/";
 #elif UNITY_ANDROID   
-		path = Application.dataPath + "!assets !/StreamingAssets/";
+		path = "jar:file://" + Application.dataPath + "!/assets/";
 #else    
         path = "file:///" + Application.dataPath + "/StreamingAssets/";
 #endif
@@ -60,6 +60,9 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
     public void Unpack(ProduceTypeEnum type) {
       
         if (CreateTexture.Instance.www != null && CreateTexture.Instance.www.assetBundle != null) {
+            if (www != null && www != CreateTexture.Instance.www) {
+                Clean();
+            }
             currentEnum = ProduceTypeEnum.texture;
             www = CreateTexture.Instance.www;
         }
@@ -128,19 +131,19 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
                 MessageTool.Begin();
                 MessageTool.LastingRemind((i + 1) + "/" + AssetBundleName.Count + " ,正在加载资源,请耐心等待...");
                 yield return new WaitForSeconds(1f);
-                StartCoroutine(Load(path + AssetBundleName[i], version));
+                yield return StartCoroutine(Load(path + AssetBundleName[i], version));
                 Clean();
                 needUpdate++;
             }
-            if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
-                if (needUpdate > 0) {
-                    MessageTool.LastingRemind("加载完成");
-                    MessageTool.End(1f);
-                }
-                LoadProduceAndSeriousData.Instance().loadData();
-                yield return null;
-               MonoSingleton<ProduceTypeManager>.Instance.SetDefaultButton(ProduceTypeEnum.window);
+        }
+        if (Caching.IsVersionCached(path + AssetBundleName[AssetBundleName.Count - 1], version)) {
+            if (needUpdate > 0) {
+                MessageTool.LastingRemind("加载完成");
+                MessageTool.End(1f);
             }
+            LoadProduceAndSeriousData.Instance().loadData();
+            yield return null;
+           MonoSingleton<ProduceTypeManager>.Instance.SetDefaultButton(ProduceTypeEnum.window);
         }
     }
 
@@ -196,7 +199,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
     public void ChangeModelTex(GameObject model, ProduceItemData itemData) {
         if (itemData.textList.Count > 0)
         {
-            Transform[] transforms = gameObj.GetComponentsInChildren<Transform>();
+            Transform[] transforms = model.GetComponentsInChildren<Transform>();
             foreach (KeyValuePair<string, string> kv in itemData.textList)
             {
                 string partURL = kv.Key;

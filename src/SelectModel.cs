@@ -35,8 +35,6 @@ public class SelectModel : MonoSingleton<SelectModel> {
 	
 	private int updateIndex;
 
-	private string abName;
-	
 	private bool loodOkBol;
 	void Awake() {
 		ver = VersionInfo.Instance;
@@ -56,9 +54,12 @@ public class SelectModel : MonoSingleton<SelectModel> {
 	//Unpack the produce's asset bundle by type.
 	public void Unpack(ProduceTypeEnum type) {
 
-		// A bundle already opened by CreateTexture is adopted as the texture bundle.
+		// A bundle already opened by CreateTexture is adopted as the texture bundle, once the bundle
+		// held so far is unloaded.
 		if(CreateTexture.Instance.www != null && CreateTexture.Instance.www.assetBundle != null){
-			
+			if(www != null && www != CreateTexture.Instance.www) {
+				Clean();
+			}
 			currentEnum = ProduceTypeEnum.texture;
 			
 			www = CreateTexture.Instance.www;
@@ -316,7 +317,7 @@ public class SelectModel : MonoSingleton<SelectModel> {
 	/// </param>
 	public void ChangeModelTex(GameObject model, ProduceItemData itemData) {
 		if (itemData.textList.Count > 0) {
-			Transform[] tran = gameObj.GetComponentsInChildren<Transform> ();
+			Transform[] tran = model.GetComponentsInChildren<Transform> ();
 			foreach (KeyValuePair<string, string> kvp in itemData.textList) {
 				string key = kvp.Key;
 				string value = kvp.Value;
@@ -414,7 +415,7 @@ public class SelectModel : MonoSingleton<SelectModel> {
 		if (!Caching.IsVersionCached(ver.abPath[currentPackageIndex], ver.abVersion[currentPackageIndex])) {
 			// Takes path segment 5 as the bundle name, so abPath must keep a fixed depth, such as
 			// host/a/b/c/d/name.unity3d.
-			abName = (ver.abPath[currentPackageIndex].Split ('/'))[5].Replace(".unity3d", string.Empty);
+			string abName = (ver.abPath[currentPackageIndex].Split ('/'))[5].Replace(".unity3d", string.Empty);
 			StartCoroutine(LoadFirst(ver.abPath[currentPackageIndex], ver.abVersion[currentPackageIndex]));
 			
 			yield return new WaitForSeconds(0.5f);

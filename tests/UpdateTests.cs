@@ -14,6 +14,7 @@ namespace Tests
     public class UpdateTests
     {
         const string WindowTab = "UI Root/MainRoot/Left/ProduceType/Grid/window/select";
+        const string ProductTab = "UI Root/MainRoot/Left/ProduceType/Grid/product";
         const string Lasting = "UI Root/warningMessage/LastingRemind/LastingLabel";
         const string Names = "window-environment-product-decoration-model-book-texture";
         static readonly string Produce = Path.Combine(World.Root, "Assets", "Resources", "data", "produce.xml");
@@ -109,6 +110,15 @@ namespace Tests
                 LoadFromLocalData.Instance.StartCoroutine(LoadFromLocalData.Instance.LoadAll());
                 s.Do("wait 8");
                 Assert.True(s.Active(WindowTab));
+                // With its bundles cached, each LoadAll opens the window tab once: a tab picked just after stays.
+                LoadFromLocalData.Instance.StartCoroutine(LoadFromLocalData.Instance.LoadAll());
+                s.Do("frames 2", "click " + ProductTab, "frames 8");
+                Assert.True(s.Active(ProductTab + "/select"));
+                LoadLocalData.Instance.StartCoroutine(LoadLocalData.Instance.LoadAll());
+                s.Do("wait 8");
+                LoadLocalData.Instance.StartCoroutine(LoadLocalData.Instance.LoadAll());
+                s.Do("frames 2", "click " + ProductTab, "frames 8");
+                Assert.True(s.Active(ProductTab + "/select"));
                 GameObject[] desk = LoadFromLocalData.Instance.InstanModel(new ProduceItemData { produceType = "product", model = "desk01" });
                 Assert.Equal("BoxCube", desk[1].name);
                 Assert.Equal(new Vector3(1.4f, 0.7f, 0.75f), desk[1].GetComponent<MeshFilter>().sharedMesh.bounds.size);
@@ -126,6 +136,37 @@ namespace Tests
                 ClearAll.ClearUnUsed();
             }
         }
+
+        [Fact]
+        public void B4_LoadersTextureTheModelGiven_AndUnloadTheirBundleBeforeTakingTheSwatchesOne()
+        {
+            using (Session s = Session.Updated())
+            {
+                var desk = new ProduceItemData { produceType = "product", model = "desk01" };
+                desk.textList["wood_zm_01"] = "wood_zm_walnut";
+                GameObject first = SelectModel.Instance.InstanModel(desk)[0];
+                SelectModel.Instance.InstanModel(desk);
+                SelectModel.Instance.ChangeModelTex(first, desk);
+                Assert.Equal("wood_zm_walnut", Top(first));
+                first = LoadLocalData.Instance.InstanModel(desk)[0];
+                LoadLocalData.Instance.InstanModel(desk);
+                LoadLocalData.Instance.ChangeModelTex(first, desk);
+                Assert.Equal("wood_zm_walnut", Top(first));
+                first = LoadFromLocalData.Instance.InstanModel(desk)[0];
+                LoadFromLocalData.Instance.InstanModel(desk);
+                LoadFromLocalData.Instance.ChangeModelTex(first, desk);
+                Assert.Equal("wood_zm_walnut", Top(first));
+                // A door's bundle held while the part swatches load the texture bundle.
+                LoadLocalData.Instance.InstanModel(new ProduceItemData { produceType = "window", model = "door01" });
+                AssetBundle doors = LoadLocalData.Instance.www.assetBundle;
+                CreateTexture.Instance.Load(new GameObject("Swatches", typeof(UIGrid)), "wood_zm_010");
+                s.Do("frames 1");
+                LoadLocalData.Instance.InstanModel(desk);
+                Assert.True(doors == null);
+            }
+        }
+
+        static string Top(GameObject desk) { return desk.transform.Find("wood_zm_01").GetComponent<Renderer>().material.mainTexture?.name; }
 
         [Fact]
         public void B4_TheEditorVersionStampChangesTheServersAnswer()
