@@ -244,6 +244,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ClickingTheSelectedModeAgainKeepsItsOutline_ATemplateStillCompletes()
+        {
+            using (Session s = Drawing())
+            {
+                s.Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 4000", "type " + Window + "widthText 3000",
+                    "click " + Window + "SureButton", "click " + Menu + "Left/DrawByParameter", "click " + Menu + "Right/Complete", "frames 2");
+                Assert.Equal(4, s.Find("Room").GetComponentsInChildren<WallInfo>().Length);
+                s.Do(Session.OpenDraw).Do("click " + Menu + "Left/DrawByMode", "click " + Picker + "Grid/方形", "frames 2",
+                    "click " + Picker + "PanelSpace/Grid2/rect5x4", "frames 2");
+                Assert.False(s.Active("UI Root/DrawWallScene(Clone)"));
+                Near(new Vector3(4.76f, 0, 3.76f), Box(s, "Room/Floor").size);
+            }
+        }
+
+        [Fact]
         public void OrbitingToACornerHidesOnlyTheTwoNearWalls()
         {
             using (Session s = Session.Built())

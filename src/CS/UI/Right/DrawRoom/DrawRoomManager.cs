@@ -190,15 +190,16 @@ namespace CS.UI.Right.DrawRoom
         }
         private void ClickGameObj(GameObject go)
         {
+            // The mode already selected keeps its flag, its outline and the room's data.
+            if (currentType == go)
+            {
+                return;
+            }
             //全局的变量，没有设置在此时 可能被上次的还原
             isDrawByMode = false;
             SpaceData.Instance.Reset();
             ModelDataReadAndWrite.Instance.fileName = string.Empty;
 
-            if (currentType == go)
-            {
-                return;
-            }
             resetDrawRoom();
             if (currentType != null && currentType.transform.FindChild("select") != null)
             {
