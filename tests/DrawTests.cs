@@ -2,6 +2,7 @@ using System.Linq;
 using CS.Cameras;
 using CS.CreateSpace.Space;
 using CS.Data.SpaceData;
+using CS.UI.Right.LookType;
 using UnityEngine;
 using Xunit;
 
@@ -255,6 +256,16 @@ namespace Tests
                     "click " + Picker + "PanelSpace/Grid2/rect5x4", "frames 2");
                 Assert.False(s.Active("UI Root/DrawWallScene(Clone)"));
                 Near(new Vector3(4.76f, 0, 3.76f), Box(s, "Room/Floor").size);
+            }
+        }
+
+        [Fact]
+        public void TwoDWithoutAnOutlineShowsThePlanView()
+        {
+            using (Session s = Session.Updated())
+            {
+                LookTypeSwitch.Instance.setDefaultLookType("2D");
+                Assert.True(Camera.main.orthographic && s.Active(Switch + "2D/select"));
             }
         }
 

@@ -389,6 +389,11 @@ namespace CS.UI.Right.LookType
 					clickTypeSwitchButton(go);	
 				}
 				
+				// Without an outline of three points there is no width and length to judge.
+				if(SpaceData.Instance.Point3.Count < 3)
+				{
+					return;
+				}
 				//判断宽度和长度
 				float h_1 = Vector3.Distance(SpaceData.Instance.Point3[0],SpaceData.Instance.Point3[1]);
 				float h_2 = Vector3.Distance(SpaceData.Instance.Point3[1],SpaceData.Instance.Point3[2]);
