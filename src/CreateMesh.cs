@@ -355,8 +355,9 @@ class CreateMesh : SpaceManager
         if (ceilingMate == null)
         {
             // Accessing .material gives this renderer its own material instance, so the colour
-            // change does not reach other objects.
-            ceilingMate = GameObject.FindGameObjectWithTag(SceneInfo.ceilingTag).GetComponent<MeshRenderer>().material;
+            // change does not reach other objects. The visible ceiling is the one its CeilingInfo
+            // names: the transparent top slab carries the ceiling tag too.
+            ceilingMate = GameObject.FindObjectOfType<CS.Space.Info.CeilingInfo>().ceiling.GetComponent<MeshRenderer>().material;
             ceilingMate.color = new Color(255f / 255f, 255f / 255f, 255f / 255f);
         }
         if (data == null) return;
@@ -458,6 +459,8 @@ class CreateMesh : SpaceManager
         {
             GameObject.Destroy(root);
         }
+        // The ceiling's material went with it; the next room's ceiling gives its own.
+        ceilingMate = null;
         WallInsidePoint.Clear();
     }
 }

@@ -270,6 +270,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondRoomsCeilingTakesTheCeilingMaterial()
+        {
+            using (Session s = Session.Built().Do(Session.OpenDraw).Do(Session.DrawByParameters))
+            {
+                Material ceiling = s.Find("Room/CeilingRoot/Ceiling").GetComponent<Renderer>().material;
+                Assert.Same(CreateSpaces.Instance.spaceMan.GetCeilingMaterial(), ceiling);
+                Assert.NotNull(ceiling.mainTexture);
+            }
+        }
+
+        [Fact]
         public void OrbitingToACornerHidesOnlyTheTwoNearWalls()
         {
             using (Session s = Session.Built())

@@ -115,7 +115,7 @@ namespace CS.CreateSpace.Space
             RoomInfo.instance.Length = GetRoomLength(spaceInsidePoint, 'x');
             RoomInfo.instance.Width = GetRoomLength(spaceInsidePoint, 'z');
             RoomInfo.instance.FloorHigth = GameObject.FindGameObjectWithTag(SceneInfo.floorTag).transform.position.y;
-            RoomInfo.instance.CeilingHigth = GameObject.FindGameObjectWithTag(SceneInfo.ceilingTag).transform.position.y;
+            RoomInfo.instance.CeilingHigth = Object.FindObjectOfType<CeilingInfo>().ceiling.transform.position.y;
         }
         #region MyRegion
 
@@ -536,7 +536,7 @@ namespace CS.CreateSpace.Space
             PositionHelp.AddLayerAll(go.transform, SceneInfo.ceilingLayer);
             go.transform.parent = RoomInfo.instance.Root.transform;
             TransParentCubeMaterial.GetComponent<MeshRenderer>().material = CommentData.Instance.cubeTransparency;
-            Vector3 currCeilingPos = GameObject.FindGameObjectWithTag(SceneInfo.ceilingTag).transform.position;
+            Vector3 currCeilingPos = Object.FindObjectOfType<CeilingInfo>().ceiling.transform.position;
             if (data.produceType == "environment")
             {
                 // An environment ceiling model is centred on the origin in X and Z and shrunk only
