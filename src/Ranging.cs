@@ -151,6 +151,7 @@ public class Ranging : MonoBehaviour
             disTest2.GetComponent<UILabel>().text = string.Empty;
             disTest3.GetComponent<UILabel>().text = string.Empty;
             isDraw = false;
+            isMove = false;
             rangeBG = true;
             sprite.SetActive(false);
             LookTypeSwitch.Instance.SetCameraMove(true);

@@ -182,6 +182,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ScrollingWhileMeasuringDropsTheMeasurement_TheNextClickStartsAnew()
+        {
+            using (Session s = Room())
+            {
+                s.Do("click " + Bar + "RangingButton", "mouse 720 400", "press", "release", "mouse 900 400", "wheel 0.5", "mouse 1200 403", "press", "release");
+                Assert.Equal("", s.Label("UI Root/MainRoot/Ranging1"));
+            }
+        }
+
+        [Fact]
         public void F9_BookCatalogueShelfPagesAndBack()
         {
             using (Session s = Room())
