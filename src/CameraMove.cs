@@ -3,7 +3,7 @@ using UnityEngine;
 public class CameraMove:MonoBehaviour
 {
 	public float cameraMoveSpeed=0.2f;
-    float moveDistance=Camera.main.orthographicSize;
+    float moveDistance;
     float CamDistance;
     public float distanceR;
     GameObject room;
@@ -20,6 +20,7 @@ public class CameraMove:MonoBehaviour
     void Start()
     {
         room = GameObject.Find("Room");
+        moveDistance = Camera.main.orthographicSize;
 
         Vector3 origin = Vector3.zero;
 

@@ -11,15 +11,17 @@ public class PlaneMove : MonoBehaviour
     float x;
     float y;
     float speed = 0.5f;
-    /// <summary>
-    /// Field initialisers run when the object is built, where reading Input is not allowed in
-    /// Unity.
-    /// </summary>
-    float distance2D = Input.GetAxis("Mouse ScrollWheel") * 20;
+    float distance2D;
 
     #endregion
 
     #region 系统方法
+
+    void Awake()
+    {
+        // Input may not be read while the object is built, so the wheel is read here.
+        distance2D = Input.GetAxis("Mouse ScrollWheel") * 20;
+    }
 
     void OnGUI()
     {

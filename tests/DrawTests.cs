@@ -183,6 +183,8 @@ namespace Tests
                 mover.transform.position = new Vector3(0, 0, -5);
                 mover.AddComponent<CameraMove>();
                 Camera.main.gameObject.AddComponent<PlaneMove>();
+                // Unity refuses the camera and input in a field initialiser.
+                Assert.DoesNotContain(Debug.Lines, l => l.Contains("MonoBehaviour constructor"));
                 Vector3 plan = Camera.main.transform.position;
                 float size = Camera.main.orthographicSize;
                 s.Do("mouse 700 400", "drag 700 400 800 400");

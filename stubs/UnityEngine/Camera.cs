@@ -32,6 +32,7 @@ namespace UnityEngine
         {
             get
             {
+                Player.Refuse("get_main");
                 foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
                     foreach (Camera c in go.GetComponents<Camera>())
                         if (c.enabled) return c;

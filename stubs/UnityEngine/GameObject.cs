@@ -54,7 +54,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type need in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
-            var c = (Component)Activator.CreateInstance(type);
+            var c = Player.Construct(type);
             c.owner = this;
             components.Add(c);
             if (c is MonoBehaviour && !isAsset && activeInHierarchy) Player.Wake((MonoBehaviour)c);

@@ -31,7 +31,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
-        public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+        public static float GetAxis(string axisName) { Player.Refuse("GetAxis"); float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }

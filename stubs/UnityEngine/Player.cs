@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static bool BuildingAsset;
+        static bool constructing;
         static int deferWake;
         static readonly List<GameObject> deferred = new List<GameObject>();
 
@@ -32,6 +33,28 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneObjects() { return scene.Where(g => !g.destroyed).ToList(); }
         internal static void Register(GameObject go) { scene.Add(go); if (deferWake > 0) deferred.Add(go); }
+
+        /// <summary>
+        /// Makes a component as Unity does: an engine call in its constructor or field initialisers is
+        /// refused, the refusal logged, and the component kept with the fields set before it.
+        /// </summary>
+        internal static Component Construct(Type type)
+        {
+            var c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            constructing = true;
+            try { type.GetConstructor(Type.EmptyTypes).Invoke(c, null); }
+            catch (TargetInvocationException e) when (e.InnerException is UnityException)
+            {
+                Debug.LogException(e.InnerException);
+                typeof(MonoBehaviour).GetConstructor(Type.EmptyTypes).Invoke(c, null);
+            }
+            finally { constructing = false; }
+            return c;
+        }
+        internal static void Refuse(string call)
+        {
+            if (constructing) throw new UnityException(call + " is not allowed to be called from a MonoBehaviour constructor (or instance field initializer), call it in Awake or Start instead.");
+        }
 
         /// <summary>Builds objects with Awake held back until the whole build is done, as a scene or view loads.</summary>
         public static void Build(Action build)

@@ -28,6 +28,11 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+
     public static class Time
     {
         public static float time { get; private set; }
