@@ -439,7 +439,7 @@ namespace CS.CreateSpace.Space
             }
             // Runs before ItemData is added, because a rejected model is destroyed here and the
             // method returns without counting it.
-            if (WallModelAstrict(currWall, wallInfo.line, root, data)) { return; }
+            if (WallModelAstrict(currWall, wallInfo.line, root, data)) { wallInfo.wallItem.Remove(root); return; }
             root.AddComponent<ItemData>().data = data;
             // The model faces along the inner wall normal, and its position is snapped onto the
             // wall's centre line in the XZ plane. The height is kept as it is.
@@ -729,10 +729,9 @@ namespace CS.CreateSpace.Space
         /// </summary>
         public void DeleteModel(ProduceItemData itemData)
         {
-            if (itemData.modelType == ModelType.WINDOW || itemData.modelType == ModelType.TOGROUNDWINDOW)
+            if ((itemData.modelType == ModelType.WINDOW || itemData.modelType == ModelType.TOGROUNDWINDOW) && itemData.depth)
             {
-                // Decrements for any window, including ones that were never counted because they
-                // were not cut into the wall.
+                // Only windows cut into the wall were counted.
                 currWindowNum--;
             }
             SelectModeDataDictionary.Instance.removeModeData(itemData);
