@@ -102,8 +102,8 @@ public class CameraRoam : MonoBehaviour
         rotateSpeed = ConfigData.instance.GetFloat("speed", "rotateSpeed");
         mainCamera = Camera.main;
         room = RoomInfo.instance.Root;
-        // With no room root, Update also bails out, so the camera stays inert for the whole life
-        // of the component.
+        // With no room root, Update and OnGUI also bail out, so the camera stays inert for the
+        // whole life of the component.
         if (room == null)
         {
             return;
@@ -153,7 +153,7 @@ public class CameraRoam : MonoBehaviour
     {
         // Plan-view panning runs once per frame, on the Repaint event only, so OnGUI's extra
         // layout and input calls do not pan the view again.
-        if (Event.current.type == EventType.Repaint)
+        if (Event.current.type == EventType.Repaint && room != null)
         {
             if (Camera.main.orthographic == true)
             {
@@ -289,7 +289,7 @@ public class CameraRoam : MonoBehaviour
     /// </summary>
     public void RoomScale2D()
     {
-        distance2D -= InputTool.ScaleValue * sclspeed;
+        distance2D -= InputTool.ScaleValue * sclspeed2D;
         // Plan zoom is kept between 0.1 and the pole distance, so the view can never flip or
         // vanish at size zero.
         distance2D = Mathf.Clamp(distance2D, 0.1f, RoomInfo.instance.PoleDistance);
