@@ -66,6 +66,8 @@ public class DrawMesh
         go.AddComponent<MeshFilter>().mesh = CreateMesh(listPos, axial, go);
         center = meshRender.bounds.center;
         // Destroy is deferred to the end of the frame, so the temporary object exists until then.
+        // Its mesh is not part of it and is destroyed too.
+        GameObject.Destroy(go.GetComponent<MeshFilter>().sharedMesh);
         GameObject.Destroy(go);
         return center;
     }

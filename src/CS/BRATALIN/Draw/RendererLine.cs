@@ -55,13 +55,14 @@ namespace CS.BRATALIN.Draw
         }
 
         /// <summary>
-        /// Only the preview line is destroyed; edges from DrawLine are parented and owned by the
-        /// caller.
+        /// Only the preview line and its material are destroyed; edges from DrawLine are parented
+        /// and owned by the caller.
         /// </summary>
         public void DestrySingleLine()
         {
             if (singleLine != null)
             {
+                UnityEngine.Object.Destroy(singleLine.sharedMaterial);
                 UnityEngine.Object.Destroy(singleLine.gameObject);
                 singleLine = null;
             }
