@@ -2,6 +2,7 @@ using System.Linq;
 using CS.Cameras;
 using CS.CreateSpace.Space;
 using CS.Data.SpaceData;
+using CS.UI.Right.LookType;
 using UnityEngine;
 using Xunit;
 
@@ -182,6 +183,8 @@ namespace Tests
                 mover.transform.position = new Vector3(0, 0, -5);
                 mover.AddComponent<CameraMove>();
                 Camera.main.gameObject.AddComponent<PlaneMove>();
+                // Unity refuses the camera and input in a field initialiser.
+                Assert.DoesNotContain(Debug.Lines, l => l.Contains("MonoBehaviour constructor"));
                 Vector3 plan = Camera.main.transform.position;
                 float size = Camera.main.orthographicSize;
                 s.Do("mouse 700 400", "drag 700 400 800 400");
@@ -240,6 +243,42 @@ namespace Tests
                 Assert.Empty(s.Find("LineRoot").GetComponentsInChildren<LineRenderer>());
                 s.Do("wait 1");
                 Assert.Single(s.Find("LineRoot").GetComponentsInChildren<LineRenderer>());
+            }
+        }
+
+        [Fact]
+        public void ClickingTheSelectedModeAgainKeepsItsOutline_ATemplateStillCompletes()
+        {
+            using (Session s = Drawing())
+            {
+                s.Do("click " + Menu + "Left/DrawByParameter", "type " + Window + "LegthText 4000", "type " + Window + "widthText 3000",
+                    "click " + Window + "SureButton", "click " + Menu + "Left/DrawByParameter", "click " + Menu + "Right/Complete", "frames 2");
+                Assert.Equal(4, s.Find("Room").GetComponentsInChildren<WallInfo>().Length);
+                s.Do(Session.OpenDraw).Do("click " + Menu + "Left/DrawByMode", "click " + Picker + "Grid/方形", "frames 2",
+                    "click " + Picker + "PanelSpace/Grid2/rect5x4", "frames 2");
+                Assert.False(s.Active("UI Root/DrawWallScene(Clone)"));
+                Near(new Vector3(4.76f, 0, 3.76f), Box(s, "Room/Floor").size);
+            }
+        }
+
+        [Fact]
+        public void TwoDWithoutAnOutlineShowsThePlanView()
+        {
+            using (Session s = Session.Updated())
+            {
+                LookTypeSwitch.Instance.setDefaultLookType("2D");
+                Assert.True(Camera.main.orthographic && s.Active(Switch + "2D/select"));
+            }
+        }
+
+        [Fact]
+        public void ASecondRoomsCeilingTakesTheCeilingMaterial()
+        {
+            using (Session s = Session.Built().Do(Session.OpenDraw).Do(Session.DrawByParameters))
+            {
+                Material ceiling = s.Find("Room/CeilingRoot/Ceiling").GetComponent<Renderer>().material;
+                Assert.Same(CreateSpaces.Instance.spaceMan.GetCeilingMaterial(), ceiling);
+                Assert.NotNull(ceiling.mainTexture);
             }
         }
 
