@@ -147,6 +147,26 @@ namespace Tests
         }
 
         [Fact]
+        public void E4_ATypedLengthStays_ALabelDragStopsAboveZero_AnEmptyFieldKeepsItsSize()
+        {
+            using (Session s = Session.Built())
+            {
+                const string scale = Fun + "Scale/";
+                GameObject desk = Selected(s);
+                s.Do("type " + scale + "Length 1000");
+                Assert.Equal(new[] { "1000", "500", "536" }, new[] { "Length", "Width", "Height" }.Select(f => Value(s, scale + f)));
+                // 10 mm a pixel, 40 pixels a step from 1000: 600, 200, then no further.
+                Vector3 p = UICamera.ScreenPointOf(s.Find(scale + "LabelLength"));
+                s.Do(Cmd("drag {0} {1} {2} {1}", p.x, p.y, p.x - 200), "frames 1");
+                Assert.Equal("200", Value(s, scale + "Length"));
+                Assert.Equal(200f / 1400f, desk.transform.localScale.x, 4);
+                s.Do("click " + scale + "Toggle", "type " + scale + "Length", "type " + scale + "Height 1500", "click " + scale + "ButtonConfirm");
+                Assert.Equal(200f / 1400f, desk.transform.localScale.x, 4);
+                Assert.Equal(2f, desk.transform.localScale.y, 4);
+            }
+        }
+
+        [Fact]
         public void E5_InfoShowsTheProduct_MirrorFlipsX_DeleteCountsDown_AWallItemIsNotMirrored()
         {
             using (Session s = Session.Built())

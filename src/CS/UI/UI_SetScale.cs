@@ -116,10 +116,11 @@ namespace CS.UI
 
         public void OnChange_Length()
         {
-            // float.Parse throws on non-numeric text such as a lone minus sign.
+            // Text that is not yet a number, such as a lone minus sign, reads as 0 and changes
+            // nothing.
             if (lockState == false && mInput_Length.value!=string.Empty)
             {
-                var temp = float.Parse(mInput_Length.value);
+                var temp = ParseSize(mInput_Length.value);
                 if (temp > 0)
                 {
                     // Scales the other two fields by the same ratio, e.g. initial 1000x500x800 and
@@ -127,10 +128,12 @@ namespace CS.UI
                     // infinity.
                     float proportion = temp / initialLength;
 
-                    // Setting these values raises their onChange handlers, which rescale again
-                    // from the same initial sizes.
+                    // Setting these values raises their onChange handlers; proportional mode is held
+                    // off meanwhile, so they do not rescale again from the rounded values.
+                    lockState = true;
                     mInput_High.value = Mathf.RoundToInt(initialHigh * proportion).ToString();
                     mInput_Wide.value = Mathf.RoundToInt(initialWide * proportion).ToString();
+                    lockState = false;
                 }
             }
         }
@@ -139,13 +142,15 @@ namespace CS.UI
         {
             if (lockState == false && mInput_Wide.value != string.Empty)
             {
-                var temp = float.Parse(mInput_Wide.value);
+                var temp = ParseSize(mInput_Wide.value);
                 if (temp > 0)
                 {
                     float proportion = temp / initialWide;
 
+                    lockState = true;
                     mInput_High.value = Mathf.RoundToInt(initialHigh * proportion).ToString();
                     mInput_Length.value = Mathf.RoundToInt(initialLength * proportion).ToString();
+                    lockState = false;
                 }
             }
         }
@@ -154,14 +159,16 @@ namespace CS.UI
         {
             if (lockState == false && mInput_High.value != string.Empty)
             {
-                var temp = float.Parse(mInput_High.value);
+                var temp = ParseSize(mInput_High.value);
 
                 if (temp > 0)
                 {
                     float proportion = temp / initialHigh;
 
+                    lockState = true;
                     mInput_Wide.value = Mathf.RoundToInt(initialWide * proportion).ToString();
                     mInput_Length.value = Mathf.RoundToInt(initialLength * proportion).ToString();
+                    lockState = false;
                 }
             }
         }
@@ -188,11 +195,12 @@ namespace CS.UI
 
         void OnDragSetValue(Vector2 offset , UIInput input)
         {
-            // Only the x component of the drag is used, so vertical drags change nothing.
+            // Only the x component of the drag is used, so vertical drags change nothing. A step that
+            // would take the size to zero or below is not taken, as the size logic refuses it.
             float value = offset.x * offsetSize;
-            float v = float.Parse(input.value);
+            float v = ParseSize(input.value);
             
-            if (value != 0)
+            if (value != 0 && v + value > 0)
             {
                 input.value = (v = v + value).ToString();
             }
@@ -205,17 +213,17 @@ namespace CS.UI
             ProduceItemData data = currentObj.GetComponent<ItemData>().data;
 
             // Length always applies; width is skipped for wall items and height for ceiling items
-            // and carpets.
-            setScale.ChangeLength(currentObj.transform, data, float.Parse(mInput_Length.value));
+            // and carpets. A field that holds no number reads as 0, which leaves that size as it is.
+            setScale.ChangeLength(currentObj.transform, data, ParseSize(mInput_Length.value));
 
             if (data.tag != SceneInfo.wallTag)
             {
-                setScale.ChangeWile(currentObj.transform, data, float.Parse(mInput_Wide.value));
+                setScale.ChangeWile(currentObj.transform, data, ParseSize(mInput_Wide.value));
             }
             if (data.tag != SceneInfo.ceilingTag
                 && data.modelType != ModelType.CARPET)
             {
-                setScale.ChangeHigh(currentObj.transform, data, float.Parse(mInput_High.value));
+                setScale.ChangeHigh(currentObj.transform, data, ParseSize(mInput_High.value));
             }
 
             // Wall and floor items, except decorations and windows, are re-seated so their base
@@ -305,6 +313,16 @@ namespace CS.UI
         UIInput FinChilds(Transform tran , string name)
         {
             return tran.FindChild(name).GetComponent<UIInput>();
+        }
+
+        /// <summary>
+        /// The number in a size field, or 0 while it holds none (empty, or a lone minus sign).
+        /// </summary>
+        float ParseSize(string text)
+        {
+            float value;
+            float.TryParse(text, out value);
+            return value;
         }
 
 
