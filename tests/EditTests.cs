@@ -238,6 +238,43 @@ namespace Tests
         }
 
         [Fact]
+        public void E6_BoxesOfAMirroredHalvedTurnedDeskAreItsSizePlus100mmApart()
+        {
+            using (Session s = Session.Built())
+            {
+                const string panel = "UI Root/BacthCopy/";
+                GameObject desk = Selected(s);
+                Click(s, desk.transform.position, true);
+                s.Do("click " + RightMenu + "/Button_mirror");
+                Click(s, desk.transform.position);
+                s.Do("type " + Fun + "Scale/Length 700", "click " + Fun + "Scale/ButtonConfirm", "type " + Fun + "Rotate/InputAngle 4");
+                Click(s, desk.transform.position, true);
+                // Now 700 x 350 mm: the box to the left is 800 mm off, the one in front 450.
+                s.Do("click " + RightMenu + "/Button_batchCopy");
+                Near(desk.transform.position - desk.transform.right * 0.8f, s.Find("ModelCube(Clone)").transform.position);
+                s.Do("click " + panel + "front", "frames 1");
+                Near(desk.transform.position + desk.transform.forward * 0.45f, s.Find("ModelCube(Clone)").transform.position);
+            }
+        }
+
+        [Fact]
+        public void E6_BatchCopiesAreEachItsOwnWidthPlus100mmApart()
+        {
+            using (Session s = Session.Built())
+            {
+                GameObject desk = Place(s, "product", 0, new Vector3(-1f, -1.4f, 0.4f));
+                Click(s, desk.transform.position);
+                s.Do("type " + Fun + "Rotate/InputAngle 90");
+                GameObject sofa = Place(s, "product", 1, new Vector3(1f, -1.4f, 0.4f));
+                s.Do("click UI Root/MainRoot/Top/AnchorTop/Multiple");
+                Drag(s, new Vector3(-1.7f, -1.4f, 1.2f), new Vector3(1.7f, -1.4f, 0f));
+                s.Do("click UI Root/BatchRightMenu/Bg/Button_batchCopy", "click UI Root/BacthCopy/Button_affirm", "frames 2");
+                // The turned desk is 700 mm wide along x, the sofa 2000.
+                Assert.Equal(new[] { -1.8f, -1.1f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.x, 3)).OrderBy(x => x));
+            }
+        }
+
+        [Fact]
         public void E7_MultipleThenARectangleSelectsTheItemsInside_BatchCopyRotateDelete()
         {
             using (Session s = Session.Built())
@@ -252,8 +289,8 @@ namespace Tests
                 Assert.Equal(new[] { desk, sofa }, PickerView.Instance.currentObj);
                 Assert.True(s.Active(batch));
                 s.Do("click " + batch + "Button_batchCopy", "click UI Root/BacthCopy/back", "click UI Root/BacthCopy/Button_affirm", "frames 2");
-                // 1000 mm plus the interval behind each.
-                Assert.Equal(new[] { -0.7f, -0.7f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.z, 3)));
+                // Each its own depth (700 and 900 mm) plus the interval behind.
+                Assert.Equal(new[] { -0.4f, -0.6f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.z, 3)));
                 Drag(s, from, to);
                 s.Do("click " + batch + "Button_Rotate", "type " + Fun + "Rotate/InputAngle 180");
                 // Turned about the centre of their boxes, x 0.15 (the desk reaches 0.7 left of its centre, the sofa 1 right).

@@ -361,7 +361,7 @@ namespace CS.UI
             #endregion
 
             #region 步骤二：
-            // The interval is converted to scene units. Adjacent boxes are spaced one mesh size
+            // The interval is converted to scene units. Adjacent boxes are spaced the target's size
             // plus the interval apart along the chosen axis.
             float inteValue = interval / SceneInfo.sizeUnit;
             Vector3 modelScale = target.lossyScale;
@@ -382,9 +382,9 @@ namespace CS.UI
                 case direction.front:
                     for (int i = 0; i < targetDir.Length; i++)
                     {
-                        // Exact equality of the dot product with 1 or -1 can fail through float
-                        // rounding. dirIndex then stays 0 and the x-axis size is used.
-                        if (Vector3.Dot(fromtForward.normalized, targetDir[i].normalized) == 1)
+                        // The axes are square to each other, so the matching one has a dot product
+                        // near 1 (or -1); float rounding keeps it from being exactly that.
+                        if (Vector3.Dot(fromtForward.normalized, targetDir[i].normalized) > 0.99f)
                         {
                             dirIndex = i;
                             break;
@@ -402,7 +402,7 @@ namespace CS.UI
                 case direction.back:
                     for (int i = 0; i < targetDir.Length; i++)
                     {
-                        if (Vector3.Dot(fromtForward.normalized, targetDir[i].normalized) == -1)
+                        if (Vector3.Dot(fromtForward.normalized, targetDir[i].normalized) < -0.99f)
                         {
                             dirIndex = i;
                             break;
@@ -418,7 +418,7 @@ namespace CS.UI
                 case direction.left:
                     for (int i = 0; i < targetDir.Length; i++)
                     {
-                        if (Vector3.Dot(fromtRight.normalized, targetDir[i].normalized) == 1)
+                        if (Vector3.Dot(fromtRight.normalized, targetDir[i].normalized) > 0.99f)
                         {
                             dirIndex = i;
                             break;
@@ -434,7 +434,7 @@ namespace CS.UI
                 case direction.right:
                     for (int i = 0; i < targetDir.Length; i++)
                     {
-                        if (Vector3.Dot(fromtRight.normalized, targetDir[i].normalized) == -1)
+                        if (Vector3.Dot(fromtRight.normalized, targetDir[i].normalized) < -0.99f)
                         {
                             dirIndex = i;
                             break;
@@ -488,9 +488,10 @@ namespace CS.UI
         }
 
         /// <summary>
-        /// Returns the local offset of copy i as i times (mesh size plus interval divided by
-        /// scale). Dividing by scale undoes the world scaling of TransformPoint. With size 2,
-        /// interval 0.5 and scale 1, copy 3 is placed at 7.5.
+        /// Returns the offset of copy i as i times (the target's size along the axis plus the
+        /// interval). The helper has unit scale, so the size is the mesh size times the target's
+        /// scale, taken unsigned for a mirrored target. With size 2, interval 0.5 and scale 1,
+        /// copy 3 is placed at 7.5.
         /// </summary>
         private float GetCorrespondingPosition(int dir, int i, float intvalue, Vector3 scale)
         {
@@ -500,10 +501,10 @@ namespace CS.UI
                 case 3:
                     // Indexes 2 and 3 are the z axis and 0 and 1 are the x axis. Any other index
                     // gives 0, which puts every box on the target.
-                    return data.meshSize.z * i + intvalue / scale.z * i;
+                    return (data.meshSize.z * Mathf.Abs(scale.z) + intvalue) * i;
                 case 0:
                 case 1:
-                    return data.meshSize.x * i + intvalue / scale.x * i;
+                    return (data.meshSize.x * Mathf.Abs(scale.x) + intvalue) * i;
             }
             return 0;
         }
@@ -554,6 +555,9 @@ namespace CS.UI
                 // Throws if a selected object lacks ItemData.
                 ProduceItemData data = batchTarget[i].GetComponent<ItemData>().data;
                 Vector3 cubeScale = new Vector3(data.meshSize.x * modelScale.x, data.meshSize.y * modelScale.y, data.meshSize.z * Mathf.Abs(modelScale.z));
+                // The object's extent along world x and z, as it is turned about y.
+                Transform tr = batchTarget[i].transform;
+                Vector3 size = new Vector3(Mathf.Abs(tr.right.x * cubeScale.x) + Mathf.Abs(tr.forward.x * cubeScale.z), 0f, Mathf.Abs(tr.right.z * cubeScale.x) + Mathf.Abs(tr.forward.z * cubeScale.z));
 
                 // dic.Add throws on a repeated key, so the list must hold no duplicates.
                 dic.Add(batchTarget[i], new List<GameObject>());//初始化当前选中的克隆的对象，克隆的虚线框集合
@@ -564,9 +568,9 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            // Batch mode moves along world axes with a fixed 1-unit step plus the
-                            // interval, ignoring each object's size and rotation.
-                            temp.z += (inteValue + 1f) * j;
+                            // Batch mode moves along world axes, each object by its own extent
+                            // along the axis plus the interval.
+                            temp.z += (inteValue + size.z) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
@@ -574,7 +578,7 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            temp.z -= (inteValue + 1f) * j;
+                            temp.z -= (inteValue + size.z) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
@@ -582,7 +586,7 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            temp.x -= (inteValue + 1f) * j;
+                            temp.x -= (inteValue + size.x) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
@@ -590,7 +594,7 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            temp.x += (inteValue + 1f) * j;
+                            temp.x += (inteValue + size.x) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
