@@ -275,6 +275,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ACopyOfAMirroredDeskOrOfADoorTurnedJustBelow360IsPlacedBesideIt()
+        {
+            using (Session s = Session.Built())
+            {
+                var oper = new CS.UI.Logic.ItemOperationLogic();
+                GameObject desk = Place(s, "product", 0, new Vector3(0f, -1.4f, 0f));
+                oper.Mirror(desk);
+                oper.Copy(desk);
+                // 1400 mm long, 100 mm apart, to the left.
+                Assert.Equal(desk.transform.position.x - 1.5f, Object.FindObjectsOfType<ItemData>().Last().transform.position.x, 3);
+                GameObject door = Place(s, "window", 0, new Vector3(0.5f, 0f, 1.38f));
+                door.transform.rotation = Quaternion.Euler(0f, -0.5f, 0f);
+                oper.Copy(door);
+                Assert.Equal(door.transform.position.x - (door.GetComponent<ItemData>().data.meshSize.x + 0.1f), Object.FindObjectsOfType<ItemData>().Last().transform.position.x, 3);
+            }
+        }
+
+        [Fact]
         public void E7_MultipleThenARectangleSelectsTheItemsInside_BatchCopyRotateDelete()
         {
             using (Session s = Session.Built())

@@ -39,18 +39,18 @@ namespace CS.UI.Logic
             if (cloneData.tag != SceneInfo.wallTag)
             {
                 // The copy goes left along x by the item's scaled width plus interval, so the two
-                // do not overlap.
-                cloneData.position = new Vector3(pos.x - (item.transform.localScale.x * cloneData.meshSize.x + interval), pos.y, pos.z);
+                // do not overlap; a mirrored item's negative scale does not shorten the step.
+                cloneData.position = new Vector3(pos.x - (Mathf.Abs(item.transform.localScale.x) * cloneData.meshSize.x + interval), pos.y, pos.z);
                 MonoSingleton<SceneManager>.Instance.CopyModel(cloneData);
                 
             }
             else
             {
-                // Wall items face one of four directions; within ±2 degrees of 0 or 180 the item
-                // runs along x, and near 90 or 270 it runs along z. Angles that fit none of these
-                // keep the source position.
-                int currRote = (int)item.transform.localEulerAngles.y;
-                if (currRote<2&&currRote>-2)
+                // Wall items face one of four directions; within ±2 degrees of 0 (or 360) or 180 the
+                // item runs along x, and near 90 or 270 it runs along z. Angles that fit none of
+                // these keep the source position.
+                float currRote = item.transform.localEulerAngles.y;
+                if (currRote<2||currRote>358)
                 {
                     cloneData.position = new Vector3(pos.x - (item.transform.localScale.x * cloneData.meshSize.x + interval), pos.y, pos.z);
                 }
