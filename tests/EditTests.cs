@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void E6_BatchCopiesAreEachItsOwnWidthPlus100mmApart()
+        public void E6_BatchCopiesAreTheSelectionsWidthPlus100mmApart()
         {
             using (Session s = Session.Built())
             {
@@ -269,8 +269,8 @@ namespace Tests
                 s.Do("click UI Root/MainRoot/Top/AnchorTop/Multiple");
                 Drag(s, new Vector3(-1.7f, -1.4f, 1.2f), new Vector3(1.7f, -1.4f, 0f));
                 s.Do("click UI Root/BatchRightMenu/Bg/Button_batchCopy", "click UI Root/BacthCopy/Button_affirm", "frames 2");
-                // The turned desk is 700 mm wide along x, the sofa 2000.
-                Assert.Equal(new[] { -1.8f, -1.1f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.x, 3)).OrderBy(x => x));
+                // The turned desk (700 mm along x) and the sofa (2000) span x -1.35 to 2.
+                Assert.Equal(new[] { -4.45f, -2.45f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.x, 3)).OrderBy(x => x));
             }
         }
 
@@ -307,8 +307,8 @@ namespace Tests
                 Assert.Equal(new[] { desk, sofa }, PickerView.Instance.currentObj);
                 Assert.True(s.Active(batch));
                 s.Do("click " + batch + "Button_batchCopy", "click UI Root/BacthCopy/back", "click UI Root/BacthCopy/Button_affirm", "frames 2");
-                // Each its own depth (700 and 900 mm) plus the interval behind.
-                Assert.Equal(new[] { -0.4f, -0.6f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.z, 3)));
+                // The pair's depth (900 mm, the sofa's) plus the interval behind.
+                Assert.Equal(new[] { -0.6f, -0.6f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.z, 3)));
                 Drag(s, from, to);
                 s.Do("click " + batch + "Button_Rotate", "type " + Fun + "Rotate/InputAngle 180");
                 // Turned about the centre of their boxes, x 0.15 (the desk reaches 0.7 left of its centre, the sofa 1 right).

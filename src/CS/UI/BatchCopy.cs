@@ -545,6 +545,17 @@ namespace CS.UI
             }
             EmptyDic();
             float inteValue = interval / SceneInfo.sizeUnit;
+            // The selection is copied as a block: every object steps by the block's extent along the
+            // axis plus the interval, so no copy lands on an original or on another copy.
+            Bounds block = new Bounds();
+            for (int i = 0; i < batchTarget.Count; i++)
+            {
+                // Each object's extent along world x and z, as it is turned about y.
+                Transform tr = batchTarget[i].transform;
+                Vector3 size = Vector3.Scale(batchTarget[i].GetComponent<ItemData>().data.meshSize, tr.lossyScale);
+                Bounds own = new Bounds(tr.position, new Vector3(Mathf.Abs(tr.right.x * size.x) + Mathf.Abs(tr.forward.x * size.z), 0f, Mathf.Abs(tr.right.z * size.x) + Mathf.Abs(tr.forward.z * size.z)));
+                if (i == 0) block = own; else block.Encapsulate(own);
+            }
             if (TempGroup == null)
             {
                 TempGroup = MonoSingleton<PickerView>.Instance.Group();
@@ -555,9 +566,6 @@ namespace CS.UI
                 // Throws if a selected object lacks ItemData.
                 ProduceItemData data = batchTarget[i].GetComponent<ItemData>().data;
                 Vector3 cubeScale = new Vector3(data.meshSize.x * modelScale.x, data.meshSize.y * modelScale.y, data.meshSize.z * Mathf.Abs(modelScale.z));
-                // The object's extent along world x and z, as it is turned about y.
-                Transform tr = batchTarget[i].transform;
-                Vector3 size = new Vector3(Mathf.Abs(tr.right.x * cubeScale.x) + Mathf.Abs(tr.forward.x * cubeScale.z), 0f, Mathf.Abs(tr.right.z * cubeScale.x) + Mathf.Abs(tr.forward.z * cubeScale.z));
 
                 // dic.Add throws on a repeated key, so the list must hold no duplicates.
                 dic.Add(batchTarget[i], new List<GameObject>());//初始化当前选中的克隆的对象，克隆的虚线框集合
@@ -568,9 +576,8 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            // Batch mode moves along world axes, each object by its own extent
-                            // along the axis plus the interval.
-                            temp.z += (inteValue + size.z) * j;
+                            // Batch mode moves along world axes.
+                            temp.z += (inteValue + block.size.z) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
@@ -578,7 +585,7 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            temp.z -= (inteValue + size.z) * j;
+                            temp.z -= (inteValue + block.size.z) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
@@ -586,7 +593,7 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            temp.x -= (inteValue + size.x) * j;
+                            temp.x -= (inteValue + block.size.x) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
@@ -594,7 +601,7 @@ namespace CS.UI
                         for (int j = 1; j <= number; j++)
                         {
                             var temp = point;
-                            temp.x += (inteValue + size.x) * j;
+                            temp.x += (inteValue + block.size.x) * j;
                             BatchLoadModelCube(batchTarget[i], cubeScale, temp);
                         }
                         break;
