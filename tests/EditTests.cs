@@ -147,6 +147,26 @@ namespace Tests
         }
 
         [Fact]
+        public void E4_ATypedLengthStays_ALabelDragStopsAboveZero_AnEmptyFieldKeepsItsSize()
+        {
+            using (Session s = Session.Built())
+            {
+                const string scale = Fun + "Scale/";
+                GameObject desk = Selected(s);
+                s.Do("type " + scale + "Length 1000");
+                Assert.Equal(new[] { "1000", "500", "536" }, new[] { "Length", "Width", "Height" }.Select(f => Value(s, scale + f)));
+                // 10 mm a pixel, 40 pixels a step from 1000: 600, 200, then no further.
+                Vector3 p = UICamera.ScreenPointOf(s.Find(scale + "LabelLength"));
+                s.Do(Cmd("drag {0} {1} {2} {1}", p.x, p.y, p.x - 200), "frames 1");
+                Assert.Equal("200", Value(s, scale + "Length"));
+                Assert.Equal(200f / 1400f, desk.transform.localScale.x, 4);
+                s.Do("click " + scale + "Toggle", "type " + scale + "Length", "type " + scale + "Height 1500", "click " + scale + "ButtonConfirm");
+                Assert.Equal(200f / 1400f, desk.transform.localScale.x, 4);
+                Assert.Equal(2f, desk.transform.localScale.y, 4);
+            }
+        }
+
+        [Fact]
         public void E5_InfoShowsTheProduct_MirrorFlipsX_DeleteCountsDown_AWallItemIsNotMirrored()
         {
             using (Session s = Session.Built())
@@ -218,6 +238,61 @@ namespace Tests
         }
 
         [Fact]
+        public void E6_BoxesOfAMirroredHalvedTurnedDeskAreItsSizePlus100mmApart()
+        {
+            using (Session s = Session.Built())
+            {
+                const string panel = "UI Root/BacthCopy/";
+                GameObject desk = Selected(s);
+                Click(s, desk.transform.position, true);
+                s.Do("click " + RightMenu + "/Button_mirror");
+                Click(s, desk.transform.position);
+                s.Do("type " + Fun + "Scale/Length 700", "click " + Fun + "Scale/ButtonConfirm", "type " + Fun + "Rotate/InputAngle 4");
+                Click(s, desk.transform.position, true);
+                // Now 700 x 350 mm: the box to the left is 800 mm off, the one in front 450.
+                s.Do("click " + RightMenu + "/Button_batchCopy");
+                Near(desk.transform.position - desk.transform.right * 0.8f, s.Find("ModelCube(Clone)").transform.position);
+                s.Do("click " + panel + "front", "frames 1");
+                Near(desk.transform.position + desk.transform.forward * 0.45f, s.Find("ModelCube(Clone)").transform.position);
+            }
+        }
+
+        [Fact]
+        public void E6_BatchCopiesAreTheSelectionsWidthPlus100mmApart()
+        {
+            using (Session s = Session.Built())
+            {
+                GameObject desk = Place(s, "product", 0, new Vector3(-1f, -1.4f, 0.4f));
+                Click(s, desk.transform.position);
+                s.Do("type " + Fun + "Rotate/InputAngle 90");
+                GameObject sofa = Place(s, "product", 1, new Vector3(1f, -1.4f, 0.4f));
+                s.Do("click UI Root/MainRoot/Top/AnchorTop/Multiple");
+                Drag(s, new Vector3(-1.7f, -1.4f, 1.2f), new Vector3(1.7f, -1.4f, 0f));
+                s.Do("click UI Root/BatchRightMenu/Bg/Button_batchCopy", "click UI Root/BacthCopy/Button_affirm", "frames 2");
+                // The turned desk (700 mm along x) and the sofa (2000) span x -1.35 to 2.
+                Assert.Equal(new[] { -4.45f, -2.45f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.x, 3)).OrderBy(x => x));
+            }
+        }
+
+        [Fact]
+        public void ACopyOfAMirroredDeskOrOfADoorTurnedJustBelow360IsPlacedBesideIt()
+        {
+            using (Session s = Session.Built())
+            {
+                var oper = new CS.UI.Logic.ItemOperationLogic();
+                GameObject desk = Place(s, "product", 0, new Vector3(0f, -1.4f, 0f));
+                oper.Mirror(desk);
+                oper.Copy(desk);
+                // 1400 mm long, 100 mm apart, to the left.
+                Assert.Equal(desk.transform.position.x - 1.5f, Object.FindObjectsOfType<ItemData>().Last().transform.position.x, 3);
+                GameObject door = Place(s, "window", 0, new Vector3(0.5f, 0f, 1.38f));
+                door.transform.rotation = Quaternion.Euler(0f, -0.5f, 0f);
+                oper.Copy(door);
+                Assert.Equal(door.transform.position.x - (door.GetComponent<ItemData>().data.meshSize.x + 0.1f), Object.FindObjectsOfType<ItemData>().Last().transform.position.x, 3);
+            }
+        }
+
+        [Fact]
         public void E7_MultipleThenARectangleSelectsTheItemsInside_BatchCopyRotateDelete()
         {
             using (Session s = Session.Built())
@@ -232,8 +307,8 @@ namespace Tests
                 Assert.Equal(new[] { desk, sofa }, PickerView.Instance.currentObj);
                 Assert.True(s.Active(batch));
                 s.Do("click " + batch + "Button_batchCopy", "click UI Root/BacthCopy/back", "click UI Root/BacthCopy/Button_affirm", "frames 2");
-                // 1000 mm plus the interval behind each.
-                Assert.Equal(new[] { -0.7f, -0.7f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.z, 3)));
+                // The pair's depth (900 mm, the sofa's) plus the interval behind.
+                Assert.Equal(new[] { -0.6f, -0.6f }, Object.FindObjectsOfType<ItemData>().Where(d => d.name.EndsWith("(Clone)(Clone)")).Select(d => (float)System.Math.Round(d.transform.position.z, 3)));
                 Drag(s, from, to);
                 s.Do("click " + batch + "Button_Rotate", "type " + Fun + "Rotate/InputAngle 180");
                 // Turned about the centre of their boxes, x 0.15 (the desk reaches 0.7 left of its centre, the sofa 1 right).
