@@ -85,7 +85,6 @@ public class Bookshelf : MonoBehaviour {
     /// </summary>
     void CrateBookCover()
     {        
-        int Nums = dir.Count;
         for (int i = 0; i < dir.Count; i++)
         {
             SetTex(dir[i]);
