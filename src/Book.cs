@@ -198,7 +198,7 @@ public class Book : MonoBehaviour
             Debug.Log("缩略图的Pref 是空的，请检查！！");
             return;
         }
-        GameObject go = (GameObject)GameObject.Instantiate(thumbnailPlanePref);
+        GameObject go = GameObject.Instantiate(thumbnailPlanePref);
         go.transform.parent = this.thumbnailPlaneScro.transform;
         go.transform.localPosition = new Vector3(-710, 326, 0);
         go.transform.localScale = Vector3.one;
