@@ -66,7 +66,7 @@ public class Book : MonoBehaviour
     /// <summary>
     /// xml书的数据集合
     /// </summary>
-    List<BookDataObject> dir;
+    List<BookDataObject> pages;
 
     /// <summary>
     /// 图片
@@ -205,16 +205,16 @@ public class Book : MonoBehaviour
         this.thumbnailPlane = go.GetComponentInChildren<UIGrid>();
 
         //生成缩略图
-        for (int i = 0; i < dir.Count; i++)
+        for (int i = 0; i < pages.Count; i++)
         {
             UITexture texture = NGUITools.AddWidget< UITexture >(thumbnailPlane.gameObject);
-            Texture tex = SelectModel.Instance.LoadTexture(ProduceTypeEnum.book.ToString(), dir[i].name);
+            Texture tex = SelectModel.Instance.LoadTexture(ProduceTypeEnum.book.ToString(), pages[i].name);
             if (tex != null)
             {
                 texture.mainTexture = tex;
                 texture.gameObject.AddComponent<UIDragScrollView>();
-                int w = dir[i].width;
-                int h = dir[i].height;
+                int w = pages[i].width;
+                int h = pages[i].height;
                 w = w > h ? w : w;
                 h = h * fixedWidth / w;
                 texture.width = fixedWidth; texture.height = h;
@@ -238,11 +238,11 @@ public class Book : MonoBehaviour
         thumbnailAndReadModel(readPic);
         currentPage = int.Parse(go.name);
         JudgePageButtonShowAndHide();
-        SetTex(dir[currentPage]);
+        SetTex(pages[currentPage]);
 
         //上一页和下一页的判断
         pageClick = (int.Parse(go.name) + 1).ToString();
-        page.text = pageClick + "/" + dir.Count;
+        page.text = pageClick + "/" + pages.Count;
     }
     #endregion
 
@@ -261,7 +261,7 @@ public class Book : MonoBehaviour
         SetHidePageButton(false, false);
 
         //回传计数清空
-        dir = null;
+        pages = null;
         if (thumbnailPlane)
         {
             GameObject.Destroy(thumbnailPlane.gameObject);thumbnailPlane = null;
@@ -284,15 +284,15 @@ public class Book : MonoBehaviour
         else if (direction == "next")
         {
             currentPage += 1;
-            currentPage = currentPage > (dir.Count - 1) ? (dir.Count - 1) : currentPage;
+            currentPage = currentPage > (pages.Count - 1) ? (pages.Count - 1) : currentPage;
         }
         //显示的页数改变
-        page.text = (currentPage + 1).ToString() + "/" + dir.Count;
+        page.text = (currentPage + 1).ToString() + "/" + pages.Count;
         //按钮的显示与隐藏
         JudgePageButtonShowAndHide();
 
         //换图片
-        SetTex(dir[currentPage]);
+        SetTex(pages[currentPage]);
 
     }
 
@@ -302,15 +302,15 @@ public class Book : MonoBehaviour
     private void JudgePageButtonShowAndHide()
      {
          //如果是数据集为空 返回
-         if (dir == null)
+         if (pages == null)
              return;
          
          if (currentPage == 0)
          {
-             SetHidePageButton(false, dir.Count > 1);
+             SetHidePageButton(false, pages.Count > 1);
          }
 
-         else if (currentPage == dir.Count - 1)
+         else if (currentPage == pages.Count - 1)
          {
              SetHidePageButton(true, false);
          }
@@ -358,11 +358,11 @@ public class Book : MonoBehaviour
         //获取xml的数据
         this.bookName = bookName;
         GetBookFile(bookName);
-        if (dir != null && dir.Count>0)
+        if (pages != null && pages.Count>0)
         {
-            SetTex(dir[currentPage]);
+            SetTex(pages[currentPage]);
             // The page label is made with the first book; a later book starts it at its first page.
-            page.text = "1/" + dir.Count;
+            page.text = "1/" + pages.Count;
         }
         JudgePageButtonShowAndHide();
         
@@ -376,10 +376,10 @@ public class Book : MonoBehaviour
     private void GetBookFile(string bookName)
     {
         XmlDocument xml = SelectModel.Instance.getXML(ProduceTypeEnum.book.ToString(), bookName);
-        if (dir == null && xml!=null)
+        if (pages == null && xml!=null)
         {
             //存储书的名字集合
-            dir = new List<BookDataObject>();
+            pages = new List<BookDataObject>();
             //找到data根节点
             XmlNode root = xml.SelectSingleNode("data");
            
@@ -398,7 +398,7 @@ public class Book : MonoBehaviour
                 child.coverName = xe.GetAttribute("cover");
                 child.width = w;
                 child.height = h;
-                dir.Add(child);
+                pages.Add(child);
             }
          }
 
@@ -420,7 +420,7 @@ public class Book : MonoBehaviour
             UIEventListener.Get(uiTexture.gameObject).onDoubleClick = DoubleClickPic;
             UIEventListener.Get(uiTexture.gameObject).onPress = PressPic;
             uiTexture.depth = 2;
-            SetLabel.SetUILabel(uiTexture.gameObject, "1/" + dir.Count, new Vector3(0, -720, 0), 30, Color.black);
+            SetLabel.SetUILabel(uiTexture.gameObject, "1/" + pages.Count, new Vector3(0, -720, 0), 30, Color.black);
             //页数label
             GameObject goLabel = TransformHelper.FindChild(uiTexture.transform, "Label").gameObject;
             page = goLabel.GetComponent<UILabel>();
