@@ -37,7 +37,7 @@ public class Bookshelf : MonoBehaviour {
     /// <summary>
     /// xml书的数据集合
     /// </summary>
-    List<BookDataObject> dir;
+    List<BookDataObject> books;
 
     /// <summary>
     /// 启动时候进行的方法
@@ -47,7 +47,7 @@ public class Bookshelf : MonoBehaviour {
     {
         grid = this.gameObject.GetComponentInChildren<UIGrid>();
         GetBookFile();
-        if (dir == null)
+        if (books == null)
             return;
         CrateBookCover();
     }
@@ -58,10 +58,10 @@ public class Bookshelf : MonoBehaviour {
     private void GetBookFile()
     {
         XmlDocument xml = SelectModel.Instance.getXML(ProduceTypeEnum.book.ToString(), "MyBookList.xml");
-        if (dir == null && xml != null)
+        if (books == null && xml != null)
         {
             //存储书的名字集合
-            dir = new List<BookDataObject>();
+            books = new List<BookDataObject>();
             XmlNode root = xml.SelectSingleNode("data");
             BookDataObject bookDataObject;
             foreach (XmlNode x in root)
@@ -73,7 +73,7 @@ public class Bookshelf : MonoBehaviour {
                 bookDataObject.coverName = xe.GetAttribute("cover");
                 bookDataObject.width = int.Parse(xe.GetAttribute("width"));
                 bookDataObject.height = int.Parse(xe.GetAttribute("height"));
-                dir.Add(bookDataObject);
+                books.Add(bookDataObject);
             }
         }
     }
@@ -85,9 +85,9 @@ public class Bookshelf : MonoBehaviour {
     /// </summary>
     void CrateBookCover()
     {        
-        for (int i = 0; i < dir.Count; i++)
+        for (int i = 0; i < books.Count; i++)
         {
-            SetTex(dir[i]);
+            SetTex(books[i]);
         }
         if (grid)
         {
