@@ -71,9 +71,9 @@ namespace CS.Data.Left
         /// </summary>
         public void updateIdCode()
         {
-            DateTime a = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            DateTime b = DateTime.Now;
-            idCode = ((long)((b - a).TotalMilliseconds)).ToString();
+            DateTime epochStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            DateTime now = DateTime.Now;
+            idCode = ((long)((now - epochStart).TotalMilliseconds)).ToString();
         }
 
         /// <summary>
