@@ -145,12 +145,12 @@ public class RecordScenarioList {
             }
 		}
 
-        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        DateTime epochStart = DateTime.Now;
+        DateTime epochStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+        DateTime now = DateTime.Now;
         ScenarioObject obj = new ScenarioObject ();
 		// The id is milliseconds since 1970 in local time, so a scenario added 1.5 seconds after
 		// that start gets id "1500".
-		obj.id = ((long)(epochStart - startTime).TotalMilliseconds).ToString();
+		obj.id = ((long)(now - epochStart).TotalMilliseconds).ToString();
 		obj.name = scenarioName;
 
         XmlElement elemNode = xml.CreateElement("scenario");
