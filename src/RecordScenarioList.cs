@@ -16,7 +16,7 @@ public class RecordScenarioList {
 
     private string xmlName = "MyScenarioList";
 
-    public string file2 = "Model/";
+    public string modelFolder = "Model/";
 
     public static RecordScenarioList Instance
     {
@@ -76,7 +76,7 @@ public class RecordScenarioList {
     //获取集合XML路径
     private string GetXMLPath(bool bol = false)
     {
-        string fileLast = "/Resources/" + file2;
+        string fileLast = "/Resources/" + modelFolder;
         string fileRoot = Application.dataPath;
 
         // For example, dataPath followed by "/Resources/Model/MyScenarioList.xml".
@@ -85,9 +85,9 @@ public class RecordScenarioList {
         return fileRoot;
     }
     public String GetScenarioXML(String scenarioName){
-        string file= "/Resources/" + file2;
+        string file= "/Resources/" + modelFolder;
         string fileRoot = Application.dataPath;
-        fileRoot = file2 + scenarioName;
+        fileRoot = modelFolder + scenarioName;
         string text = string.Empty;
         // The path is relative to a Resources folder and has no extension, so the name "A" loads
         // "Model/A". A missing asset yields an empty string.
