@@ -197,11 +197,11 @@ public class RecordScenarioList {
 
          XmlNode findXE = xml.SelectSingleNode("data");
         foreach (XmlNode st in findXE) {
-            XmlElement st_=(XmlElement)st;
+            XmlElement element=(XmlElement)st;
             // Only the first node with a matching id is renamed and saved.
-            if (st_.GetAttribute("id") == scenarioObject.id)
+            if (element.GetAttribute("id") == scenarioObject.id)
             {
-                st_.SetAttribute("name", scenarioObject.name);
+                element.SetAttribute("name", scenarioObject.name);
                 xml.Save(GetXMLPath(true));
 
                 break;
