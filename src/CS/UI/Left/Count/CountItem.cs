@@ -67,7 +67,7 @@ namespace CS.UI.Left.Count
                     }
                     else
                     {
-                        produceNum.text = messageStr.ToString();
+                        produceNum.text = messageStr;
                     }
                 }
             }
