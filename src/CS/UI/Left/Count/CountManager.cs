@@ -46,27 +46,27 @@ namespace CS.UI.Left.Count
         /// </summary>
         GameObject createItem()
         {
-            GameObject temp = null;
+            GameObject row = null;
             if (itemGameObj != null)
             {
-                temp = Instantiate(itemGameObj, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                row = Instantiate(itemGameObj, this.gameObject.transform.position, Quaternion.identity) as GameObject;
             }
 
-            if (temp)
+            if (row)
             {
-                countItemList.Add(temp);
+                countItemList.Add(row);
 
                 if (grid)
                 {
-                    grid.AddChild(temp.transform);
+                    grid.AddChild(row.transform);
                 }
 
-                temp.transform.localScale = Vector3.one;
+                row.transform.localScale = Vector3.one;
             }
 
             if (grid) grid.repositionNow = true;
 
-            return temp;
+            return row;
         }
 
         public void addProduce(bool addBol = true)
@@ -94,12 +94,12 @@ namespace CS.UI.Left.Count
                         // destroyed and the pool is refilled below.
                         if (countItem.produceNum.text == string.Empty)
                         {
-                            GameObject tempObj = countItem.gameObject;
-                            countItemList.Remove(tempObj);
-                            grid.RemoveChild(tempObj.transform);
-                            Destroy(tempObj);
+                            GameObject row = countItem.gameObject;
+                            countItemList.Remove(row);
+                            grid.RemoveChild(row.transform);
+                            Destroy(row);
                             countItem = null;
-                            tempObj = null;
+                            row = null;
                         }
 
                         break;
@@ -110,8 +110,8 @@ namespace CS.UI.Left.Count
             // No row accepted the product, so a new row is added beyond the pool.
             if (!changeBol)
             {
-                GameObject tempObj = createItem();
-                CountItem countItem = tempObj.GetComponent<CountItem>();
+                GameObject row = createItem();
+                CountItem countItem = row.GetComponent<CountItem>();
                 countItem.setText(itemData);
             }
 
@@ -128,23 +128,23 @@ namespace CS.UI.Left.Count
             // Refills the pool after a row was destroyed.
             while (countItemList.Count < initCountNum)
             {
-                GameObject temp = createItem();
-                CountItem countItem = temp.GetComponent<CountItem>();
+                GameObject row = createItem();
+                CountItem countItem = row.GetComponent<CountItem>();
             }
 
             // Re-adds rows to the grid by index, so the display order follows countItemList.
             for (int i = 0; i < countItemList.Count; i++)
             {
-                GameObject tempObj = countItemList[i];
+                GameObject row = countItemList[i];
 
-                if (tempObj != null && tempObj.gameObject != null)
+                if (row != null && row.gameObject != null)
                 {
                     if (grid)
                     {
-                        grid.AddChild(tempObj.transform, i);
+                        grid.AddChild(row.transform, i);
                     }
 
-                    tempObj.transform.localScale = Vector3.one;
+                    row.transform.localScale = Vector3.one;
                 }
                 else countItemList.RemoveAt(i);
             }
@@ -169,8 +169,8 @@ namespace CS.UI.Left.Count
                 }
                 else if (gameObj != null)
                 {
-                    CountItem temp = gameObj.GetComponent<CountItem>();
-                    if (temp != null) { temp.ResetItem(); }
+                    CountItem countItem = gameObj.GetComponent<CountItem>();
+                    if (countItem != null) { countItem.ResetItem(); }
                 }
             }
 
