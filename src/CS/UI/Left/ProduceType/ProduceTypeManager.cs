@@ -74,15 +74,15 @@ namespace CS.UI.Left.ProduceType
         /// </summary>
         public void SetDefaultButton(ProduceTypeEnum type = 0)
         {
-            Transform temp = null;
+            Transform button = null;
 
             if (grid)
             {
-                temp = TransformHelper.FindChild(grid, type.ToString());
+                button = TransformHelper.FindChild(grid, type.ToString());
             }
 
             // If no button is named after the type, nothing changes.
-            if (temp)
+            if (button)
             {
                 // The type is already selected, so only the panel is shown again and the highlight
                 // is left as it is.
@@ -92,7 +92,7 @@ namespace CS.UI.Left.ProduceType
                 }
                 else
                 {
-                    ClickButton(temp.gameObject);
+                    ClickButton(button.gameObject);
                 }
             }
         }
