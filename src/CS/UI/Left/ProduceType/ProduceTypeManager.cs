@@ -116,9 +116,9 @@ namespace CS.UI.Left.ProduceType
             // name that is not a ProduceTypeEnum member.
             if (currentProduceType != string.Empty)
             {
-                ProduceTypeEnum temp = (ProduceTypeEnum)System.Enum.Parse(typeof(ProduceTypeEnum), currentProduceType);
+                ProduceTypeEnum type = (ProduceTypeEnum)System.Enum.Parse(typeof(ProduceTypeEnum), currentProduceType);
 
-                SeriousAndProduceManger.Instance.showPanel(temp);
+                SeriousAndProduceManger.Instance.showPanel(type);
             }
         }
 
