@@ -101,8 +101,8 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
             if (mate != null) { mate.color = Color.white; mate = null; }
 
             // This is the same object as CountManager.Instance.ItemData, so writes through
-            // itemData1 change it too.
-            ProduceItemData itemData1 = CountManager.Instance.ItemData;
+            // droppedData change it too.
+            ProduceItemData droppedData = CountManager.Instance.ItemData;
 
             if (surface != null)
             {
@@ -135,9 +135,9 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                                 RoomInfo.instance.SuspendedCeiling = null;
                             }
 
-                            itemData1.position = UICamera.lastHit.point;
+                            droppedData.position = UICamera.lastHit.point;
 
-                            SceneManager.Instance.AddCeilingModel(itemData1);
+                            SceneManager.Instance.AddCeilingModel(droppedData);
                         }
                         else if (surface.tag == SceneInfo.wallTag)
                         {
@@ -184,7 +184,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                 {
                     // A ceiling product dropped on a placed model is only added when a suspended
                     // ceiling exists, and an environment one replaces it.
-                    itemData1.position = UICamera.lastHit.point;
+                    droppedData.position = UICamera.lastHit.point;
                     SelectModeDataDictionary.Instance.updateDictionary(CountManager.Instance.ItemData);
 
                     if (RoomInfo.instance.SuspendedCeiling != null)
@@ -195,7 +195,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                             RoomInfo.instance.SuspendedCeiling = null;
                         }
 
-                        SceneManager.Instance.AddCeilingModel(itemData1);
+                        SceneManager.Instance.AddCeilingModel(droppedData);
                     }
                     else if (surface.tag != "Untagged")
                     {
