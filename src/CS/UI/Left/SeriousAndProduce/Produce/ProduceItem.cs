@@ -163,11 +163,11 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                 {
                     // Dropped on a placed model. A floor product fits a floor-tagged model unless
                     // its type is "product", or it fits a carpet. Image products never fit.
-                    ProduceItemData temp = TransformHelper.FindDataParent(surface).GetComponent<CS.Data.ItemData>().data;
+                    ProduceItemData targetData = TransformHelper.FindDataParent(surface).GetComponent<CS.Data.ItemData>().data;
 
-                    if ((temp.tag == SceneInfo.floorTag && CountManager.Instance.ItemData.produceType != "product" &&
+                    if ((targetData.tag == SceneInfo.floorTag && CountManager.Instance.ItemData.produceType != "product" &&
                         !CountManager.Instance.ItemData.isImage) ||
-                        (temp.modelType == ModelType.CARPET && !CountManager.Instance.ItemData.isImage))
+                        (targetData.modelType == ModelType.CARPET && !CountManager.Instance.ItemData.isImage))
                     {
                         CountManager.Instance.ItemData.position = UICamera.lastHit.point;
                         SelectModeDataDictionary.Instance.updateDictionary(CountManager.Instance.ItemData);
