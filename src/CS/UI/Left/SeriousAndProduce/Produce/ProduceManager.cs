@@ -42,7 +42,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
 
         private void OnItemInit(Syvenex_LoopItemObject item, ProduceItemData loopItemData)
         {
-            ProduceItemData itm = (ProduceItemData)loopItemData;
+            ProduceItemData itm = loopItemData;
             Texture tex = MonoSingleton<SelectModel>.Instance.LoadTexture(itm.produceType.ToString(), itm.icon);
 
             if (tex != null)
