@@ -43,7 +43,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
         private void OnItemInit(Syvenex_LoopItemObject item, ProduceItemData loopItemData)
         {
             ProduceItemData itm = loopItemData;
-            Texture tex = MonoSingleton<SelectModel>.Instance.LoadTexture(itm.produceType.ToString(), itm.icon);
+            Texture tex = MonoSingleton<SelectModel>.Instance.LoadTexture(itm.produceType, itm.icon);
 
             if (tex != null)
             {
@@ -54,7 +54,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
                     t.MakePixelPerfect();
                     // The width is read after MakePixelPerfect has sized the widget to its
                     // texture, and only for types whose text contains "product".
-                    if (loopItemData.produceType.ToString().Contains("product"))
+                    if (loopItemData.produceType.Contains("product"))
                     {
                         wid = item.widget.GetComponent<UITexture>().width;
                     }
