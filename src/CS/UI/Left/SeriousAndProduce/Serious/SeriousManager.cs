@@ -19,7 +19,7 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
         private SeriousItem currentItem;
         private UIGrid grid;
         private UIPanel scroll;
-        private GameObject gb;
+        private GameObject buttonPrefab;
         private Color initColor = Color.black;
 
         public delegate void SeriousChange(string seriousID);
@@ -49,12 +49,12 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
                     SeriousItemData sid = tempList[i];
                     if (sid != null)
                     {
-                        GameObject gb = seriousItemList[i];
+                        GameObject button = seriousItemList[i];
                         // The object name carries the category id, because clickSerious passes
                         // target.name as the filter.
-                        gb.name = sid.seriousId;
-                        gb.GetComponent<SeriousItem>().SetData(tempList[i]);
-                        gb.GetComponent<SeriousItem>().SetColor(initColor);
+                        button.name = sid.seriousId;
+                        button.GetComponent<SeriousItem>().SetData(tempList[i]);
+                        button.GetComponent<SeriousItem>().SetColor(initColor);
                     }
                 }
             }
@@ -65,9 +65,9 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
         /// </summary>
         private void createSeriousItem(int ln = 0)
         {
-            if (gb == null)
+            if (buttonPrefab == null)
             {
-                gb = Resources.Load("UIPref/Left/SeriousAndProduce/Serious/SeriousButton") as GameObject;
+                buttonPrefab = Resources.Load("UIPref/Left/SeriousAndProduce/Serious/SeriousButton") as GameObject;
             }
 
             if (seriousItemList == null)
@@ -95,7 +95,7 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
             {
                 grid = gameObject.GetComponentInChildren<UIGrid>();
             }
-            if (!gb)
+            if (!buttonPrefab)
             {
                 return;
             }
@@ -103,7 +103,7 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
             int j = seriousItemList.Count;
             for (int i = j; i < ln; i++)
             {
-                GameObject g = Instantiate(gb, gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject g = Instantiate(buttonPrefab, gameObject.transform.position, Quaternion.identity) as GameObject;
 
                 if (g)
                 {
