@@ -103,19 +103,19 @@ namespace CS.UI.Left.SeriousAndProduce.Serious
             int j = seriousItemList.Count;
             for (int i = j; i < ln; i++)
             {
-                GameObject g = Instantiate(buttonPrefab, gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject button = Instantiate(buttonPrefab, gameObject.transform.position, Quaternion.identity) as GameObject;
 
-                if (g)
+                if (button)
                 {
                     
                     if (grid != null)
                     {
-                        grid.AddChild(g.transform);
-                        g.transform.localScale = Vector3.one;
+                        grid.AddChild(button.transform);
+                        button.transform.localScale = Vector3.one;
                     }
-                    seriousItemList.Add(g);
+                    seriousItemList.Add(button);
                     grid.repositionNow = true ;
-                    UIEventListener.Get(g).onClick = clickSerious;
+                    UIEventListener.Get(button).onClick = clickSerious;
                 }
             }
             if (grid != null)
