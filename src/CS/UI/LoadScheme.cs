@@ -74,8 +74,8 @@ namespace CS.UI
             string fileName = labelName.text;
             // The scene is cleared only after Read succeeds, so a failed load keeps the current
             // scene.
-            bool b = ModelDataReadAndWrite.Instance.Read(fileName, false);
-            if (b == true)
+            bool loaded = ModelDataReadAndWrite.Instance.Read(fileName, false);
+            if (loaded == true)
             {
                 ModelDataReadAndWrite.Instance.fileName = fileName + ".xml";
                 MonoSingleton<CreateSpaces>.Instance.spaceMan.Empty();
