@@ -99,8 +99,8 @@ namespace CS.UI
             UILabel labelName = transName.GetComponent<UILabel>();
             // The displayed name has no extension and DeleteData adds none, so it is added here.
             // The row and the list entry are removed only if DeleteData reports success.
-            bool isR = ModelDataReadAndWrite.Instance.DeleteData(labelName.text + ".xml");
-            if(isR)
+            bool deleted = ModelDataReadAndWrite.Instance.DeleteData(labelName.text + ".xml");
+            if(deleted)
             {
                 ScenarioObject listed = RecordScenarioList.Instance.ScenarioObjectList.Find(s => s.name == labelName.text);
                 if (listed != null) RecordScenarioList.Instance.DeleteScenario(listed);
