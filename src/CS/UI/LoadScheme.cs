@@ -48,10 +48,10 @@ namespace CS.UI
         {
             GameObject go = NGUITools.AddChild(grid, button);
             // Strips the .xml extension for display. ButtonClick adds it back to make fileName.
-            int indexLX = id.LastIndexOf(".xml");
-            if (indexLX != -1)
+            int extensionIndex = id.LastIndexOf(".xml");
+            if (extensionIndex != -1)
             {
-                id = id.Substring(0, indexLX);
+                id = id.Substring(0, extensionIndex);
             }
             GameObject buttonLoad = go.transform.FindChild("Button").gameObject;
             GameObject buttonClose = go.transform.FindChild("Button2").gameObject;
