@@ -28,18 +28,18 @@ namespace CS.UI
             uiGrid = NGUITools.FindInParents<UIGrid>(grid);
         }
 
-        public void CreateButton(List<ScenarioObject> buttonName) //按文件个数创建按钮
+        public void CreateButton(List<ScenarioObject> scenarios) //按文件个数创建按钮
         {
-            if (buttonName == null || buttonName.Count == 0)
+            if (scenarios == null || scenarios.Count == 0)
             {
                 // Adds a placeholder row when there are no saved projects. Its buttons are wired
                 // like a real entry.
                 LoadButton("暂时没有保存项目");
                 return;
             }
-            for (int i = 0; i < buttonName.Count; i++)
+            for (int i = 0; i < scenarios.Count; i++)
             {
-                LoadButton(buttonName[i].name);
+                LoadButton(scenarios[i].name);
             }
             uiGrid.repositionNow = true;
         }
