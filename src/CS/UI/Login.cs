@@ -288,9 +288,9 @@ namespace CS.UI
         {
             if (str.Length == 11)
             {
-                string qian = str.Substring(0, 2);
+                string prefix = str.Substring(0, 2);
 
-                if (qian == "13" || qian == "17" || qian == "18" || qian == "15")
+                if (prefix == "13" || prefix == "17" || prefix == "18" || prefix == "15")
                 {
                     return true;
                 }
