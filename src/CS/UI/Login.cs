@@ -28,7 +28,7 @@ namespace CS.UI
         private UILabel lebelVerify;
 
         //----------页面切换------------
-        private GameObject plan;
+        private GameObject panel;
         private GameObject registerPage;
         private GameObject verifyPage;
 
@@ -130,7 +130,7 @@ namespace CS.UI
 
             yield return new WaitForSeconds(2.3f);
 
-            plan.SetActive(true);
+            panel.SetActive(true);
 
             registerPage.SetActive(true);
 
@@ -223,7 +223,7 @@ namespace CS.UI
             buttonConfirm = TransformHelper.FindChild(transform, "ButtonConfirm").gameObject;
             buttonGetVerify = TransformHelper.FindChild(transform, "ButtonGetVerify").gameObject;
 
-            plan = TransformHelper.FindChild(transform, "Panel").gameObject;
+            panel = TransformHelper.FindChild(transform, "Panel").gameObject;
             registerPage = TransformHelper.FindChild(transform, "InputUser").gameObject;
             verifyPage = TransformHelper.FindChild(transform, "VerifyCode").gameObject;
 
