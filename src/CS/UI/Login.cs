@@ -280,7 +280,7 @@ namespace CS.UI
 
             yield return new WaitForSeconds(2.5f);
 
-            AsyncOperation so = SceneManager.LoadSceneAsync("CheckUpdates");
+            SceneManager.LoadSceneAsync("CheckUpdates");
         }
         #endregion
         #region 验证电话号码
