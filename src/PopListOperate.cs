@@ -24,9 +24,9 @@ public class PopListOperate : MonoBehaviour {
         // Binds to the first UIPopupList found in the scene; if there are several, which one is
         // not fixed.
         popupList = FindObjectOfType<UIPopupList>();
-        EventDelegate.Add(popupList.onChange,YourFunction);
+        EventDelegate.Add(popupList.onChange,OnPopupListChange);
     }
-    public void YourFunction() {
+    public void OnPopupListChange() {
         string str = UIPopupList.current.value;
 
         currentBtName = str;
