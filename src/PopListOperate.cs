@@ -27,9 +27,7 @@ public class PopListOperate : MonoBehaviour {
         EventDelegate.Add(popupList.onChange,OnPopupListChange);
     }
     public void OnPopupListChange() {
-        string str = UIPopupList.current.value;
-
-        currentBtName = str;
+        currentBtName = UIPopupList.current.value;
         judgeAction();
     }
 
