@@ -36,14 +36,14 @@ public class SaveScheme:MonoBehaviour
            
         }
         //存档
-        int writeFlag = ModelDataReadAndWrite.Instance.Write(mInput.value.ToString(),true);
+        int writeFlag = ModelDataReadAndWrite.Instance.Write(mInput.value,true);
         switch (writeFlag)
         {
             case 0:
-                ModelDataReadAndWrite.Instance.fileName = mInput.value.ToString();
+                ModelDataReadAndWrite.Instance.fileName = mInput.value;
                 mPrompt.text = "保存成功";
                 StartCoroutine(SaveWin());
-                RecordScenarioList.Instance.AddScenario(mInput.value.ToString());
+                RecordScenarioList.Instance.AddScenario(mInput.value);
                 break;
             case 1:
                 mPrompt.text = "保存失败";
