@@ -42,20 +42,20 @@ public static class SaveXML {
     /// <summary>
     /// Only these four sections are recorded. Other children of data are ignored.
     /// </summary>
-    static void JudgeVersion(XmlDocument xmlName, Dictionary<string, string> dicName) {
-        XmlNodeList xnl = xmlName.SelectSingleNode("data").ChildNodes;
+    static void JudgeVersion(XmlDocument xml, Dictionary<string, string> versions) {
+        XmlNodeList xnl = xml.SelectSingleNode("data").ChildNodes;
         foreach (XmlElement xn in xnl) {
             if (xn.Name == "doorsWindows") {
-                dicName["doorsWindows"] = xn.GetAttribute("version");
+                versions["doorsWindows"] = xn.GetAttribute("version");
             }
             else if (xn.Name == "environment") {
-                dicName["environment"] = xn.GetAttribute("version");
+                versions["environment"] = xn.GetAttribute("version");
             }
             else if (xn.Name == "products") {
-                dicName["products"] = xn.GetAttribute("version");
+                versions["products"] = xn.GetAttribute("version");
             }
             else if (xn.Name == "decoration") {
-                dicName["decoration"] = xn.GetAttribute("version");
+                versions["decoration"] = xn.GetAttribute("version");
             }
         }
     }
