@@ -66,11 +66,11 @@ public static class SaveXML {
     static public void XmlMoveNode(string xmlPath, string oldNode) {
         XmlNode nodeObj = xmlDoc.SelectSingleNode(oldNode);
         XmlNode newParentNode = localXml.SelectSingleNode("data");
-        XmlNode oldParentNode = localXml.SelectSingleNode(oldNode);
-        if (oldParentNode == null) {
+        XmlNode localNode = localXml.SelectSingleNode(oldNode);
+        if (localNode == null) {
             throw (new System.Exception("Node\u00A0not\u00A0found:" + oldNode));
         }
-        newParentNode.RemoveChild(oldParentNode);
+        newParentNode.RemoveChild(localNode);
         // Adding to InnerXml re-parses every child of data, and it moves the replaced section to
         // the end.
         newParentNode.InnerXml += nodeObj.OuterXml;
