@@ -32,17 +32,17 @@ public class ErrorDisplay  {
         {
             path = Application.streamingAssetsPath;
         }
-        FileInfo t = new FileInfo(path + "//" + name);
+        FileInfo file = new FileInfo(path + "//" + name);
         StreamWriter sw;
         // The file is created on first use and appended to afterwards. Each call writes one line
         // and closes the file.
-        if (!t.Exists)
+        if (!file.Exists)
         {
-            sw = t.CreateText();
+            sw = file.CreateText();
         }
         else
         {
-            sw = t.AppendText();
+            sw = file.AppendText();
         }
         sw.WriteLine(info);
         sw.Close();
