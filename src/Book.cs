@@ -96,7 +96,7 @@ public class Book : MonoBehaviour
     /// <summary>
     /// 图片
     /// </summary>
-    private Vector3 normalVector3 = new Vector3(1.8f, 1.8f, 1.8f);
+    private Vector3 zoomScale = new Vector3(1.8f, 1.8f, 1.8f);
 
     /// <summary>
     /// 允许拖拽图片
@@ -497,7 +497,7 @@ public class Book : MonoBehaviour
     {
         if (this.uiTexture.transform.localScale.x < minScale)
         {
-            this.uiTexture.transform.localScale = normalVector3;
+            this.uiTexture.transform.localScale = zoomScale;
 
             if (this.uiTexture.gameObject.GetComponent<UIDragDropItem>() == null)
                 this.uiTexture.gameObject.AddComponent<UIDragDropItem>();
