@@ -28,16 +28,16 @@ public class BookMainConCroller : MonoBehaviour
     }
 
 
-    void ExchangeState(bool bol = true)
+    void ExchangeState(bool showShelf = true)
     {
         if (bookshelf)
         {
-            bookshelf.SetActive(bol);
-            backMainButton.SetActive(bol);
+            bookshelf.SetActive(showShelf);
+            backMainButton.SetActive(showShelf);
         }
         if (book)
         {
-            book.SetActive(!bol);
+            book.SetActive(!showShelf);
         }
     }
 
