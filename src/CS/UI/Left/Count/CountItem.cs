@@ -15,15 +15,15 @@ namespace CS.UI.Left.Count
         /// </summary>
         public bool setText(Data.Left.ProduceItemData produceItemData, bool addBol = true)
         {
-            bool chargeBol = false;
+            bool claimed = false;
 
-            if (oldProduceItemData == null) { chargeBol = true; }
+            if (oldProduceItemData == null) { claimed = true; }
             else
             {
-                if (produceItemData.productID == oldProduceItemData.productID) { chargeBol = true; }
+                if (produceItemData.productID == oldProduceItemData.productID) { claimed = true; }
             }
 
-            if (chargeBol)
+            if (claimed)
             {
                 string messageStr = produceNum.text;
 
@@ -72,7 +72,7 @@ namespace CS.UI.Left.Count
                 }
             }
 
-            return chargeBol;
+            return claimed;
         }
 
         /// <summary>
