@@ -76,7 +76,7 @@ namespace CS.UI.Left.Count
 
             if (itemData == null) { return; }
 
-            bool changeBol = false;
+            bool claimed = false;
 
             // The first row whose setText returns true takes the product. Empty rows accept any
             // product, so row order decides where it lands.
@@ -86,9 +86,9 @@ namespace CS.UI.Left.Count
                 if (countGameObj != null)
                 {
                     CountItem countItem = countGameObj.GetComponent<CountItem>();
-                    if (countItem) { changeBol = countItem.setText(itemData, addBol); }
+                    if (countItem) { claimed = countItem.setText(itemData, addBol); }
 
-                    if (changeBol)
+                    if (claimed)
                     {
                         // Empty count text here means the row just dropped to zero. It is
                         // destroyed and the pool is refilled below.
@@ -108,7 +108,7 @@ namespace CS.UI.Left.Count
             }
 
             // No row accepted the product, so a new row is added beyond the pool.
-            if (!changeBol)
+            if (!claimed)
             {
                 GameObject row = createItem();
                 CountItem countItem = row.GetComponent<CountItem>();
