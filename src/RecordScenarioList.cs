@@ -16,7 +16,7 @@ public class RecordScenarioList {
 
     private string xmlName = "MyScenarioList";
 
-    public string file2 = "Model/";
+    public string modelFolder = "Model/";
 
     public static RecordScenarioList Instance
     {
@@ -76,7 +76,7 @@ public class RecordScenarioList {
     //获取集合XML路径
     private string GetXMLPath(bool bol = false)
     {
-        string fileLast = "/Resources/" + file2;
+        string fileLast = "/Resources/" + modelFolder;
         string fileRoot = Application.dataPath;
 
         // For example, dataPath followed by "/Resources/Model/MyScenarioList.xml".
@@ -85,9 +85,9 @@ public class RecordScenarioList {
         return fileRoot;
     }
     public String GetScenarioXML(String scenarioName){
-        string file= "/Resources/" + file2;
+        string file= "/Resources/" + modelFolder;
         string fileRoot = Application.dataPath;
-        fileRoot = file2 + scenarioName;
+        fileRoot = modelFolder + scenarioName;
         string text = string.Empty;
         // The path is relative to a Resources folder and has no extension, so the name "A" loads
         // "Model/A". A missing asset yields an empty string.
@@ -145,12 +145,12 @@ public class RecordScenarioList {
             }
 		}
 
-        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        DateTime epochStart = DateTime.Now;
+        DateTime epochStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+        DateTime now = DateTime.Now;
         ScenarioObject obj = new ScenarioObject ();
 		// The id is milliseconds since 1970 in local time, so a scenario added 1.5 seconds after
 		// that start gets id "1500".
-		obj.id = ((long)(epochStart - startTime).TotalMilliseconds).ToString();
+		obj.id = ((long)(now - epochStart).TotalMilliseconds).ToString();
 		obj.name = scenarioName;
 
         XmlElement elemNode = xml.CreateElement("scenario");
@@ -197,11 +197,11 @@ public class RecordScenarioList {
 
          XmlNode findXE = xml.SelectSingleNode("data");
         foreach (XmlNode st in findXE) {
-            XmlElement st_=(XmlElement)st;
+            XmlElement element=(XmlElement)st;
             // Only the first node with a matching id is renamed and saved.
-            if (st_.GetAttribute("id") == scenarioObject.id)
+            if (element.GetAttribute("id") == scenarioObject.id)
             {
-                st_.SetAttribute("name", scenarioObject.name);
+                element.SetAttribute("name", scenarioObject.name);
                 xml.Save(GetXMLPath(true));
 
                 break;

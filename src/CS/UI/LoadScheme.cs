@@ -28,18 +28,18 @@ namespace CS.UI
             uiGrid = NGUITools.FindInParents<UIGrid>(grid);
         }
 
-        public void CreateButton(List<ScenarioObject> buttonName) //按文件个数创建按钮
+        public void CreateButton(List<ScenarioObject> scenarios) //按文件个数创建按钮
         {
-            if (buttonName == null || buttonName.Count == 0)
+            if (scenarios == null || scenarios.Count == 0)
             {
                 // Adds a placeholder row when there are no saved projects. Its buttons are wired
                 // like a real entry.
                 LoadButton("暂时没有保存项目");
                 return;
             }
-            for (int i = 0; i < buttonName.Count; i++)
+            for (int i = 0; i < scenarios.Count; i++)
             {
-                LoadButton(buttonName[i].name);
+                LoadButton(scenarios[i].name);
             }
             uiGrid.repositionNow = true;
         }
@@ -48,10 +48,10 @@ namespace CS.UI
         {
             GameObject go = NGUITools.AddChild(grid, button);
             // Strips the .xml extension for display. ButtonClick adds it back to make fileName.
-            int indexLX = id.LastIndexOf(".xml");
-            if (indexLX != -1)
+            int extensionIndex = id.LastIndexOf(".xml");
+            if (extensionIndex != -1)
             {
-                id = id.Substring(0, indexLX);
+                id = id.Substring(0, extensionIndex);
             }
             GameObject buttonLoad = go.transform.FindChild("Button").gameObject;
             GameObject buttonClose = go.transform.FindChild("Button2").gameObject;
@@ -74,8 +74,8 @@ namespace CS.UI
             string fileName = labelName.text;
             // The scene is cleared only after Read succeeds, so a failed load keeps the current
             // scene.
-            bool b = ModelDataReadAndWrite.Instance.Read(fileName, false);
-            if (b == true)
+            bool loaded = ModelDataReadAndWrite.Instance.Read(fileName, false);
+            if (loaded == true)
             {
                 ModelDataReadAndWrite.Instance.fileName = fileName + ".xml";
                 MonoSingleton<CreateSpaces>.Instance.spaceMan.Empty();
@@ -99,8 +99,8 @@ namespace CS.UI
             UILabel labelName = transName.GetComponent<UILabel>();
             // The displayed name has no extension and DeleteData adds none, so it is added here.
             // The row and the list entry are removed only if DeleteData reports success.
-            bool isR = ModelDataReadAndWrite.Instance.DeleteData(labelName.text + ".xml");
-            if(isR)
+            bool deleted = ModelDataReadAndWrite.Instance.DeleteData(labelName.text + ".xml");
+            if(deleted)
             {
                 ScenarioObject listed = RecordScenarioList.Instance.ScenarioObjectList.Find(s => s.name == labelName.text);
                 if (listed != null) RecordScenarioList.Instance.DeleteScenario(listed);

@@ -28,7 +28,7 @@ namespace CS.UI
         private UILabel lebelVerify;
 
         //----------页面切换------------
-        private GameObject plan;
+        private GameObject panel;
         private GameObject registerPage;
         private GameObject verifyPage;
 
@@ -130,7 +130,7 @@ namespace CS.UI
 
             yield return new WaitForSeconds(2.3f);
 
-            plan.SetActive(true);
+            panel.SetActive(true);
 
             registerPage.SetActive(true);
 
@@ -223,7 +223,7 @@ namespace CS.UI
             buttonConfirm = TransformHelper.FindChild(transform, "ButtonConfirm").gameObject;
             buttonGetVerify = TransformHelper.FindChild(transform, "ButtonGetVerify").gameObject;
 
-            plan = TransformHelper.FindChild(transform, "Panel").gameObject;
+            panel = TransformHelper.FindChild(transform, "Panel").gameObject;
             registerPage = TransformHelper.FindChild(transform, "InputUser").gameObject;
             verifyPage = TransformHelper.FindChild(transform, "VerifyCode").gameObject;
 
@@ -280,7 +280,7 @@ namespace CS.UI
 
             yield return new WaitForSeconds(2.5f);
 
-            AsyncOperation so = SceneManager.LoadSceneAsync("CheckUpdates");
+            SceneManager.LoadSceneAsync("CheckUpdates");
         }
         #endregion
         #region 验证电话号码
@@ -288,9 +288,9 @@ namespace CS.UI
         {
             if (str.Length == 11)
             {
-                string qian = str.Substring(0, 2);
+                string prefix = str.Substring(0, 2);
 
-                if (qian == "13" || qian == "17" || qian == "18" || qian == "15")
+                if (prefix == "13" || prefix == "17" || prefix == "18" || prefix == "15")
                 {
                     return true;
                 }

@@ -15,15 +15,15 @@ namespace CS.UI.Left.Count
         /// </summary>
         public bool setText(Data.Left.ProduceItemData produceItemData, bool addBol = true)
         {
-            bool chargeBol = false;
+            bool claimed = false;
 
-            if (oldProduceItemData == null) { chargeBol = true; }
+            if (oldProduceItemData == null) { claimed = true; }
             else
             {
-                if (produceItemData.productID == oldProduceItemData.productID) { chargeBol = true; }
+                if (produceItemData.productID == oldProduceItemData.productID) { claimed = true; }
             }
 
-            if (chargeBol)
+            if (claimed)
             {
                 string messageStr = produceNum.text;
 
@@ -67,12 +67,12 @@ namespace CS.UI.Left.Count
                     }
                     else
                     {
-                        produceNum.text = messageStr.ToString();
+                        produceNum.text = messageStr;
                     }
                 }
             }
 
-            return chargeBol;
+            return claimed;
         }
 
         /// <summary>
