@@ -18,11 +18,11 @@ namespace CS.BRATALIN.Draw
           GameObject line= new GameObject();
             line.name = "VertexLine";
           // Each edge gets its own new material instance.
-          Material fuck = new Material(Shader.Find("Sprites/Default"));
+          Material material = new Material(Shader.Find("Sprites/Default"));
           LineRenderer lineRenderer = line.AddComponent<LineRenderer>();
           lineRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
           lineRenderer.receiveShadows = false;
-         lineRenderer.material = fuck;
+         lineRenderer.material = material;
          lineRenderer.SetWidth(width, width);
 
          return lineRenderer;
