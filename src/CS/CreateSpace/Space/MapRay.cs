@@ -27,8 +27,8 @@ namespace CS.CreateSpace.Space
         void Start()
         {
             ErrorDisplay.Instance.CreateFile("开始查找", string.Empty, "Log.txt");
-            var d = GameObject.Find("Room");
-            if (d == null)
+            var room = GameObject.Find("Room");
+            if (room == null)
             {
                 ErrorDisplay.Instance.CreateFile("kongde", string.Empty, "Log.txt");
             }
