@@ -62,7 +62,7 @@ namespace CS.CreateSpace.Space
 
         void Roam()
         {
-            Tween tween = DOTween.To(() => Camera.main.transform.position, r => Camera.main.transform.position = r,
+            DOTween.To(() => Camera.main.transform.position, r => Camera.main.transform.position = r,
                        hit.point + new Vector3(0, 1.5f, 0), 0.5f);
             Camera.main.transform.DOLookAt(hit.point, 0.5f);
         }
