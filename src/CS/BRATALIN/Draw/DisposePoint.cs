@@ -122,8 +122,6 @@ namespace CS.BRATALIN.Draw
 
                 for (int i = lineList.Count - 2; i > -1; i--)
                 {
-                    // dis is computed but not used.
-                    float dis = LineAndPoint.GetMinDistance(lineList[i].origin, lineList[i].terminal, v2Point);
                     if ( LineAndPoint.GetMinDistance(lineList[i].origin, lineList[i].terminal, v2Point) <= distance)
                     {
                         return LineAndPoint.GetProjectivePoint(lineList[i].origin, lineList[i].terminal, v2Point);
