@@ -231,8 +231,7 @@ namespace CS.BRATALIN.Draw
             {
                if(LineAndPoint.Collineation(lineList[i].origin, lineList[i].terminal, point))
                {
-                   // A stray second semicolon is harmless.
-                   return new Line() { origin = lineList[i].terminal, terminal = point }; ;
+                   return new Line() { origin = lineList[i].terminal, terminal = point };
                }
             }
             return null;
