@@ -61,32 +61,32 @@ namespace CS.BRATALIN.Draw
         /// <returns></returns>
         public static bool Scope(Vector2 A, Vector2 B, Vector2 point)
         {
-            bool flag;
+            bool inRange;
             if (B.x - A.x > 0.0001f)
             {
-                flag = point.x >= A.x && point.x <= B.x;//在X轴上坐标
+                inRange = point.x >= A.x && point.x <= B.x;//在X轴上坐标
             }
 
             else if (A.x - B.x > 0.0001f)
             {
-                flag = point.x >= B.x && point.x <= A.x;//在X轴上坐标
+                inRange = point.x >= B.x && point.x <= A.x;//在X轴上坐标
             }
 
             else if (B.y - A.y > 0.0001f)
             {
-                flag = point.y >= A.y && point.y <= B.y;//在Y轴上坐标
+                inRange = point.y >= A.y && point.y <= B.y;//在Y轴上坐标
             }
 
             else
             {
-                flag = point.y >= B.y && point.y <= A.y;//在Y轴上坐标
+                inRange = point.y >= B.y && point.y <= A.y;//在Y轴上坐标
             }
 
             if (A == B)
             {
                 Debug.LogError("这是一个点 不是一条线");
             }
-            return flag;
+            return inRange;
 
         }
 
