@@ -238,7 +238,7 @@ namespace CS.BRATALIN.Draw
             }
             else if (t1x != 0 && t2x != 0 && t1y != 0 && t2y != 0)
             {
-                double d1 = (double)p3.x * t2y - (double)p3.y * t2x - t2y * p1.x + t2x * p1.y;
+                double d1 = p3.x * t2y - p3.y * t2x - t2y * p1.x + t2x * p1.y;
                 double d2 = t1x * t2y - t1y * t2x;
                 t = d1 / d2;
                 x = (float)(p1.x + t * t1x);
@@ -249,7 +249,7 @@ namespace CS.BRATALIN.Draw
             }
             else if (t1x != 0 && t2x != 0 && t1z != 0 && t2z != 0)
             {
-                double d1 = (double)p3.x * t2z - (double)p3.z * t2x - t2z * p1.x + t2x * p1.z;
+                double d1 = p3.x * t2z - p3.z * t2x - t2z * p1.x + t2x * p1.z;
                 double d2 = t1x * t2z - t1z * t2x;
                 t = d1 / d2;
                 x = (float)(p1.x + t * t1x);
@@ -260,7 +260,7 @@ namespace CS.BRATALIN.Draw
             }
             else if (t1y != 0 && t2y != 0 && t1z != 0 && t2z != 0)
             {
-                double d1 = (double)p3.y * t2z - (double)p3.z * t2y - t2z * p1.y + t2y * p1.z;
+                double d1 = p3.y * t2z - p3.z * t2y - t2z * p1.y + t2y * p1.z;
                 double d2 = t1y * t2z - t1z * t2y;
                 t = d1 / d2;
                 x = (float)(p1.x + t * t1x);
