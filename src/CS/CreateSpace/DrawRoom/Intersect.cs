@@ -43,7 +43,7 @@ namespace CS.CreateSpace.DrawRoom
                     yi = k * (xi - p3.x) + p3.y;
                     if (between(yi, p1.y, p2.y))
                     {
-                        intersection = new Vector2((float)xi, (float)yi);
+                        intersection = new Vector2(xi, yi);
                     }
                 }
             }
@@ -58,7 +58,7 @@ namespace CS.CreateSpace.DrawRoom
                     yi = k * (xi - p2.x) + p2.y;
                     if (between(yi, p3.y, p4.y))
                     {
-                        intersection = new Vector2((float)xi, (float)yi);
+                        intersection = new Vector2(xi, yi);
                     }
                 }
             }
@@ -77,7 +77,7 @@ namespace CS.CreateSpace.DrawRoom
                     // point on each segment, so y needs no check.
                     if (between(xi, p1.x, p2.x) && between(xi, p3.x, p4.x))
                     {
-                        intersection = new Vector2((float)xi, (float)yi);
+                        intersection = new Vector2(xi, yi);
                     }
                 }
             }
