@@ -326,22 +326,22 @@ namespace CS.BRATALIN.Draw
             List<Vector3> list = point;
             List<int> index = new List<int>();
             int count = list.Count;
-            // temp starts at count-2 so that on the first pass it has advanced to count-1, the
+            // previous starts at count-2 so that on the first pass it has advanced to count-1, the
             // point before index 0.
-            int temp = count - 2;
-            int i = 0;
+            int previous = count - 2;
+            int next = 0;
 
 
             //寻找需要删除的点的序列
             for (int cur = 0; cur < count; cur++)
             {
-                // The post-increment leaves temp one step ahead after this line; it wraps to 0
+                // The post-increment leaves previous one step ahead after this line; it wraps to 0
                 // past the last index.
-                temp = (temp++) >= count - 1 ? 0 : temp;
-                // Same pattern for i: it becomes cur+1 and wraps to 0 after the last point.
-                i = (i++) >= count - 1 ? 0 : i;
+                previous = (previous++) >= count - 1 ? 0 : previous;
+                // Same pattern for next: it becomes cur+1 and wraps to 0 after the last point.
+                next = (next++) >= count - 1 ? 0 : next;
 
-                if (((list[temp].x != list[cur].x) || (list[cur].x != list[i].x)) && ((list[temp].y != list[cur].y) || (list[cur].y != list[i].y)))
+                if (((list[previous].x != list[cur].x) || (list[cur].x != list[next].x)) && ((list[previous].y != list[cur].y) || (list[cur].y != list[next].y)))
                 {
                     continue;
                 }
