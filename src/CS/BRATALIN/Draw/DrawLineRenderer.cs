@@ -135,7 +135,7 @@ namespace CS.BRATALIN.Draw
         /// <param name="point"></param>
         public void Stroke(List<Vector3> point)
         {
-            int temp = 0;
+            int next = 0;
             CreateLineRoot();
             Destroy(labelRoot);
             labelRoot = CreateLabelRoot();
@@ -145,9 +145,9 @@ namespace CS.BRATALIN.Draw
             for (int i = 0; i < point.Count; i++)
             {
                 Vector3 pointA = point[i];
-                // temp runs one ahead of i, so pointB is the next point; once i reaches the last
+                // next runs one ahead of i, so pointB is the next point; once i reaches the last
                 // index the edge wraps to point 0.
-                Vector3 pointB = point[(temp++) >= point.Count - 1 ? 0 : temp];
+                Vector3 pointB = point[(next++) >= point.Count - 1 ? 0 : next];
                 GameObject line = this.line.DrawLine(pointA, pointB);
                 ShowLabel(labelRoot, pointA, pointB);
                 line.transform.parent = lineRoot.transform;
