@@ -526,16 +526,16 @@ namespace CS.CreateSpace.Space
             if (objArray == null || objArray.Length < 2) { return; }
             if (objArray[1] == null) { return; }
             GameObject go = objArray[0];
-            GameObject TransParentCubeMaterial = objArray[1];
+            GameObject cube = objArray[1];
             go.transform.rotation = Quaternion.Euler(data.rotate);
             go.transform.localScale = data.scale;
-            Vector3 temp = TransParentCubeMaterial.GetComponent<MeshFilter>().mesh.bounds.size;
+            Vector3 temp = cube.GetComponent<MeshFilter>().mesh.bounds.size;
             Vector3 cubeMeshSier = new Vector3(temp.x, temp.z, temp.y);
             data.meshSize = cubeMeshSier;
             data.go = go;
             PositionHelp.AddLayerAll(go.transform, SceneInfo.ceilingLayer);
             go.transform.parent = RoomInfo.instance.Root.transform;
-            TransParentCubeMaterial.GetComponent<MeshRenderer>().material = CommentData.Instance.cubeTransparency;
+            cube.GetComponent<MeshRenderer>().material = CommentData.Instance.cubeTransparency;
             Vector3 currCeilingPos = Object.FindObjectOfType<CeilingInfo>().ceiling.transform.position;
             if (data.produceType == "environment")
             {
@@ -571,7 +571,7 @@ namespace CS.CreateSpace.Space
                     go.transform.position = data.position;
                 }
                 CeilingInfo ceilInfo = Object.FindObjectOfType<CeilingInfo>();
-                ceilInfo.boxCube.Add(TransParentCubeMaterial);
+                ceilInfo.boxCube.Add(cube);
                 CeilingBurrow();
             }
             else if (data.modelType == ModelType.SUSPEND)
