@@ -674,13 +674,13 @@ namespace CS.CreateSpace.Space
         private GameObject CreateQuad(Vector3 startPoint, Vector3 endPoint, Transform obj)
         {
             Material wallMaterial = obj.GetComponent<MeshRenderer>().material;
-            GameObject InsidePlane = drawmesh.CreateQuad(startPoint, endPoint, RoomInfo.instance.Higth, wallMaterial);
-            InsidePlane.transform.position = obj.position;
-            InsidePlane.transform.parent = obj.parent;
-            InsidePlane.layer = SceneInfo.wallLayer;
-            InsidePlane.AddComponent<MeshCollider>();
-            InsidePlane.AddComponent<Rigidbody>().isKinematic = true;
-            return InsidePlane;
+            GameObject plane = drawmesh.CreateQuad(startPoint, endPoint, RoomInfo.instance.Higth, wallMaterial);
+            plane.transform.position = obj.position;
+            plane.transform.parent = obj.parent;
+            plane.layer = SceneInfo.wallLayer;
+            plane.AddComponent<MeshCollider>();
+            plane.AddComponent<Rigidbody>().isKinematic = true;
+            return plane;
         }
 
         /// <summary>
