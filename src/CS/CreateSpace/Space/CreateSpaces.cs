@@ -771,7 +771,6 @@ namespace CS.CreateSpace.Space
             // The copy is thinned by 0.02 units in world height. The target box is narrowed by
             // 0.05 units in X and Z, then subtracted from the copy.
             cube.transform.localScale = new Vector3(temp.x, temp.y - 0.02f / meshSize.y, temp.z);
-            Vector3 targetTemp = target.transform.localScale;
             target.transform.localScale = new Vector3(temp.x - 0.05f / meshSize.x, temp.y, temp.z - 0.05f / meshSize.z);
             cube.transform.position = target.transform.position;
             cube.transform.localRotation = target.transform.localRotation;
