@@ -63,12 +63,12 @@ class CreateMesh : SpaceManager
     public override void CreateFloor(List<Vector3> position)
     {
         // The visible floor gets its own material, created here with a light grey colour.
-        Material tmp = new Material(Shader.Find("Standard (Specular setup)"));
-        tmp.color = new Color(0.8f, 0.8f, 0.8f);
+        Material floorMaterial = new Material(Shader.Find("Standard (Specular setup)"));
+        floorMaterial.color = new Color(0.8f, 0.8f, 0.8f);
 
         // Two copies of the same outline are drawn with opposite winding, one facing up with the
         // grey material and one facing down with the transparent material.
-        GameObject floor = drawMesh.DrawPolygon(position, DrawOrder.Up, DrawAxial.LEVEL, tmp);
+        GameObject floor = drawMesh.DrawPolygon(position, DrawOrder.Up, DrawAxial.LEVEL, floorMaterial);
         GameObject floor2 = drawMesh.DrawPolygon(position, DrawOrder.Down, DrawAxial.LEVEL, CommentData.Instance.transparentMate);
         floor2.name = SceneInfo.floorName + "Down";
         floor.name = SceneInfo.floorName;
