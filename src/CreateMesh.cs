@@ -74,7 +74,7 @@ class CreateMesh : SpaceManager
         floor.name = SceneInfo.floorName;
 
         floor.tag = SceneInfo.floorTag;
-        Mirror Floor_Mirror = floor.AddComponent<Mirror>();
+        floor.AddComponent<Mirror>();
         floor.layer = SceneInfo.floorLayer;
         floor2.layer = SceneInfo.floorLayer;
 
