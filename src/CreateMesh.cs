@@ -140,9 +140,9 @@ class CreateMesh : SpaceManager
             // and then indexes 2.
             Vector3 endPos = vertise2[value-- <= 0 ? vertise2.Count - 1 : value];
 
-            GameObject gameObject1 = drawMesh.CreateQuad(startPos, endPos, ceilingwidth, CommentData.Instance.transparentMate);
-            gameObject1.name = "side";
-            gameObject1.transform.parent = ceiling.transform;
+            GameObject side = drawMesh.CreateQuad(startPos, endPos, ceilingwidth, CommentData.Instance.transparentMate);
+            side.name = "side";
+            side.transform.parent = ceiling.transform;
           }
 
         // The visible ceiling faces down with the ceiling material, and a transparent face at the
