@@ -147,9 +147,9 @@ class CreateMesh : SpaceManager
 
         // The visible ceiling faces down with the ceiling material, and a transparent face at the
         // top closes the slab.
-        GameObject gameObject = drawMesh.DrawPolygon(vertise2, DrawOrder.Down, DrawAxial.LEVEL, CommentData.Instance.ceilingMate);
-        GameObject gameObject2 = drawMesh.DrawPolygon(vertise1, DrawOrder.Up, DrawAxial.LEVEL, CommentData.Instance.transparentMate);
-        Mesh mesh = gameObject.GetComponent<MeshFilter>().mesh;
+        GameObject ceilingPlane = drawMesh.DrawPolygon(vertise2, DrawOrder.Down, DrawAxial.LEVEL, CommentData.Instance.ceilingMate);
+        GameObject topPlane = drawMesh.DrawPolygon(vertise1, DrawOrder.Up, DrawAxial.LEVEL, CommentData.Instance.transparentMate);
+        Mesh mesh = ceilingPlane.GetComponent<MeshFilter>().mesh;
         // Every normal is forced downward so lighting treats the underside as seen from inside the
         // room.
         Vector3[] normals = new Vector3[mesh.vertices.Length];
@@ -158,19 +158,19 @@ class CreateMesh : SpaceManager
             normals[i] = Vector3.down;
         }
         mesh.normals = normals;
-        gameObject.name = SceneInfo.ceilingName;
-        gameObject2.name = "Ceiling2";
-        gameObject.tag = SceneInfo.ceilingTag;
-        gameObject2.tag = SceneInfo.ceilingTag;
-        gameObject.AddComponent<MeshCollider>();
-        gameObject.layer = SceneInfo.ceilingLayer;
-        gameObject2.layer = SceneInfo.ceilingLayer;
-        gameObject.transform.parent = ceiling.transform;
-        gameObject2.transform.parent = ceiling.transform;
+        ceilingPlane.name = SceneInfo.ceilingName;
+        topPlane.name = "Ceiling2";
+        ceilingPlane.tag = SceneInfo.ceilingTag;
+        topPlane.tag = SceneInfo.ceilingTag;
+        ceilingPlane.AddComponent<MeshCollider>();
+        ceilingPlane.layer = SceneInfo.ceilingLayer;
+        topPlane.layer = SceneInfo.ceilingLayer;
+        ceilingPlane.transform.parent = ceiling.transform;
+        topPlane.transform.parent = ceiling.transform;
         // The unshifted floor-level points are stored, not the raised ones.
         CS.Space.Info.CeilingInfo ceilingInfo = ceiling.AddComponent<CS.Space.Info.CeilingInfo>();
         ceilingInfo.PointList = positionList;
-        ceilingInfo.ceiling = gameObject;
+        ceilingInfo.ceiling = ceilingPlane;
         // Recentring happens after all children are attached so the pivot covers the whole
         // ceiling.
         PositionHelp.SetCentral(ceiling.transform);
