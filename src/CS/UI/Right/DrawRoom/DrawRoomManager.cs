@@ -409,8 +409,7 @@ namespace CS.UI.Right.DrawRoom
                 // Layer 5 is Unity's built-in UI layer. Hits there or on "PlaneBall" stop panning.
                 if (hit.collider == null || ((hit.collider.gameObject.name != "PlaneBall") && (hit.collider.gameObject.layer != 5)))
                 {
-                    bool dwa = complete.activeSelf;
-                    if (Camera.main.gameObject.GetComponent<PlaneMove>() == null && dwa)
+                    if (Camera.main.gameObject.GetComponent<PlaneMove>() == null && complete.activeSelf)
                     {
                         Camera.main.gameObject.AddComponent<PlaneMove>();
                     }
