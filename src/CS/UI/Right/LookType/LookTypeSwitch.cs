@@ -62,7 +62,7 @@ namespace CS.UI.Right.LookType
 
 			public CS.Drag.DragAndDrog drag;
 
-			private CS.Drag.SelectObject rad;
+			private CS.Drag.SelectObject selectObject;
 			private ButtonManger buttonManger;
 			private Ranging ranging;
 			private GameObject rangeButton;
@@ -104,7 +104,7 @@ namespace CS.UI.Right.LookType
 				SetGameobjectActive(false);
 				
 				drag = gameObject.AddComponent <CS.Drag.DragAndDrog>();
-				rad = Camera.main.GetComponent<CS.Drag.SelectObject>();
+				selectObject = Camera.main.GetComponent<CS.Drag.SelectObject>();
 				
 
 				
@@ -506,7 +506,7 @@ namespace CS.UI.Right.LookType
 							}
 							else
 							{
-								if(CameraIsMove && !rad.pitchState)
+								if(CameraIsMove && !selectObject.pitchState)
 								{
 									CameraRoamStatus(true);
 								}
@@ -514,7 +514,7 @@ namespace CS.UI.Right.LookType
 					}
 					else
 					{
-						if(CameraIsMove && !rad.pitchState)
+						if(CameraIsMove && !selectObject.pitchState)
 						{
 							CameraRoamStatus(true);
 						}
