@@ -436,11 +436,11 @@ namespace CS.UI.Right.LookType
 			}
 	
 			//创建节点
-			private GameObject createUISprite (string spriteName, int delp)
+			private GameObject createUISprite (string spriteName, int depth)
 			{		
 				GameObject go = new GameObject (spriteName);
 				UISprite uisprite = go.AddComponent<UISprite> ();
-				uisprite.depth = delp;
+				uisprite.depth = depth;
 				uisprite.atlas = uiAtlas;
 				uisprite.spriteName = spriteName;
 			
