@@ -319,7 +319,7 @@ namespace CS.UI.Right.LookType
 				{	
 						listPro.Add(SpaceData.Instance.modelInRoom [item]);
 				}
-			List<ProduceItemData> produceType = new List<ProduceItemData>();
+			List<ProduceItemData> decorations = new List<ProduceItemData>();
 			// Count includes null entries; nulls in the first pass add no progress, so the final
 			// count can stay below the total.
 			modelNumder = listPro.Count;
@@ -333,7 +333,7 @@ namespace CS.UI.Right.LookType
 					ProduceItemData itemData = item;
 					if(itemData!=null){
 						if (itemData.produceType == ProduceTypeEnum.decoration.ToString()) {
-									produceType.Add (itemData); 
+									decorations.Add (itemData); 
 							}else {
 								   startRecord(itemData);
 								tempNumder++;
@@ -342,16 +342,16 @@ namespace CS.UI.Right.LookType
 					}
 					yield return null;
 			}
-			for (int i = 0; i < produceType.Count; i++) {
-				if(produceType[i]!= null)
+			for (int i = 0; i < decorations.Count; i++) {
+				if(decorations[i]!= null)
 				{
-					startRecord(produceType[i]);		
+					startRecord(decorations[i]);		
 				}
 				tempNumder++;
 					MessageTool.LastingRemind(tempNumder+"/"+modelNumder+"   正在加载中，请耐心等待......");	
 				yield return null;
 			}
-			produceType = null;
+			decorations = null;
 			// The message box is only opened and closed when there was something to load.
 			if(modelNumder>0)
 			{
