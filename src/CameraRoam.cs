@@ -33,7 +33,7 @@ public class CameraRoam : MonoBehaviour
     public float distanceC;//相机到中心的距离
     public float direcPos;//判断景点是否看到中心，大于0为看到中心
     public float leftPos;//判断景点是否看到中心的左侧还是右侧
-    private SelectObject rad;
+    private SelectObject selectObject;
     public bool inRoom;//判断当前相机是否在房间内
     public float rotespeed = 0.6f;//旋转的灵敏度
     private float y;
@@ -124,7 +124,7 @@ public class CameraRoam : MonoBehaviour
         // dragging back in is always allowed.
         litUp = (transform.position.y < -height && InputTool.Yoffset > 0) || (transform.position.y > height && InputTool.Yoffset < 0);
         lit = (transform.position.z > 2f && InputTool.Yoffset < 0) || (transform.position.z < -2f && InputTool.Yoffset > 0) || (transform.position.x > 0.75f && InputTool.Xoffset < 0) || (transform.position.x < -3.50f && InputTool.Xoffset > 0);
-        rad = Camera.main.GetComponent<SelectObject>();
+        selectObject = Camera.main.GetComponent<SelectObject>();
 
         // Left and right pan stop once the room centre sits about 0.74 of the pole distance to one
         // side of the view.
@@ -157,7 +157,7 @@ public class CameraRoam : MonoBehaviour
         {
             if (Camera.main.orthographic == true)
             {
-                if (InputTool.Move && !rad.pitchState)
+                if (InputTool.Move && !selectObject.pitchState)
                 {
                     // Only the stronger axis of the drag moves the view, so a diagonal drag pans
                     // along a single axis.
@@ -184,7 +184,7 @@ public class CameraRoam : MonoBehaviour
             if (InputTool.Move)
             {
                 // While an object is being picked by ray, a drag must not also turn the view.
-                if (rad.pitchState)//射线拾取，不旋转视角
+                if (selectObject.pitchState)//射线拾取，不旋转视角
                 {
                     return;
                 }
