@@ -78,11 +78,11 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.roomLight2 = new GameObject("roomLight2");
             this.roomLight2.transform.parent = base.transform;
-            Light light = this.roomLight2.AddComponent<Light>();
-            light.intensity = 0.45f;
-            light.shadows = LightShadows.None;
-            light.type = LightType.Directional;
-            light.cullingMask = (1 << SceneInfo.floorLayer | 1 << SceneInfo.wallLayer);
+            Light roomLighting2 = this.roomLight2.AddComponent<Light>();
+            roomLighting2.intensity = 0.45f;
+            roomLighting2.shadows = LightShadows.None;
+            roomLighting2.type = LightType.Directional;
+            roomLighting2.cullingMask = (1 << SceneInfo.floorLayer | 1 << SceneInfo.wallLayer);
             this.roomLight2.transform.position = Vector3.zero;
             this.roomLight2.transform.rotation = Quaternion.Euler(new Vector3(90f, 0f, 0f));
         }
@@ -104,12 +104,12 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.leftLight = new GameObject("LeftLight");
             this.leftLight.transform.parent = base.transform;
-            Light light2 = this.leftLight.AddComponent<Light>();
-            light2.intensity = 0.9f + this.iosLighValue;
-            light2.type = LightType.Directional;
+            Light leftLighting = this.leftLight.AddComponent<Light>();
+            leftLighting.intensity = 0.9f + this.iosLighValue;
+            leftLighting.type = LightType.Directional;
             // The trailing 1 is layer 0, the Default layer, so side lights hit draggable objects
             // and default geometry only.
-            light2.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            leftLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.leftLight.transform.position = Vector3.zero;
             // Only the x angle of these rotations survives once Update runs, since Update replaces
             // y with the camera heading.
@@ -119,10 +119,10 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.rightLight = new GameObject("RightLight");
             this.rightLight.transform.parent = base.transform;
-            Light light3 = this.rightLight.AddComponent<Light>();
-            light3.intensity = 0.5f + this.iosLighValue;
-            light3.type = LightType.Directional;
-            light3.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            Light rightLighting = this.rightLight.AddComponent<Light>();
+            rightLighting.intensity = 0.5f + this.iosLighValue;
+            rightLighting.type = LightType.Directional;
+            rightLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.rightLight.transform.position = Vector3.zero;
             this.rightLight.transform.rotation = Quaternion.Euler(new Vector3(15f, 90f, 0f));
         }
@@ -130,10 +130,10 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.frontLight = new GameObject("FrontLight");
             this.frontLight.transform.parent = base.transform;
-            Light light4 = this.frontLight.AddComponent<Light>();
-            light4.intensity = 1f + this.iosLighValue;
-            light4.type = LightType.Directional;
-            light4.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            Light frontLighting = this.frontLight.AddComponent<Light>();
+            frontLighting.intensity = 1f + this.iosLighValue;
+            frontLighting.type = LightType.Directional;
+            frontLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.frontLight.transform.position = Vector3.zero;
             this.frontLight.transform.rotation = Quaternion.Euler(new Vector3(33f, 90f, 0f));
         }
@@ -141,10 +141,10 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.backLight = new GameObject("BackLight");
             this.backLight.transform.parent = base.transform;
-            Light light5 = this.backLight.AddComponent<Light>();
-            light5.intensity = 0.6f;
-            light5.type = LightType.Directional;
-            light5.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            Light backLighting = this.backLight.AddComponent<Light>();
+            backLighting.intensity = 0.6f;
+            backLighting.type = LightType.Directional;
+            backLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.backLight.transform.position = Vector3.zero;
             this.backLight.transform.rotation = Quaternion.Euler(new Vector3(28f, 90f, 0f));
         }
