@@ -249,52 +249,52 @@ public class LightController : MonoSingleton<LightController> {
         {
             if (this.leftLight != null)
             {
-                Vector3 localEulerAngles = Camera.main.transform.localEulerAngles;
+                Vector3 leftAngles = Camera.main.transform.localEulerAngles;
                 // Keeps the light's own pitch and only copies the camera yaw, offset by -112
                 // degrees, e.g. camera yaw 200 gives 88.
-                localEulerAngles.y -= 112f;
-                localEulerAngles.x = this.leftLight.transform.localEulerAngles.x;
-                this.leftLight.transform.localEulerAngles = localEulerAngles;
+                leftAngles.y -= 112f;
+                leftAngles.x = this.leftLight.transform.localEulerAngles.x;
+                this.leftLight.transform.localEulerAngles = leftAngles;
             }
             if (this.rightLight != null)
             {
-                Vector3 localEulerAngles2 = Camera.main.transform.localEulerAngles;
-                localEulerAngles2.y += 83f;
-                localEulerAngles2.x = this.rightLight.transform.localEulerAngles.x;
-                this.rightLight.transform.localEulerAngles = localEulerAngles2;
+                Vector3 rightAngles = Camera.main.transform.localEulerAngles;
+                rightAngles.y += 83f;
+                rightAngles.x = this.rightLight.transform.localEulerAngles.x;
+                this.rightLight.transform.localEulerAngles = rightAngles;
             }
             if (this.sun != null)
             {
-                Vector3 localEulerAngles3 = Camera.main.transform.localEulerAngles;
-                localEulerAngles3.x = this.sun.transform.localEulerAngles.x;
-                localEulerAngles3.z = this.sun.transform.localEulerAngles.z;
+                Vector3 sunAngles = Camera.main.transform.localEulerAngles;
+                sunAngles.x = this.sun.transform.localEulerAngles.x;
+                sunAngles.z = this.sun.transform.localEulerAngles.z;
                 // Yaw is offset by 160 from the camera, so the sun sits behind and to one side of
                 // the view while its pitch from SetLight stays.
-                localEulerAngles3.y += 160f;
-                this.sun.transform.localEulerAngles = localEulerAngles3;
+                sunAngles.y += 160f;
+                this.sun.transform.localEulerAngles = sunAngles;
             }
 
 
             if (this.frontLight != null)
             {
-                Vector3 localEulerAngles4 = Camera.main.transform.localEulerAngles;
-                localEulerAngles4.x = this.frontLight.transform.localEulerAngles.x;
-                localEulerAngles4.z = this.frontLight.transform.localEulerAngles.z;
-                localEulerAngles4.y += 0f;
-                this.frontLight.transform.localEulerAngles = localEulerAngles4;
+                Vector3 frontAngles = Camera.main.transform.localEulerAngles;
+                frontAngles.x = this.frontLight.transform.localEulerAngles.x;
+                frontAngles.z = this.frontLight.transform.localEulerAngles.z;
+                frontAngles.y += 0f;
+                this.frontLight.transform.localEulerAngles = frontAngles;
                 // Runs every frame, so openFron decides whether the front light is on, whatever
                 // mode SetLight last applied.
                 this.frontLight.SetActive(openFron);
             }
             if (this.backLight != null)
             {
-                Vector3 localEulerAngles5 = Camera.main.transform.localEulerAngles;
-                localEulerAngles5.x = this.backLight.transform.localEulerAngles.x;
-                localEulerAngles5.z = this.backLight.transform.localEulerAngles.z;
+                Vector3 backAngles = Camera.main.transform.localEulerAngles;
+                backAngles.x = this.backLight.transform.localEulerAngles.x;
+                backAngles.z = this.backLight.transform.localEulerAngles.z;
                 // Opposite the camera heading, so the back light lights surfaces from behind the
                 // view.
-                localEulerAngles5.y += 180f;
-                this.backLight.transform.localEulerAngles = localEulerAngles5;
+                backAngles.y += 180f;
+                this.backLight.transform.localEulerAngles = backAngles;
             }
            
         }
