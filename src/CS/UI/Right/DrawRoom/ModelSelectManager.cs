@@ -160,8 +160,8 @@ namespace CS.UI.Right.DrawRoom
 						} else {
 								for (int i = 0; i < tempData.Count; i++) {
 										GameObject go = NGUITools.AddChild (gridSpace.gameObject, prefabButtonSpace);
-										UITexture s = go.GetComponent<UITexture>();
-										s.mainTexture = MonoSingleton<SelectModel>.Instance.LoadTexture(ProduceTypeEnum.model.ToString(),tempData[i]+".png"); 
+										UITexture texture = go.GetComponent<UITexture>();
+										texture.mainTexture = MonoSingleton<SelectModel>.Instance.LoadTexture(ProduceTypeEnum.model.ToString(),tempData[i]+".png"); 
 										go.name = tempData [i];
 										// Assigned with = rather than +=, so each button has
 										// exactly one click handler.
