@@ -215,13 +215,13 @@ class CreateMesh : SpaceManager
 
         WallInfo info = go.AddComponent<WallInfo>();
 
-        int x = 0;
+        int next = 0;
         for (int i = 0; i < listPos.Count; i++)
         {
             Vector3 startPos = listPos[i];
             // Pairs each point with the next one and wraps from the last to 0, giving edges 0-1,
             // 1-2, 2-3 and 3-0.
-            Vector3 endPos = listPos[x++ >= listPos.Count - 1 ? 0 : x];
+            Vector3 endPos = listPos[next++ >= listPos.Count - 1 ? 0 : next];
             #region 墙面
             GameObject wallItem;
             // Edge 2-3 joins the two inner corners, so it is the only face that gets the wall
