@@ -118,8 +118,7 @@ public class DrawMesh
         vertices[2] = new Vector3(endPos.x, m_high + endPos.y, endPos.z);
         vertices[3] = new Vector3(endPos.x, endPos.y, endPos.z);
 
-        // The computed normal is not used; every normal is set to up.
-        Vector3 tmpNormals = PositionHelp.GetNormal(vertices);
+        // Every normal is set to up.
         for (int i = 0; i < normals.Length; i++)
         {
             normals[i] = Vector3.up;
