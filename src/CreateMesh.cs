@@ -63,18 +63,18 @@ class CreateMesh : SpaceManager
     public override void CreateFloor(List<Vector3> position)
     {
         // The visible floor gets its own material, created here with a light grey colour.
-        Material tmp = new Material(Shader.Find("Standard (Specular setup)"));
-        tmp.color = new Color(0.8f, 0.8f, 0.8f);
+        Material floorMaterial = new Material(Shader.Find("Standard (Specular setup)"));
+        floorMaterial.color = new Color(0.8f, 0.8f, 0.8f);
 
         // Two copies of the same outline are drawn with opposite winding, one facing up with the
         // grey material and one facing down with the transparent material.
-        GameObject floor = drawMesh.DrawPolygon(position, DrawOrder.Up, DrawAxial.LEVEL, tmp);
+        GameObject floor = drawMesh.DrawPolygon(position, DrawOrder.Up, DrawAxial.LEVEL, floorMaterial);
         GameObject floor2 = drawMesh.DrawPolygon(position, DrawOrder.Down, DrawAxial.LEVEL, CommentData.Instance.transparentMate);
         floor2.name = SceneInfo.floorName + "Down";
         floor.name = SceneInfo.floorName;
 
         floor.tag = SceneInfo.floorTag;
-        Mirror Floor_Mirror = floor.AddComponent<Mirror>();
+        floor.AddComponent<Mirror>();
         floor.layer = SceneInfo.floorLayer;
         floor2.layer = SceneInfo.floorLayer;
 
@@ -140,16 +140,16 @@ class CreateMesh : SpaceManager
             // and then indexes 2.
             Vector3 endPos = vertise2[value-- <= 0 ? vertise2.Count - 1 : value];
 
-            GameObject gameObject1 = drawMesh.CreateQuad(startPos, endPos, ceilingwidth, CommentData.Instance.transparentMate);
-            gameObject1.name = "side";
-            gameObject1.transform.parent = ceiling.transform;
+            GameObject side = drawMesh.CreateQuad(startPos, endPos, ceilingwidth, CommentData.Instance.transparentMate);
+            side.name = "side";
+            side.transform.parent = ceiling.transform;
           }
 
         // The visible ceiling faces down with the ceiling material, and a transparent face at the
         // top closes the slab.
-        GameObject gameObject = drawMesh.DrawPolygon(vertise2, DrawOrder.Down, DrawAxial.LEVEL, CommentData.Instance.ceilingMate);
-        GameObject gameObject2 = drawMesh.DrawPolygon(vertise1, DrawOrder.Up, DrawAxial.LEVEL, CommentData.Instance.transparentMate);
-        Mesh mesh = gameObject.GetComponent<MeshFilter>().mesh;
+        GameObject ceilingPlane = drawMesh.DrawPolygon(vertise2, DrawOrder.Down, DrawAxial.LEVEL, CommentData.Instance.ceilingMate);
+        GameObject topPlane = drawMesh.DrawPolygon(vertise1, DrawOrder.Up, DrawAxial.LEVEL, CommentData.Instance.transparentMate);
+        Mesh mesh = ceilingPlane.GetComponent<MeshFilter>().mesh;
         // Every normal is forced downward so lighting treats the underside as seen from inside the
         // room.
         Vector3[] normals = new Vector3[mesh.vertices.Length];
@@ -158,19 +158,19 @@ class CreateMesh : SpaceManager
             normals[i] = Vector3.down;
         }
         mesh.normals = normals;
-        gameObject.name = SceneInfo.ceilingName;
-        gameObject2.name = "Ceiling2";
-        gameObject.tag = SceneInfo.ceilingTag;
-        gameObject2.tag = SceneInfo.ceilingTag;
-        gameObject.AddComponent<MeshCollider>();
-        gameObject.layer = SceneInfo.ceilingLayer;
-        gameObject2.layer = SceneInfo.ceilingLayer;
-        gameObject.transform.parent = ceiling.transform;
-        gameObject2.transform.parent = ceiling.transform;
+        ceilingPlane.name = SceneInfo.ceilingName;
+        topPlane.name = "Ceiling2";
+        ceilingPlane.tag = SceneInfo.ceilingTag;
+        topPlane.tag = SceneInfo.ceilingTag;
+        ceilingPlane.AddComponent<MeshCollider>();
+        ceilingPlane.layer = SceneInfo.ceilingLayer;
+        topPlane.layer = SceneInfo.ceilingLayer;
+        ceilingPlane.transform.parent = ceiling.transform;
+        topPlane.transform.parent = ceiling.transform;
         // The unshifted floor-level points are stored, not the raised ones.
         CS.Space.Info.CeilingInfo ceilingInfo = ceiling.AddComponent<CS.Space.Info.CeilingInfo>();
         ceilingInfo.PointList = positionList;
-        ceilingInfo.ceiling = gameObject;
+        ceilingInfo.ceiling = ceilingPlane;
         // Recentring happens after all children are attached so the pivot covers the whole
         // ceiling.
         PositionHelp.SetCentral(ceiling.transform);
@@ -215,13 +215,13 @@ class CreateMesh : SpaceManager
 
         WallInfo info = go.AddComponent<WallInfo>();
 
-        int x = 0;
+        int next = 0;
         for (int i = 0; i < listPos.Count; i++)
         {
             Vector3 startPos = listPos[i];
             // Pairs each point with the next one and wraps from the last to 0, giving edges 0-1,
             // 1-2, 2-3 and 3-0.
-            Vector3 endPos = listPos[x++ >= listPos.Count - 1 ? 0 : x];
+            Vector3 endPos = listPos[next++ >= listPos.Count - 1 ? 0 : next];
             #region 墙面
             GameObject wallItem;
             // Edge 2-3 joins the two inner corners, so it is the only face that gets the wall

@@ -78,11 +78,11 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.roomLight2 = new GameObject("roomLight2");
             this.roomLight2.transform.parent = base.transform;
-            Light light = this.roomLight2.AddComponent<Light>();
-            light.intensity = 0.45f;
-            light.shadows = LightShadows.None;
-            light.type = LightType.Directional;
-            light.cullingMask = (1 << SceneInfo.floorLayer | 1 << SceneInfo.wallLayer);
+            Light roomLighting2 = this.roomLight2.AddComponent<Light>();
+            roomLighting2.intensity = 0.45f;
+            roomLighting2.shadows = LightShadows.None;
+            roomLighting2.type = LightType.Directional;
+            roomLighting2.cullingMask = (1 << SceneInfo.floorLayer | 1 << SceneInfo.wallLayer);
             this.roomLight2.transform.position = Vector3.zero;
             this.roomLight2.transform.rotation = Quaternion.Euler(new Vector3(90f, 0f, 0f));
         }
@@ -104,12 +104,12 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.leftLight = new GameObject("LeftLight");
             this.leftLight.transform.parent = base.transform;
-            Light light2 = this.leftLight.AddComponent<Light>();
-            light2.intensity = 0.9f + this.iosLighValue;
-            light2.type = LightType.Directional;
+            Light leftLighting = this.leftLight.AddComponent<Light>();
+            leftLighting.intensity = 0.9f + this.iosLighValue;
+            leftLighting.type = LightType.Directional;
             // The trailing 1 is layer 0, the Default layer, so side lights hit draggable objects
             // and default geometry only.
-            light2.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            leftLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.leftLight.transform.position = Vector3.zero;
             // Only the x angle of these rotations survives once Update runs, since Update replaces
             // y with the camera heading.
@@ -119,10 +119,10 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.rightLight = new GameObject("RightLight");
             this.rightLight.transform.parent = base.transform;
-            Light light3 = this.rightLight.AddComponent<Light>();
-            light3.intensity = 0.5f + this.iosLighValue;
-            light3.type = LightType.Directional;
-            light3.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            Light rightLighting = this.rightLight.AddComponent<Light>();
+            rightLighting.intensity = 0.5f + this.iosLighValue;
+            rightLighting.type = LightType.Directional;
+            rightLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.rightLight.transform.position = Vector3.zero;
             this.rightLight.transform.rotation = Quaternion.Euler(new Vector3(15f, 90f, 0f));
         }
@@ -130,10 +130,10 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.frontLight = new GameObject("FrontLight");
             this.frontLight.transform.parent = base.transform;
-            Light light4 = this.frontLight.AddComponent<Light>();
-            light4.intensity = 1f + this.iosLighValue;
-            light4.type = LightType.Directional;
-            light4.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            Light frontLighting = this.frontLight.AddComponent<Light>();
+            frontLighting.intensity = 1f + this.iosLighValue;
+            frontLighting.type = LightType.Directional;
+            frontLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.frontLight.transform.position = Vector3.zero;
             this.frontLight.transform.rotation = Quaternion.Euler(new Vector3(33f, 90f, 0f));
         }
@@ -141,10 +141,10 @@ public class LightController : MonoSingleton<LightController> {
         {
             this.backLight = new GameObject("BackLight");
             this.backLight.transform.parent = base.transform;
-            Light light5 = this.backLight.AddComponent<Light>();
-            light5.intensity = 0.6f;
-            light5.type = LightType.Directional;
-            light5.cullingMask = (1 << SceneInfo.dragLayer | 1);
+            Light backLighting = this.backLight.AddComponent<Light>();
+            backLighting.intensity = 0.6f;
+            backLighting.type = LightType.Directional;
+            backLighting.cullingMask = (1 << SceneInfo.dragLayer | 1);
             this.backLight.transform.position = Vector3.zero;
             this.backLight.transform.rotation = Quaternion.Euler(new Vector3(28f, 90f, 0f));
         }
@@ -249,52 +249,52 @@ public class LightController : MonoSingleton<LightController> {
         {
             if (this.leftLight != null)
             {
-                Vector3 localEulerAngles = Camera.main.transform.localEulerAngles;
+                Vector3 leftAngles = Camera.main.transform.localEulerAngles;
                 // Keeps the light's own pitch and only copies the camera yaw, offset by -112
                 // degrees, e.g. camera yaw 200 gives 88.
-                localEulerAngles.y -= 112f;
-                localEulerAngles.x = this.leftLight.transform.localEulerAngles.x;
-                this.leftLight.transform.localEulerAngles = localEulerAngles;
+                leftAngles.y -= 112f;
+                leftAngles.x = this.leftLight.transform.localEulerAngles.x;
+                this.leftLight.transform.localEulerAngles = leftAngles;
             }
             if (this.rightLight != null)
             {
-                Vector3 localEulerAngles2 = Camera.main.transform.localEulerAngles;
-                localEulerAngles2.y += 83f;
-                localEulerAngles2.x = this.rightLight.transform.localEulerAngles.x;
-                this.rightLight.transform.localEulerAngles = localEulerAngles2;
+                Vector3 rightAngles = Camera.main.transform.localEulerAngles;
+                rightAngles.y += 83f;
+                rightAngles.x = this.rightLight.transform.localEulerAngles.x;
+                this.rightLight.transform.localEulerAngles = rightAngles;
             }
             if (this.sun != null)
             {
-                Vector3 localEulerAngles3 = Camera.main.transform.localEulerAngles;
-                localEulerAngles3.x = this.sun.transform.localEulerAngles.x;
-                localEulerAngles3.z = this.sun.transform.localEulerAngles.z;
+                Vector3 sunAngles = Camera.main.transform.localEulerAngles;
+                sunAngles.x = this.sun.transform.localEulerAngles.x;
+                sunAngles.z = this.sun.transform.localEulerAngles.z;
                 // Yaw is offset by 160 from the camera, so the sun sits behind and to one side of
                 // the view while its pitch from SetLight stays.
-                localEulerAngles3.y += 160f;
-                this.sun.transform.localEulerAngles = localEulerAngles3;
+                sunAngles.y += 160f;
+                this.sun.transform.localEulerAngles = sunAngles;
             }
 
 
             if (this.frontLight != null)
             {
-                Vector3 localEulerAngles4 = Camera.main.transform.localEulerAngles;
-                localEulerAngles4.x = this.frontLight.transform.localEulerAngles.x;
-                localEulerAngles4.z = this.frontLight.transform.localEulerAngles.z;
-                localEulerAngles4.y += 0f;
-                this.frontLight.transform.localEulerAngles = localEulerAngles4;
+                Vector3 frontAngles = Camera.main.transform.localEulerAngles;
+                frontAngles.x = this.frontLight.transform.localEulerAngles.x;
+                frontAngles.z = this.frontLight.transform.localEulerAngles.z;
+                frontAngles.y += 0f;
+                this.frontLight.transform.localEulerAngles = frontAngles;
                 // Runs every frame, so openFron decides whether the front light is on, whatever
                 // mode SetLight last applied.
                 this.frontLight.SetActive(openFron);
             }
             if (this.backLight != null)
             {
-                Vector3 localEulerAngles5 = Camera.main.transform.localEulerAngles;
-                localEulerAngles5.x = this.backLight.transform.localEulerAngles.x;
-                localEulerAngles5.z = this.backLight.transform.localEulerAngles.z;
+                Vector3 backAngles = Camera.main.transform.localEulerAngles;
+                backAngles.x = this.backLight.transform.localEulerAngles.x;
+                backAngles.z = this.backLight.transform.localEulerAngles.z;
                 // Opposite the camera heading, so the back light lights surfaces from behind the
                 // view.
-                localEulerAngles5.y += 180f;
-                this.backLight.transform.localEulerAngles = localEulerAngles5;
+                backAngles.y += 180f;
+                this.backLight.transform.localEulerAngles = backAngles;
             }
            
         }

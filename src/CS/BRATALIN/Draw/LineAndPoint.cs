@@ -61,32 +61,32 @@ namespace CS.BRATALIN.Draw
         /// <returns></returns>
         public static bool Scope(Vector2 A, Vector2 B, Vector2 point)
         {
-            bool flag;
+            bool inRange;
             if (B.x - A.x > 0.0001f)
             {
-                flag = point.x >= A.x && point.x <= B.x;//在X轴上坐标
+                inRange = point.x >= A.x && point.x <= B.x;//在X轴上坐标
             }
 
             else if (A.x - B.x > 0.0001f)
             {
-                flag = point.x >= B.x && point.x <= A.x;//在X轴上坐标
+                inRange = point.x >= B.x && point.x <= A.x;//在X轴上坐标
             }
 
             else if (B.y - A.y > 0.0001f)
             {
-                flag = point.y >= A.y && point.y <= B.y;//在Y轴上坐标
+                inRange = point.y >= A.y && point.y <= B.y;//在Y轴上坐标
             }
 
             else
             {
-                flag = point.y >= B.y && point.y <= A.y;//在Y轴上坐标
+                inRange = point.y >= B.y && point.y <= A.y;//在Y轴上坐标
             }
 
             if (A == B)
             {
                 Debug.LogError("这是一个点 不是一条线");
             }
-            return flag;
+            return inRange;
 
         }
 
@@ -238,7 +238,7 @@ namespace CS.BRATALIN.Draw
             }
             else if (t1x != 0 && t2x != 0 && t1y != 0 && t2y != 0)
             {
-                double d1 = (double)p3.x * t2y - (double)p3.y * t2x - t2y * p1.x + t2x * p1.y;
+                double d1 = p3.x * t2y - p3.y * t2x - t2y * p1.x + t2x * p1.y;
                 double d2 = t1x * t2y - t1y * t2x;
                 t = d1 / d2;
                 x = (float)(p1.x + t * t1x);
@@ -249,7 +249,7 @@ namespace CS.BRATALIN.Draw
             }
             else if (t1x != 0 && t2x != 0 && t1z != 0 && t2z != 0)
             {
-                double d1 = (double)p3.x * t2z - (double)p3.z * t2x - t2z * p1.x + t2x * p1.z;
+                double d1 = p3.x * t2z - p3.z * t2x - t2z * p1.x + t2x * p1.z;
                 double d2 = t1x * t2z - t1z * t2x;
                 t = d1 / d2;
                 x = (float)(p1.x + t * t1x);
@@ -260,7 +260,7 @@ namespace CS.BRATALIN.Draw
             }
             else if (t1y != 0 && t2y != 0 && t1z != 0 && t2z != 0)
             {
-                double d1 = (double)p3.y * t2z - (double)p3.z * t2y - t2z * p1.y + t2y * p1.z;
+                double d1 = p3.y * t2z - p3.z * t2y - t2z * p1.y + t2y * p1.z;
                 double d2 = t1y * t2z - t1z * t2y;
                 t = d1 / d2;
                 x = (float)(p1.x + t * t1x);

@@ -526,16 +526,16 @@ namespace CS.CreateSpace.Space
             if (objArray == null || objArray.Length < 2) { return; }
             if (objArray[1] == null) { return; }
             GameObject go = objArray[0];
-            GameObject TransParentCubeMaterial = objArray[1];
+            GameObject cube = objArray[1];
             go.transform.rotation = Quaternion.Euler(data.rotate);
             go.transform.localScale = data.scale;
-            Vector3 temp = TransParentCubeMaterial.GetComponent<MeshFilter>().mesh.bounds.size;
+            Vector3 temp = cube.GetComponent<MeshFilter>().mesh.bounds.size;
             Vector3 cubeMeshSier = new Vector3(temp.x, temp.z, temp.y);
             data.meshSize = cubeMeshSier;
             data.go = go;
             PositionHelp.AddLayerAll(go.transform, SceneInfo.ceilingLayer);
             go.transform.parent = RoomInfo.instance.Root.transform;
-            TransParentCubeMaterial.GetComponent<MeshRenderer>().material = CommentData.Instance.cubeTransparency;
+            cube.GetComponent<MeshRenderer>().material = CommentData.Instance.cubeTransparency;
             Vector3 currCeilingPos = Object.FindObjectOfType<CeilingInfo>().ceiling.transform.position;
             if (data.produceType == "environment")
             {
@@ -571,7 +571,7 @@ namespace CS.CreateSpace.Space
                     go.transform.position = data.position;
                 }
                 CeilingInfo ceilInfo = Object.FindObjectOfType<CeilingInfo>();
-                ceilInfo.boxCube.Add(TransParentCubeMaterial);
+                ceilInfo.boxCube.Add(cube);
                 CeilingBurrow();
             }
             else if (data.modelType == ModelType.SUSPEND)
@@ -674,13 +674,13 @@ namespace CS.CreateSpace.Space
         private GameObject CreateQuad(Vector3 startPoint, Vector3 endPoint, Transform obj)
         {
             Material wallMaterial = obj.GetComponent<MeshRenderer>().material;
-            GameObject InsidePlane = drawmesh.CreateQuad(startPoint, endPoint, RoomInfo.instance.Higth, wallMaterial);
-            InsidePlane.transform.position = obj.position;
-            InsidePlane.transform.parent = obj.parent;
-            InsidePlane.layer = SceneInfo.wallLayer;
-            InsidePlane.AddComponent<MeshCollider>();
-            InsidePlane.AddComponent<Rigidbody>().isKinematic = true;
-            return InsidePlane;
+            GameObject plane = drawmesh.CreateQuad(startPoint, endPoint, RoomInfo.instance.Higth, wallMaterial);
+            plane.transform.position = obj.position;
+            plane.transform.parent = obj.parent;
+            plane.layer = SceneInfo.wallLayer;
+            plane.AddComponent<MeshCollider>();
+            plane.AddComponent<Rigidbody>().isKinematic = true;
+            return plane;
         }
 
         /// <summary>
@@ -771,7 +771,6 @@ namespace CS.CreateSpace.Space
             // The copy is thinned by 0.02 units in world height. The target box is narrowed by
             // 0.05 units in X and Z, then subtracted from the copy.
             cube.transform.localScale = new Vector3(temp.x, temp.y - 0.02f / meshSize.y, temp.z);
-            Vector3 targetTemp = target.transform.localScale;
             target.transform.localScale = new Vector3(temp.x - 0.05f / meshSize.x, temp.y, temp.z - 0.05f / meshSize.z);
             cube.transform.position = target.transform.position;
             cube.transform.localRotation = target.transform.localRotation;

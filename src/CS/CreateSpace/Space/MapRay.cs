@@ -27,8 +27,8 @@ namespace CS.CreateSpace.Space
         void Start()
         {
             ErrorDisplay.Instance.CreateFile("开始查找", string.Empty, "Log.txt");
-            var d = GameObject.Find("Room");
-            if (d == null)
+            var room = GameObject.Find("Room");
+            if (room == null)
             {
                 ErrorDisplay.Instance.CreateFile("kongde", string.Empty, "Log.txt");
             }
@@ -62,7 +62,7 @@ namespace CS.CreateSpace.Space
 
         void Roam()
         {
-            Tween tween = DOTween.To(() => Camera.main.transform.position, r => Camera.main.transform.position = r,
+            DOTween.To(() => Camera.main.transform.position, r => Camera.main.transform.position = r,
                        hit.point + new Vector3(0, 1.5f, 0), 0.5f);
             Camera.main.transform.DOLookAt(hit.point, 0.5f);
         }

@@ -62,7 +62,7 @@ namespace CS.UI.Right.LookType
 
 			public CS.Drag.DragAndDrog drag;
 
-			private CS.Drag.SelectObject rad;
+			private CS.Drag.SelectObject selectObject;
 			private ButtonManger buttonManger;
 			private Ranging ranging;
 			private GameObject rangeButton;
@@ -104,7 +104,7 @@ namespace CS.UI.Right.LookType
 				SetGameobjectActive(false);
 				
 				drag = gameObject.AddComponent <CS.Drag.DragAndDrog>();
-				rad = Camera.main.GetComponent<CS.Drag.SelectObject>();
+				selectObject = Camera.main.GetComponent<CS.Drag.SelectObject>();
 				
 
 				
@@ -319,7 +319,7 @@ namespace CS.UI.Right.LookType
 				{	
 						listPro.Add(SpaceData.Instance.modelInRoom [item]);
 				}
-			List<ProduceItemData> produceType = new List<ProduceItemData>();
+			List<ProduceItemData> decorations = new List<ProduceItemData>();
 			// Count includes null entries; nulls in the first pass add no progress, so the final
 			// count can stay below the total.
 			modelNumder = listPro.Count;
@@ -333,7 +333,7 @@ namespace CS.UI.Right.LookType
 					ProduceItemData itemData = item;
 					if(itemData!=null){
 						if (itemData.produceType == ProduceTypeEnum.decoration.ToString()) {
-									produceType.Add (itemData); 
+									decorations.Add (itemData); 
 							}else {
 								   startRecord(itemData);
 								tempNumder++;
@@ -342,16 +342,16 @@ namespace CS.UI.Right.LookType
 					}
 					yield return null;
 			}
-			for (int i = 0; i < produceType.Count; i++) {
-				if(produceType[i]!= null)
+			for (int i = 0; i < decorations.Count; i++) {
+				if(decorations[i]!= null)
 				{
-					startRecord(produceType[i]);		
+					startRecord(decorations[i]);		
 				}
 				tempNumder++;
 					MessageTool.LastingRemind(tempNumder+"/"+modelNumder+"   正在加载中，请耐心等待......");	
 				yield return null;
 			}
-			produceType = null;
+			decorations = null;
 			// The message box is only opened and closed when there was something to load.
 			if(modelNumder>0)
 			{
@@ -436,11 +436,11 @@ namespace CS.UI.Right.LookType
 			}
 	
 			//创建节点
-			private GameObject createUISprite (string spriteName, int delp)
+			private GameObject createUISprite (string spriteName, int depth)
 			{		
 				GameObject go = new GameObject (spriteName);
 				UISprite uisprite = go.AddComponent<UISprite> ();
-				uisprite.depth = delp;
+				uisprite.depth = depth;
 				uisprite.atlas = uiAtlas;
 				uisprite.spriteName = spriteName;
 			
@@ -506,7 +506,7 @@ namespace CS.UI.Right.LookType
 							}
 							else
 							{
-								if(CameraIsMove && !rad.pitchState)
+								if(CameraIsMove && !selectObject.pitchState)
 								{
 									CameraRoamStatus(true);
 								}
@@ -514,7 +514,7 @@ namespace CS.UI.Right.LookType
 					}
 					else
 					{
-						if(CameraIsMove && !rad.pitchState)
+						if(CameraIsMove && !selectObject.pitchState)
 						{
 							CameraRoamStatus(true);
 						}
