@@ -215,16 +215,16 @@ public class ModelAstrict {
         if (!data.depth) {
             // Half height. With meshSize.y 2 at scale.y 1 this gives 1; at y 0.5 over a floor at 0
             // the bottom is at -0.5, so the model is lifted to y 1.
-            float status = (model.transform.lossyScale.y * data.meshSize.y) / 2;
-            float up = model.transform.position.y + status;
-            float down = model.transform.position.y - status;
+            float halfHeight = (model.transform.lossyScale.y * data.meshSize.y) / 2;
+            float up = model.transform.position.y + halfHeight;
+            float down = model.transform.position.y - halfHeight;
             // The ceiling is tested first, so a model taller than the room ends up against the
             // ceiling.
             if (UpOut(up)) {
-                PasteCeiling(model, status);
+                PasteCeiling(model, halfHeight);
             }
             else if (DownOut(down)) {
-                PasteFloor(model, status);
+                PasteFloor(model, halfHeight);
             }
         }
     }
