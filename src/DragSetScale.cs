@@ -51,11 +51,11 @@ public class DragSetScale:MonoBehaviour
         Vector3 scale = ceiling.transform.lossyScale;
         // Half extents in world units: meshSize is in mesh units, so it is multiplied by
         // lossyScale on X and Z. A 2 by 3 mesh at scale 0.5 gives (1, 1.5) after halving.
-        Vector2 dxs = new Vector2(data.meshSize.x * scale.x, data.meshSize.z * scale.z);
-        dxs = dxs / 2;
+        Vector2 halfSize = new Vector2(data.meshSize.x * scale.x, data.meshSize.z * scale.z);
+        halfSize = halfSize / 2;
         
 
-        Vector3[] pointArray = GetPointArray(ceiling.transform.position, dxs);
+        Vector3[] pointArray = GetPointArray(ceiling.transform.position, halfSize);
 
         button = GetButton(pointArray);
 
