@@ -13,7 +13,7 @@ public class DragSetScale:MonoBehaviour
 {
     private GameObject buttonRoot;
     private GameObject plane;
-    private GameObject plane2;
+    private GameObject contourPlane;
     private GameObject buttonPrefab;
     private DrawMesh drawMesh;
     private Material mateUp;
@@ -155,7 +155,7 @@ public class DragSetScale:MonoBehaviour
             // Both planes are rebuilt on every call. They are created together, so checking one is
             // enough.
             GameObject.Destroy(plane);
-            GameObject.Destroy(plane2);
+            GameObject.Destroy(contourPlane);
         }
         List<Vector3> polygon = new List<Vector3>();
         // The rectangle is taken from the handle X and Z values alone. Whichever way a handle was
@@ -168,14 +168,14 @@ public class DragSetScale:MonoBehaviour
         polygon = SortPoint(polygon);
 
         plane = CraetorMesh(polygon, DrawOrder.Up);
-        plane2 = CreatorContourMesh(polygon, DrawOrder.Up, 0.03f);
+        contourPlane = CreatorContourMesh(polygon, DrawOrder.Up, 0.03f);
 
         // The root is recentred before the planes, built where the handles are, are parented to
         // it, so they do not move with it. Each handle moves back to the midpoint of its edge, so
         // it stays centred after a drag along one axis.
         ButtonAdapt();
         plane.transform.parent = buttonRoot.transform;
-        plane2.transform.parent = buttonRoot.transform;
+        contourPlane.transform.parent = buttonRoot.transform;
         
 
         SetBoxSize();
@@ -270,7 +270,7 @@ public class DragSetScale:MonoBehaviour
     {
         GameObject.Destroy(buttonRoot);
         GameObject.Destroy(plane);
-        GameObject.Destroy(plane2);
+        GameObject.Destroy(contourPlane);
         // The lists are cleared so a later Creator call starts its indices at 0 again.
         button.Clear();
         tempPosition.Clear();
