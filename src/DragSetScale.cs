@@ -20,7 +20,7 @@ public class DragSetScale:MonoBehaviour
     private Material mateDown;
     private List<GameObject> button = new List<GameObject>();
     private float heigth = 4;
-    private List<Vector3> tempPosition = new List<Vector3>();
+    private List<Vector3> startPosition = new List<Vector3>();
     private BoxCollider rootBox;
 
     public bool IsSetPoint
@@ -68,9 +68,9 @@ public class DragSetScale:MonoBehaviour
         for (int i = 0; i < button.Count; i++)
         {
             button[i].transform.parent = buttonRoot.transform;
-            // tempPosition keeps each handle's start position by index, and IsSetPosition compares
+            // startPosition keeps each handle's start position by index, and IsSetPosition compares
             // against it, so its order must match button.
-            tempPosition.Add(button[i].transform.position);
+            startPosition.Add(button[i].transform.position);
         }
 
         GetButtonPosition();
@@ -204,7 +204,7 @@ public class DragSetScale:MonoBehaviour
         {
             // True as soon as any handle has left its start position. If Creator has not run, the
             // list is empty and this returns false.
-            if (button[i].transform.position != tempPosition[i])
+            if (button[i].transform.position != startPosition[i])
             {
                 return true;
             }
@@ -273,6 +273,6 @@ public class DragSetScale:MonoBehaviour
         GameObject.Destroy(contourPlane);
         // The lists are cleared so a later Creator call starts its indices at 0 again.
         button.Clear();
-        tempPosition.Clear();
+        startPosition.Clear();
     }
 }
