@@ -27,27 +27,27 @@ namespace CS.UI.Logic
             {
                 return;
             }
-            float num = 1;
+            float ratio = 1;
             if (initialScale[0] != laterScale[0])
             {
-                // If initial x is 2 and later x is 4, num is 0.5 and every axis doubles.
-                num = initialScale[0] / laterScale[0];
+                // If initial x is 2 and later x is 4, ratio is 0.5 and every axis doubles.
+                ratio = initialScale[0] / laterScale[0];
             }
             else if (initialScale[1] != laterScale[1])
             {
-                num = initialScale[1] / laterScale[1];
+                ratio = initialScale[1] / laterScale[1];
             }
             else if (initialScale[2] != laterScale[2])
             {
-                num = initialScale[2] / laterScale[2];
+                ratio = initialScale[2] / laterScale[2];
             }
             // A ratio of zero or below, for example from a sign flip, is rejected so the scale
             // never collapses or inverts.
-            if (num <= 0)
+            if (ratio <= 0)
             {
                 return;
             }
-            obj.localScale = new Vector3(initialScale[0] / num, initialScale[1] / num, initialScale[2] / num);
+            obj.localScale = new Vector3(initialScale[0] / ratio, initialScale[1] / ratio, initialScale[2] / ratio);
 
         }
 
