@@ -46,9 +46,9 @@ namespace CS.Drag
                 // is the swept rotation. A sweep under half a step turns nothing and keeps its start
                 // point, so slow drags add up to a step.
                 to = endPoint - centerPoint;
-                float num = Angle_360(from - centerPoint, to);
-                SetRotation(num);
-                if (num != 0)
+                float sweep = Angle_360(from - centerPoint, to);
+                SetRotation(sweep);
+                if (sweep != 0)
                 {
                     from = endPoint;
                 }
