@@ -86,14 +86,14 @@ namespace CS.Drag
         //计算角度
 		float Angle_360(Vector3 from_,Vector3 to_)
 		{
-			Vector3 v3 = Vector3.Cross(from_, to_);
-			float num = Vector3.Angle(from_, to_);
+			Vector3 cross = Vector3.Cross(from_, to_);
+			float degrees = Vector3.Angle(from_, to_);
 			// The sign of the cross product's z gives the direction, making the result range from
 			// -180 to 180 instead of 0 to 180.
-			num = v3.z > 0 ? num : -num;
+			degrees = cross.z > 0 ? degrees : -degrees;
 			// The angle snaps to 5-degree steps, so a 12-degree sweep becomes 10 degrees.
-			num = Mathf.RoundToInt(num/5)*5;
-			return num;
+			degrees = Mathf.RoundToInt(degrees/5)*5;
+			return degrees;
 		}
 	}
 }
