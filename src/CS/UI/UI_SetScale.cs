@@ -120,13 +120,13 @@ namespace CS.UI
             // nothing.
             if (lockState == false && mInput_Length.value!=string.Empty)
             {
-                var temp = ParseSize(mInput_Length.value);
-                if (temp > 0)
+                var length = ParseSize(mInput_Length.value);
+                if (length > 0)
                 {
                     // Scales the other two fields by the same ratio, e.g. initial 1000x500x800 and
                     // length 1500 gives height 1200, width 750; initialLength of zero gives
                     // infinity.
-                    float proportion = temp / initialLength;
+                    float proportion = length / initialLength;
 
                     // Setting these values raises their onChange handlers; proportional mode is held
                     // off meanwhile, so they do not rescale again from the rounded values.
@@ -142,10 +142,10 @@ namespace CS.UI
         {
             if (lockState == false && mInput_Wide.value != string.Empty)
             {
-                var temp = ParseSize(mInput_Wide.value);
-                if (temp > 0)
+                var width = ParseSize(mInput_Wide.value);
+                if (width > 0)
                 {
-                    float proportion = temp / initialWide;
+                    float proportion = width / initialWide;
 
                     lockState = true;
                     mInput_High.value = Mathf.RoundToInt(initialHigh * proportion).ToString();
@@ -159,11 +159,11 @@ namespace CS.UI
         {
             if (lockState == false && mInput_High.value != string.Empty)
             {
-                var temp = ParseSize(mInput_High.value);
+                var height = ParseSize(mInput_High.value);
 
-                if (temp > 0)
+                if (height > 0)
                 {
-                    float proportion = temp / initialHigh;
+                    float proportion = height / initialHigh;
 
                     lockState = true;
                     mInput_Wide.value = Mathf.RoundToInt(initialWide * proportion).ToString();
