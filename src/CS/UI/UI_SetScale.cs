@@ -197,12 +197,12 @@ namespace CS.UI
         {
             // Only the x component of the drag is used, so vertical drags change nothing. A step that
             // would take the size to zero or below is not taken, as the size logic refuses it.
-            float value = offset.x * offsetSize;
-            float v = ParseSize(input.value);
+            float step = offset.x * offsetSize;
+            float current = ParseSize(input.value);
             
-            if (value != 0 && v + value > 0)
+            if (step != 0 && current + step > 0)
             {
-                input.value = (v = v + value).ToString();
+                input.value = (current = current + step).ToString();
             }
             
         }
