@@ -49,7 +49,7 @@ namespace CS.UI
 
         private Transform currTarget;               //复制的目标
         private float inter;
-        private int num;
+        private int copyCount;
         ProduceItemData data;
         private float offsetSize = 10f;
 
@@ -215,10 +215,10 @@ namespace CS.UI
                 mInterval.value = "0";
                 return;
             }
-            num = int.Parse(mNumber.value);
+            copyCount = int.Parse(mNumber.value);
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, inter, copyCount);
             }
             else
             {
@@ -226,7 +226,7 @@ namespace CS.UI
                 // The direction buttons reuse the last facing.
                 batchObj.Clear();
                 SetFrontTransform(currTarget);
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, inter, copyCount);
             }
         }
 
@@ -262,11 +262,11 @@ namespace CS.UI
             dir = direction.front;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, inter, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, inter, copyCount);
             }
         }
 
@@ -280,11 +280,11 @@ namespace CS.UI
             dir = direction.back;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, inter, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, inter, copyCount);
             }
         }
 
@@ -293,11 +293,11 @@ namespace CS.UI
             dir = direction.left;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, inter, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, inter, copyCount);
             }
         }
 
@@ -306,11 +306,11 @@ namespace CS.UI
             dir = direction.right;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, inter, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, inter, copyCount);
             }
         }
 
