@@ -48,7 +48,7 @@ namespace CS.UI
         private CopyMode copyMode = CopyMode.one;
 
         private Transform currTarget;               //复制的目标
-        private float inter;
+        private float copyInterval;
         private int copyCount;
         ProduceItemData data;
         private float offsetSize = 10f;
@@ -208,8 +208,8 @@ namespace CS.UI
             // Other text that is not a number still throws.
             if (mInterval.value == string.Empty || mNumber.value == string.Empty || mInterval.value == "-")
                 return;
-            inter = float.Parse(mInterval.value);
-            if (inter < 0)
+            copyInterval = float.Parse(mInterval.value);
+            if (copyInterval < 0)
             {
                 // Setting the value fires onChange again, so the preview is rebuilt with 0.
                 mInterval.value = "0";
@@ -218,7 +218,7 @@ namespace CS.UI
             copyCount = int.Parse(mNumber.value);
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, copyCount);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
@@ -226,7 +226,7 @@ namespace CS.UI
                 // The direction buttons reuse the last facing.
                 batchObj.Clear();
                 SetFrontTransform(currTarget);
-                CreateDotted(currTarget, dir, inter, copyCount);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -262,11 +262,11 @@ namespace CS.UI
             dir = direction.front;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, copyCount);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, copyCount);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -280,11 +280,11 @@ namespace CS.UI
             dir = direction.back;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, copyCount);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, copyCount);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -293,11 +293,11 @@ namespace CS.UI
             dir = direction.left;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, copyCount);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, copyCount);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -306,11 +306,11 @@ namespace CS.UI
             dir = direction.right;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, copyCount);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, copyCount);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
