@@ -69,8 +69,7 @@ namespace CS.UI
             {
                 clickPoint = new Vector3(clickPoint.x, bgSize.y, clickPoint.z);
             }
-            var go = UICamera.mainCamera.ScreenToWorldPoint(clickPoint);
-            transform.position = go;
+            transform.position = UICamera.mainCamera.ScreenToWorldPoint(clickPoint);
         }
 
     }
