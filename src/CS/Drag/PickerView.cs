@@ -278,21 +278,21 @@ namespace CS.Drag
             {
                 min.y = start.y; max.y = end.y;
             }
-            foreach (GameObject tmp in targetObj)
+            foreach (GameObject item in targetObj)
             {
-                Vector3 result = camera.WorldToScreenPoint(tmp.transform.position);
+                Vector3 result = camera.WorldToScreenPoint(item.transform.position);
                 // An item is judged by its pivot in screen space. z is depth from the camera, so
                 // items behind the camera or outside the clip range are excluded. Items outside
                 // the rectangle are removed, so reselecting replaces the previous selection.
                 if (result.x < min.x || result.x > max.x || result.y < min.y || result.y > max.y || result.z < camera.nearClipPlane || result.z > camera.farClipPlane)
                 {
-                    currentObj.Remove(tmp);
+                    currentObj.Remove(item);
                 }
                 else
                 {
-                    if (!currentObj.Contains(tmp))
+                    if (!currentObj.Contains(item))
                     {
-                        currentObj.Add(tmp);
+                        currentObj.Add(item);
                     }
                 }
             }
