@@ -280,11 +280,11 @@ namespace CS.Drag
             }
             foreach (GameObject item in targetObj)
             {
-                Vector3 result = camera.WorldToScreenPoint(item.transform.position);
+                Vector3 screenPoint = camera.WorldToScreenPoint(item.transform.position);
                 // An item is judged by its pivot in screen space. z is depth from the camera, so
                 // items behind the camera or outside the clip range are excluded. Items outside
                 // the rectangle are removed, so reselecting replaces the previous selection.
-                if (result.x < min.x || result.x > max.x || result.y < min.y || result.y > max.y || result.z < camera.nearClipPlane || result.z > camera.farClipPlane)
+                if (screenPoint.x < min.x || screenPoint.x > max.x || screenPoint.y < min.y || screenPoint.y > max.y || screenPoint.z < camera.nearClipPlane || screenPoint.z > camera.farClipPlane)
                 {
                     currentObj.Remove(item);
                 }
