@@ -405,7 +405,7 @@ namespace CS.Drag
         /// </summary>
         public void Mirror()
         {
-            GameObject temp = Group();
+            GameObject mirrorGroup = Group();
 
             // Scales are captured before mirroring, because Dissolve clears currentObj.
             Vector3[] itemScale = new Vector3[currentObj.Count];
@@ -415,14 +415,14 @@ namespace CS.Drag
             }
 
             Vector3[] posiition = new Vector3[currentObj.Count];
-            itemOper.Mirror(temp);
+            itemOper.Mirror(mirrorGroup);
             for (int i = 0; i < currentObj.Count; i++)
             {              
                 posiition[i] = currentObj[i].transform.position;
             }
             // Dissolve empties currentObj, so the two loops after it run zero times and only the
             // group mirror applies.
-            Dissolve(temp);
+            Dissolve(mirrorGroup);
 
             for(int i =0;i<currentObj.Count;i++)
             {
