@@ -493,9 +493,9 @@ namespace CS.UI
         /// scale, taken unsigned for a mirrored target. With size 2, interval 0.5 and scale 1,
         /// copy 3 is placed at 7.5.
         /// </summary>
-        private float GetCorrespondingPosition(int dir, int i, float intvalue, Vector3 scale)
+        private float GetCorrespondingPosition(int dirIndex, int i, float intvalue, Vector3 scale)
         {
-            switch (dir)
+            switch (dirIndex)
             {
                 case 2:
                 case 3:
