@@ -13,14 +13,14 @@ public class DragSetScale:MonoBehaviour
 {
     private GameObject buttonRoot;
     private GameObject plane;
-    private GameObject plane2;
+    private GameObject contourPlane;
     private GameObject buttonPrefab;
     private DrawMesh drawMesh;
     private Material mateUp;
     private Material mateDown;
     private List<GameObject> button = new List<GameObject>();
     private float heigth = 4;
-    private List<Vector3> tempPosition = new List<Vector3>();
+    private List<Vector3> startPosition = new List<Vector3>();
     private BoxCollider rootBox;
 
     public bool IsSetPoint
@@ -51,11 +51,11 @@ public class DragSetScale:MonoBehaviour
         Vector3 scale = ceiling.transform.lossyScale;
         // Half extents in world units: meshSize is in mesh units, so it is multiplied by
         // lossyScale on X and Z. A 2 by 3 mesh at scale 0.5 gives (1, 1.5) after halving.
-        Vector2 dxs = new Vector2(data.meshSize.x * scale.x, data.meshSize.z * scale.z);
-        dxs = dxs / 2;
+        Vector2 halfSize = new Vector2(data.meshSize.x * scale.x, data.meshSize.z * scale.z);
+        halfSize = halfSize / 2;
         
 
-        Vector3[] pointArray = GetPointArray(ceiling.transform.position, dxs);
+        Vector3[] pointArray = GetPointArray(ceiling.transform.position, halfSize);
 
         button = GetButton(pointArray);
 
@@ -68,9 +68,9 @@ public class DragSetScale:MonoBehaviour
         for (int i = 0; i < button.Count; i++)
         {
             button[i].transform.parent = buttonRoot.transform;
-            // tempPosition keeps each handle's start position by index, and IsSetPosition compares
+            // startPosition keeps each handle's start position by index, and IsSetPosition compares
             // against it, so its order must match button.
-            tempPosition.Add(button[i].transform.position);
+            startPosition.Add(button[i].transform.position);
         }
 
         GetButtonPosition();
@@ -155,7 +155,7 @@ public class DragSetScale:MonoBehaviour
             // Both planes are rebuilt on every call. They are created together, so checking one is
             // enough.
             GameObject.Destroy(plane);
-            GameObject.Destroy(plane2);
+            GameObject.Destroy(contourPlane);
         }
         List<Vector3> polygon = new List<Vector3>();
         // The rectangle is taken from the handle X and Z values alone. Whichever way a handle was
@@ -168,14 +168,14 @@ public class DragSetScale:MonoBehaviour
         polygon = SortPoint(polygon);
 
         plane = CraetorMesh(polygon, DrawOrder.Up);
-        plane2 = CreatorContourMesh(polygon, DrawOrder.Up, 0.03f);
+        contourPlane = CreatorContourMesh(polygon, DrawOrder.Up, 0.03f);
 
         // The root is recentred before the planes, built where the handles are, are parented to
         // it, so they do not move with it. Each handle moves back to the midpoint of its edge, so
         // it stays centred after a drag along one axis.
         ButtonAdapt();
         plane.transform.parent = buttonRoot.transform;
-        plane2.transform.parent = buttonRoot.transform;
+        contourPlane.transform.parent = buttonRoot.transform;
         
 
         SetBoxSize();
@@ -204,7 +204,7 @@ public class DragSetScale:MonoBehaviour
         {
             // True as soon as any handle has left its start position. If Creator has not run, the
             // list is empty and this returns false.
-            if (button[i].transform.position != tempPosition[i])
+            if (button[i].transform.position != startPosition[i])
             {
                 return true;
             }
@@ -270,9 +270,9 @@ public class DragSetScale:MonoBehaviour
     {
         GameObject.Destroy(buttonRoot);
         GameObject.Destroy(plane);
-        GameObject.Destroy(plane2);
+        GameObject.Destroy(contourPlane);
         // The lists are cleared so a later Creator call starts its indices at 0 again.
         button.Clear();
-        tempPosition.Clear();
+        startPosition.Clear();
     }
 }

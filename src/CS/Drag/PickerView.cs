@@ -278,21 +278,21 @@ namespace CS.Drag
             {
                 min.y = start.y; max.y = end.y;
             }
-            foreach (GameObject tmp in targetObj)
+            foreach (GameObject item in targetObj)
             {
-                Vector3 result = camera.WorldToScreenPoint(tmp.transform.position);
+                Vector3 screenPoint = camera.WorldToScreenPoint(item.transform.position);
                 // An item is judged by its pivot in screen space. z is depth from the camera, so
                 // items behind the camera or outside the clip range are excluded. Items outside
                 // the rectangle are removed, so reselecting replaces the previous selection.
-                if (result.x < min.x || result.x > max.x || result.y < min.y || result.y > max.y || result.z < camera.nearClipPlane || result.z > camera.farClipPlane)
+                if (screenPoint.x < min.x || screenPoint.x > max.x || screenPoint.y < min.y || screenPoint.y > max.y || screenPoint.z < camera.nearClipPlane || screenPoint.z > camera.farClipPlane)
                 {
-                    currentObj.Remove(tmp);
+                    currentObj.Remove(item);
                 }
                 else
                 {
-                    if (!currentObj.Contains(tmp))
+                    if (!currentObj.Contains(item))
                     {
-                        currentObj.Add(tmp);
+                        currentObj.Add(item);
                     }
                 }
             }
@@ -405,7 +405,7 @@ namespace CS.Drag
         /// </summary>
         public void Mirror()
         {
-            GameObject temp = Group();
+            GameObject mirrorGroup = Group();
 
             // Scales are captured before mirroring, because Dissolve clears currentObj.
             Vector3[] itemScale = new Vector3[currentObj.Count];
@@ -415,14 +415,14 @@ namespace CS.Drag
             }
 
             Vector3[] posiition = new Vector3[currentObj.Count];
-            itemOper.Mirror(temp);
+            itemOper.Mirror(mirrorGroup);
             for (int i = 0; i < currentObj.Count; i++)
             {              
                 posiition[i] = currentObj[i].transform.position;
             }
             // Dissolve empties currentObj, so the two loops after it run zero times and only the
             // group mirror applies.
-            Dissolve(temp);
+            Dissolve(mirrorGroup);
 
             for(int i =0;i<currentObj.Count;i++)
             {

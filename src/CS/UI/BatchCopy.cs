@@ -48,8 +48,8 @@ namespace CS.UI
         private CopyMode copyMode = CopyMode.one;
 
         private Transform currTarget;               //复制的目标
-        private float inter;
-        private int num;
+        private float copyInterval;
+        private int copyCount;
         ProduceItemData data;
         private float offsetSize = 10f;
 
@@ -208,17 +208,17 @@ namespace CS.UI
             // Other text that is not a number still throws.
             if (mInterval.value == string.Empty || mNumber.value == string.Empty || mInterval.value == "-")
                 return;
-            inter = float.Parse(mInterval.value);
-            if (inter < 0)
+            copyInterval = float.Parse(mInterval.value);
+            if (copyInterval < 0)
             {
                 // Setting the value fires onChange again, so the preview is rebuilt with 0.
                 mInterval.value = "0";
                 return;
             }
-            num = int.Parse(mNumber.value);
+            copyCount = int.Parse(mNumber.value);
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
@@ -226,7 +226,7 @@ namespace CS.UI
                 // The direction buttons reuse the last facing.
                 batchObj.Clear();
                 SetFrontTransform(currTarget);
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -262,11 +262,11 @@ namespace CS.UI
             dir = direction.front;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -280,11 +280,11 @@ namespace CS.UI
             dir = direction.back;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -293,11 +293,11 @@ namespace CS.UI
             dir = direction.left;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -306,11 +306,11 @@ namespace CS.UI
             dir = direction.right;
             if (copyMode == CopyMode.batch)
             {
-                BatchCreateDotted(batchObj, dir, inter, num);
+                BatchCreateDotted(batchObj, dir, copyInterval, copyCount);
             }
             else
             {
-                CreateDotted(currTarget, dir, inter, num);
+                CreateDotted(currTarget, dir, copyInterval, copyCount);
             }
         }
 
@@ -493,9 +493,9 @@ namespace CS.UI
         /// scale, taken unsigned for a mirrored target. With size 2, interval 0.5 and scale 1,
         /// copy 3 is placed at 7.5.
         /// </summary>
-        private float GetCorrespondingPosition(int dir, int i, float intvalue, Vector3 scale)
+        private float GetCorrespondingPosition(int dirIndex, int i, float intvalue, Vector3 scale)
         {
-            switch (dir)
+            switch (dirIndex)
             {
                 case 2:
                 case 3:
