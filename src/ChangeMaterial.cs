@@ -53,20 +53,20 @@ public class ChangeMaterial
     {
         Texture texture = material.mainTexture;
         string textureName = texture != null ? texture.name : string.Empty;
-        string prilink = string.Empty;
+        string materialClass = string.Empty;
         // The material class is the texture name before the first underscore, so "Wood_01" is read
         // as wood.
         if (textureName.IndexOf("_") != -1)
         {
-            prilink = textureName.Split('_')[0];
+            materialClass = textureName.Split('_')[0];
         }
 
         // -1 means no preset, and that property is left untouched.
         float metallicValue = -1;
         float glossValue = -1;
-        prilink = prilink.ToLower();
+        materialClass = materialClass.ToLower();
 		bool isblackwhite = true;
-        switch (prilink)
+        switch (materialClass)
         {
             case "leather":
                 metallicValue = 0;
