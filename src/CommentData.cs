@@ -127,22 +127,22 @@ public class CommentData : MonoSingleton<CommentData>
     public void SetMaterialAllTexture(Material mate, ProduceItemData data)
     {
         // Tries a .jpg first, then a .png with the same name, so a .jpg wins when both exist.
-        Texture _tmp = MonoSingleton<SelectModel>.Instance.LoadTexture(data.produceType, ConvertName(data) + data.model + ".jpg");
-        if(_tmp == null) 
+        Texture texture = MonoSingleton<SelectModel>.Instance.LoadTexture(data.produceType, ConvertName(data) + data.model + ".jpg");
+        if(texture == null) 
         {
-            _tmp = MonoSingleton<SelectModel>.Instance.LoadTexture(data.produceType, ConvertName(data) + data.model + ".png");
+            texture = MonoSingleton<SelectModel>.Instance.LoadTexture(data.produceType, ConvertName(data) + data.model + ".png");
         }
         // The normal map is looked up by model name plus "_normal" with no extension and no folder
         // prefix, unlike the main texture.
-        Texture _tmp2 = MonoSingleton<SelectModel>.Instance.LoadTexture(data.produceType, data.model + "_normal");
+        Texture normalMap = MonoSingleton<SelectModel>.Instance.LoadTexture(data.produceType, data.model + "_normal");
         // A missing texture leaves the material's current one in place instead of clearing it.
-        if (_tmp != null)
+        if (texture != null)
         {
-            mate.mainTexture = _tmp;
+            mate.mainTexture = texture;
         }
-        if (_tmp2 != null)
+        if (normalMap != null)
         {
-            mate.SetTexture("_BumpMap", _tmp2);
+            mate.SetTexture("_BumpMap", normalMap);
             // Bump strength is lowered to 0.1 so the product normal maps read as faint surface
             // detail.
             mate.SetFloat("_DetailNormalMapScale", 0.1f);
