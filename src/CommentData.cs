@@ -157,22 +157,22 @@ public class CommentData : MonoSingleton<CommentData>
     /// </summary>
     private string ConvertName(ProduceItemData data)
     {
-        string temp = string.Empty;
+        string prefix = string.Empty;
         if(data != null)
         {
             if(data.model != null)
             {
-                temp = data.model.ToLower();
+                prefix = data.model.ToLower();
             }
-            if(temp.Contains("wall"))
+            if(prefix.Contains("wall"))
             {
-                temp = "assets/resources/packurl/environment/墙面/";
+                prefix = "assets/resources/packurl/environment/墙面/";
             }
-            else if(temp.Contains("floor"))
+            else if(prefix.Contains("floor"))
             {
-                temp = "assets/resources/packurl/environment/地板/";
+                prefix = "assets/resources/packurl/environment/地板/";
             }
         }
-        return temp;
+        return prefix;
     }
 }
