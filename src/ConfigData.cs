@@ -32,8 +32,8 @@ public class ConfigData
 
         path = Application.dataPath + "/StreamingAssets/Config.txt";
 
-        bool isTrue = FileHandle.instance.isExistFile(path);
-        if (isTrue)
+        bool fileExists = FileHandle.instance.isExistFile(path);
+        if (fileExists)
         {
             // Encoding.Default depends on the platform, so non-ASCII text in the file may read
             // differently on each machine.
