@@ -41,10 +41,9 @@ public class CreateTexture : MonoSingleton<CreateTexture>
                 string fileName = TexName[i].Split('.')[0];
                 suffixName[i] = fileName.Substring(fileName.LastIndexOf("/") + 1).ToLower(); 
                 string[] array = suffixName[i].Split('_');
-                string varybut = buttonName;
                 // The part name is the button name up to its last underscore, lowered; a button
                 // name with no underscore makes Substring throw.
-                partName = varybut.Substring(0, varybut.LastIndexOf("_")).ToLower();
+                partName = buttonName.Substring(0, buttonName.LastIndexOf("_")).ToLower();
                 if (partName == "wood_mb")
                 {
                     partName = "wood_zm";
