@@ -86,12 +86,12 @@ public class CreateTexture : MonoSingleton<CreateTexture>
 
     private static void CreateLabel(GameObject pos, string labeText, int labelIndex)
     {
-        UILabel bing = NGUITools.AddChild<UILabel>(pos);
-        bing.transform.localPosition = new Vector3(-278.75f + 1.2f * labelIndex * uiTexture.width, 140, 0);
-        bing.trueTypeFont = NGUIText.dynamicFont;
-        bing.text = labeText;
-        bing.fontSize = 20;
-        bing.color = Color.black;
+        UILabel label = NGUITools.AddChild<UILabel>(pos);
+        label.transform.localPosition = new Vector3(-278.75f + 1.2f * labelIndex * uiTexture.width, 140, 0);
+        label.trueTypeFont = NGUIText.dynamicFont;
+        label.text = labeText;
+        label.fontSize = 20;
+        label.color = Color.black;
 
     }
 
