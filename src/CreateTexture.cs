@@ -95,14 +95,14 @@ public class CreateTexture : MonoSingleton<CreateTexture>
 
     }
 
-    private IEnumerator addBoxCollision(UITexture text)
+    private IEnumerator addBoxCollision(UITexture texture)
     {
-        text.gameObject.AddComponent<BoxCollider>();
+        texture.gameObject.AddComponent<BoxCollider>();
         // Auto-resize is turned on a frame later, so the collider gets resized after the widget
         // has its size.
-        text.autoResizeBoxCollider = false;
+        texture.autoResizeBoxCollider = false;
         yield return null;
-        text.autoResizeBoxCollider = true;
+        texture.autoResizeBoxCollider = true;
     }
 
     private IEnumerator LoadWWW(string wwwPath, GameObject gird, string buttonName)
