@@ -292,12 +292,12 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 				int length = tran.Length;
 				for(int i=0;i<length;i++) {
 					if(tran[i].gameObject.name == key) {
-						Renderer replaceTexName = tran[i].gameObject.GetComponent<Renderer>();
-						if(replaceTexName) {
+						Renderer partRenderer = tran[i].gameObject.GetComponent<Renderer>();
+						if(partRenderer) {
 							
 							// Each LoadTexture call switches the current bundle to the texture
 							// type.
-							replaceTexName.material.mainTexture = LoadTexture("texture", value);
+							partRenderer.material.mainTexture = LoadTexture("texture", value);
 						}
 					}
 				}
