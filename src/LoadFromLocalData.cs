@@ -244,22 +244,22 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 		Transform[] childrenTra = gameObj.GetComponentsInChildren<Transform> ();
 		
 		
-		foreach (Transform em in childrenTra) {
+		foreach (Transform child in childrenTra) {
 			// Every child is moved to the world origin, so parts overlap at the root.
-			em.position = Vector3.zero;
-			em.tag = SceneInfo.dragTag;
+			child.position = Vector3.zero;
+			child.tag = SceneInfo.dragTag;
 
-			if(em.GetComponent<MeshRenderer>() != null){
-				AddBoxCollider(em.gameObject);
+			if(child.GetComponent<MeshRenderer>() != null){
+				AddBoxCollider(child.gameObject);
 			}
 
-			if(em.name == SceneInfo.boxName) {
+			if(child.name == SceneInfo.boxName) {
 				
 				// The child named SceneInfo.boxName becomes the second return value; it stays null
 				// if no child has that name.
-				modelArr[1] = em.gameObject;
+				modelArr[1] = child.gameObject;
 			}
-			Renderer renderer = em.GetComponent<Renderer>();
+			Renderer renderer = child.GetComponent<Renderer>();
 			if (renderer != null && type == "product") {
 				int matLength = renderer.materials.Length;
 				for (int i = 0; i < matLength; i++) {
