@@ -360,7 +360,7 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 	}
 	void AddBoxCollider(GameObject obj)
 	{
-		MeshCollider collider = obj.AddComponent<MeshCollider>();
+		obj.AddComponent<MeshCollider>();
 	}
 
 	public void Clean() {
