@@ -156,7 +156,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
         string produceType = currentEnum.ToString();
         Unpack(currentEnum);
         string componetName = itemData.model;
-        GameObject[] gameObject = new GameObject[2];
+        GameObject[] modelArr = new GameObject[2];
         if (componetName != null && www.assetBundle.Contains(componetName) == false) {
             Debug.Log("空值了，目前解析的包是：" + lastName);
             MessageTool.Prompted("当前模型为空");
@@ -164,8 +164,8 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
         }else
         go = www.assetBundle.LoadAsset(componetName + ".fbx") as GameObject;
         gameObj = (GameObject)Instantiate(go, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
-        gameObject[0] = gameObj;
-        Destroy(gameObject[0].GetComponent<Animator>());
+        modelArr[0] = gameObj;
+        Destroy(modelArr[0].GetComponent<Animator>());
         Transform[] transforms = gameObj.GetComponentsInChildren<Transform>();
         foreach (Transform childTransform in transforms)
         { // 添加box碰撞器
@@ -178,7 +178,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
             }
             if (childTransform.name == SceneInfo.boxName)
             {
-                gameObject[1] = childTransform.gameObject;
+                modelArr[1] = childTransform.gameObject;
             }
             //产品模型重置材质参数
             Renderer iRender = childTransform.GetComponent<Renderer>();
@@ -192,7 +192,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
             }
         }
         SelectModeDataDictionary.Instance.saveState = true;
-        return gameObject;
+        return modelArr;
     }
 
     // 更换模型部件贴图
