@@ -238,8 +238,8 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
         if (www == null || www.assetBundle == null || www.assetBundle.Contains(cname) == false) {
             return null;
         }
-        Texture gameObj = www.assetBundle.LoadAsset(cname) as Texture;
-        return gameObj;
+        Texture tex = www.assetBundle.LoadAsset(cname) as Texture;
+        return tex;
     }
 
     //ABName为ab包名称 xmlName为xml文档名字
