@@ -71,46 +71,46 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
             return;
         }
         currentEnum = type;
-        string w_client = string.Empty;
+        string bundleName = string.Empty;
         
         switch (type)
         {
             case ProduceTypeEnum.window:
-                w_client = "window";
+                bundleName = "window";
                 break;
             case ProduceTypeEnum.environment:
-                w_client = "environment";
+                bundleName = "environment";
                 break;
             case ProduceTypeEnum.product:
-                w_client = "product";
+                bundleName = "product";
                 break;
             case ProduceTypeEnum.decoration:
-                w_client = "decoration";
+                bundleName = "decoration";
                 break;
             case ProduceTypeEnum.texture:
-                w_client = "texture";
+                bundleName = "texture";
                 break;
             case ProduceTypeEnum.model:
-                w_client = "model";
+                bundleName = "model";
                 break;
             case ProduceTypeEnum.book:
-                w_client = "book";
+                bundleName = "book";
                 break;
         }
         //检查界面里的立项是加载过的资源
         if (www != null)
         {
-            if (www.url.Contains(w_client) && www.assetBundle != null)
+            if (www.url.Contains(bundleName) && www.assetBundle != null)
             {
                 return;
             }
             Clean();
-            StartCoroutine(Load(path + w_client + ".unity3d", version));
+            StartCoroutine(Load(path + bundleName + ".unity3d", version));
           
         }
         else //第一次进来没资源
         {
-            StartCoroutine(Load(path + w_client + ".unity3d", version));
+            StartCoroutine(Load(path + bundleName + ".unity3d", version));
         }
     }
 
