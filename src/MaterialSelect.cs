@@ -72,29 +72,29 @@ public class MaterialSelect : MonoBehaviour // 材料选择面板
         }
         for (int i = 0; i < models.Count; i++)
         {
-            GameObject go2 = NGUITools.AddChild(grid, Nameprefab);
-            UILabel label1 = go2.transform.FindChild("Label").GetComponent<UILabel>();
+            GameObject partButton = NGUITools.AddChild(grid, Nameprefab);
+            UILabel label1 = partButton.transform.FindChild("Label").GetComponent<UILabel>();
             UILabel label2 = null;
-            if (go2.transform.FindChild("Label2") != null)
+            if (partButton.transform.FindChild("Label2") != null)
             {
-                label2 = go2.transform.FindChild("Label2").GetComponent<UILabel>();
+                label2 = partButton.transform.FindChild("Label2").GetComponent<UILabel>();
             }
             // The index suffix keeps row names distinct. OnClickPartName passes go.name to the
             // material loader and to buttonName.
-            go2.name = models[i].name + i;
+            partButton.name = models[i].name + i;
             if (i == 0)
             {
                 // The first part starts selected and its materials load straight away.
-                go2.GetComponent<UIToggle>().startsActive = true;
-                OnClickPartName(go2);
+                partButton.GetComponent<UIToggle>().startsActive = true;
+                OnClickPartName(partButton);
             }
             label1.text = MonoSingleton<SelectPart>.Instance.SetButton(models[i].name);
             if (label2 != null)
             {
                 label2.text = label1.text;
             }
-            UIEventListener.Get(go2).onClick = OnClickPartName;
-            buttonList.Add(go2);
+            UIEventListener.Get(partButton).onClick = OnClickPartName;
+            buttonList.Add(partButton);
         }
 
         uiGrid.repositionNow = true;
