@@ -66,8 +66,8 @@ public class ModelDataReadAndWrite
     /// 写入数据
     /// </summary>
     /// <param name="modelName">文件名</param>
-    /// <param name="bol">覆盖是否重名文件</param>
-    public int Write(string modelName, bool bol = true)
+    /// <param name="keepExisting">覆盖是否重名文件</param>
+    public int Write(string modelName, bool keepExisting = true)
     {
         int r = 1;
         string modelUri = GetScenarioXML() + modelName;
@@ -83,7 +83,7 @@ public class ModelDataReadAndWrite
         if (File.Exists(modelUri))  //覆盖数据（新文件写好后，再删除旧文件）
         {
             //存在文件
-            if (bol)
+            if (keepExisting)
             {
                 r = 2;
                 return r;
