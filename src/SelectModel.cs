@@ -71,46 +71,46 @@ public class SelectModel : MonoSingleton<SelectModel> {
 		//update type record.
 		currentEnum = type;
 		string wwwPath = string.Empty;
-		int index = 0;
+		int version = 0;
 		switch (type) {
 		case ProduceTypeEnum.window:
 			
 			// Indexes 0 to 6 of VersionInfo.abPath and abVersion must match the type order used
 			// here: window, environment, product, decoration, model, book, texture.
 			wwwPath = ver.abPath[0];
-			index = ver.abVersion[0];
+			version = ver.abVersion[0];
 			break;
 			
 		case ProduceTypeEnum.environment:
 			
 			wwwPath = ver.abPath[1];
-			index = ver.abVersion[1];
+			version = ver.abVersion[1];
 			break;
 		case ProduceTypeEnum.product:
 			
 			wwwPath = ver.abPath[2];
-			index = ver.abVersion[2];
+			version = ver.abVersion[2];
 			break;
 		case ProduceTypeEnum.decoration:
 			wwwPath = ver.abPath[3];
-			index = ver.abVersion[3];
+			version = ver.abVersion[3];
 			break;
 		
 		case ProduceTypeEnum.model:
 
 			wwwPath = ver.abPath[4];
-			index = ver.abVersion[4];
+			version = ver.abVersion[4];
 
 			break;
 		case ProduceTypeEnum.book:
 			wwwPath = ver.abPath[5];
-			index = ver.abVersion[5];
+			version = ver.abVersion[5];
 
 			break;
 		case ProduceTypeEnum.texture:
 			
 			wwwPath = ver.abPath[6];
-			index = ver.abVersion[6];
+			version = ver.abVersion[6];
 			
 			break;
 		default:
@@ -127,10 +127,10 @@ public class SelectModel : MonoSingleton<SelectModel> {
 			
 			// The version number passed here is the package version from VersionInfo, not an
 			// index.
-			StartCoroutine(Load(wwwPath, index));
+			StartCoroutine(Load(wwwPath, version));
 		}
 		else {
-			StartCoroutine(Load(wwwPath, index));
+			StartCoroutine(Load(wwwPath, version));
 		}
 	}
 	/// <summary>
