@@ -324,10 +324,10 @@ public class SelectModel : MonoSingleton<SelectModel> {
 				int length = tran.Length;
 				for(int i=0;i<length;i++) {
 					if(tran[i].gameObject.name == key) {
-						Renderer replaceTexName = tran[i].gameObject.GetComponent<Renderer>();
-						if(replaceTexName) {
+						Renderer partRenderer = tran[i].gameObject.GetComponent<Renderer>();
+						if(partRenderer) {
 							
-							replaceTexName.material.mainTexture = LoadTexture(SceneInfo.textureTag, value);
+							partRenderer.material.mainTexture = LoadTexture(SceneInfo.textureTag, value);
 						}
 					}
 				}
