@@ -266,24 +266,24 @@ public class SelectModel : MonoSingleton<SelectModel> {
 		Transform[] childrenTra = gameObj.GetComponentsInChildren<Transform> ();
 		
 		
-		foreach (Transform em in childrenTra) {
-			em.position = Vector3.zero;
-			em.tag = SceneInfo.dragTag;
+		foreach (Transform child in childrenTra) {
+			child.position = Vector3.zero;
+			child.tag = SceneInfo.dragTag;
 			
-			Renderer renderer = em.GetComponent<Renderer>();
+			Renderer renderer = child.GetComponent<Renderer>();
 			if (renderer != null) {
 				// Walls and ceilings use a BoxCollider on the box child; other items use a
 				// disabled MeshCollider on the box and an enabled MeshCollider on each other part.
 				if (itemData.tag == SceneInfo.wallTag || itemData.tag == SceneInfo.ceilingTag) {
-					if (em.name == SceneInfo.boxName) {
-						modelArr[1] = em.gameObject;
+					if (child.name == SceneInfo.boxName) {
+						modelArr[1] = child.gameObject;
 						modelArr[1].AddComponent<BoxCollider>();
 					}
-				} else if (em.name == SceneInfo.boxName) {
-					modelArr[1] = em.gameObject;
+				} else if (child.name == SceneInfo.boxName) {
+					modelArr[1] = child.gameObject;
 					modelArr[1].AddComponent<MeshCollider>().enabled = false;
 				} else {
-					em.gameObject.AddComponent<MeshCollider>();
+					child.gameObject.AddComponent<MeshCollider>();
 				}
 				if (type == "product") {
 					int matLength = renderer.materials.Length;
