@@ -192,29 +192,21 @@ public class SelectPart : MonoSingleton<SelectPart> {
 		// Order matters: the first code contained in the name wins, so "zm" is checked before the
 		// others.
 		if (PartName.Contains ("zm")) {
-			string str = "桌面";
-			return str;
+			return "桌面";
 		}else if (PartName.Contains ("zp")) {
-			string str = "桌屏";
-			return str;
+			return "桌屏";
 		}else if (PartName.Contains ("mb")) {
-			string str = "面板";
-			return str;
+			return "面板";
 		}else if (PartName.Contains ("ct")) {
-			string str = "插条";
-			return str;
+			return "插条";
 		}else if (PartName.Contains ("ls")) {
-			string str = "拉手";
-			return str;
+			return "拉手";
 		}else if (PartName.Contains ("cloth")) {
-			string str = "布料";
-			return str;
+			return "布料";
 		}else if (PartName.Contains ("plas")) {
-			string str = "塑料";
-			return str;
+			return "塑料";
 		}else if (PartName.Contains ("db")) {
-			string str = "侧板";
-			return str;
+			return "侧板";
 		}
 		
 		
