@@ -59,18 +59,18 @@ public class SelectTexture : MonoSingleton<SelectTexture> {
 		// The last character of the button name is used as the part index, so it must be a digit 0
 		// to 9 within the part list.
 		int index = int.Parse(buttonName.Substring(buttonName.Length - 1, 1));
-		Renderer replaceTexName = SelectPart.Instance.part[index].GetComponent<Renderer> ();
+		Renderer partRenderer = SelectPart.Instance.part[index].GetComponent<Renderer> ();
 		GameObject obj = TransformHelper.FindDataParent (SelectPart.Instance.part [0]);
-		if (replaceTexName == null) {
+		if (partRenderer == null) {
 			Debug.Log("模型part部分没有材质球,当前模型为:" + TransformHelper.FindDataParent(SelectPart.Instance.part[0]).name);
 			GameObject subObject = SelectPart.Instance.part[index];
 			// Falls back to the child mesh named after the part with "_MeshPart0".
-			replaceTexName = subObject.transform.FindChild(subObject.name + "_MeshPart0").GetComponent<Renderer>();
+			partRenderer = subObject.transform.FindChild(subObject.name + "_MeshPart0").GetComponent<Renderer>();
 		}
 
 		//替换相应组件的贴图
-		replaceTexName.material.mainTexture = value;
-		replaceTexName.material = ChangeMaterial.ResetMaterial(replaceTexName.material);
+		partRenderer.material.mainTexture = value;
+		partRenderer.material = ChangeMaterial.ResetMaterial(partRenderer.material);
 		string name = (Camera.main.GetComponent<SelectObject>().Target.name);
 		// Removes the seven-character "(Clone)" suffix from the name.
 		name = name.Substring(0, name.Length - 7);
