@@ -60,7 +60,7 @@ public class SelectTexture : MonoSingleton<SelectTexture> {
 		// to 9 within the part list.
 		int index = int.Parse(buttonName.Substring(buttonName.Length - 1, 1));
 		Renderer partRenderer = SelectPart.Instance.part[index].GetComponent<Renderer> ();
-		GameObject obj = TransformHelper.FindDataParent (SelectPart.Instance.part [0]);
+		GameObject model = TransformHelper.FindDataParent (SelectPart.Instance.part [0]);
 		if (partRenderer == null) {
 			Debug.Log("模型part部分没有材质球,当前模型为:" + TransformHelper.FindDataParent(SelectPart.Instance.part[0]).name);
 			GameObject subObject = SelectPart.Instance.part[index];
@@ -75,8 +75,8 @@ public class SelectTexture : MonoSingleton<SelectTexture> {
 		// Removes the seven-character "(Clone)" suffix from the name.
 		name = name.Substring(0, name.Length - 7);
 		//更改模型成员变量贴图替换的字典
-		obj.GetComponent<CS.Data.ItemData>().data.updateMaterial(SelectPart.Instance.part[index].name, objName);
-		obj.GetComponent<CS.Data.ItemData>().data.TexCount = obj.GetComponent<CS.Data.ItemData>().data.textList.Count;
+		model.GetComponent<CS.Data.ItemData>().data.updateMaterial(SelectPart.Instance.part[index].name, objName);
+		model.GetComponent<CS.Data.ItemData>().data.TexCount = model.GetComponent<CS.Data.ItemData>().data.textList.Count;
 		
 		// Freed textures are released after each change to limit memory growth.
 		Resources.UnloadUnusedAssets();
