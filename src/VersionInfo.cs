@@ -61,8 +61,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
         } else {
             WWWForm versionInfo = new WWWForm();
             versionInfo.AddField("uid", uid);
-            int w_client = isIOS;
-            versionInfo.AddField("w_client", w_client);
+            versionInfo.AddField("w_client", isIOS);
             versionInfo.AddField("name", "window-environment-product-decoration-model-book-texture");
             if (PlayerPrefs.HasKey(verTxt)) {
                 versionInfo.AddField("ver", PlayerPrefs.GetString(verTxt));
@@ -123,8 +122,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
 
     public IEnumerator GetXML() {
         WWWForm versionInfo = new WWWForm();
-        int w_client = isIOS;
-        versionInfo.AddField("w_client", w_client);
+        versionInfo.AddField("w_client", isIOS);
         versionInfo.AddField("uid", uid);
         WWW www = new WWW(xmlURL, versionInfo);
         StartCoroutine("XMLTimeout");
