@@ -51,7 +51,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     }
 
     public void SendVersion(string uid) {
-        if (Network()) {
+        if (NoNetwork()) {
             if (!PlayerPrefs.HasKey(pathTxt) || !PlayerPrefs.HasKey(verTxt)) {
                 MessageTool.Prompted("资源未下载完成,请重新登录下载");
                 return;
@@ -331,7 +331,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
         public string ver;
     }
 
-    public static bool Network(UILabel label = null) {
+    public static bool NoNetwork(UILabel label = null) {
         if (Application.internetReachability == NetworkReachability.NotReachable) {//判断网络是否正常
             if (label != null) {
                 MessageTool.Prompted("当前网络不可用");
