@@ -266,7 +266,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     public string GetScenarioXML() {
         string filepath;
 #if UNITY_EDITOR || UNITY_STANDALONE
-        filepath = filepath = Application.persistentDataPath + "/";
+        filepath = Application.persistentDataPath + "/";
 #elif UNITY_ANDROID
         filepath = PlayerPrefs.GetString("scenarioPath");
 #elif UNITY_IPHONE
