@@ -299,9 +299,9 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     }
 
     IEnumerator Timeout() {
-        int num = 3;
-        while (num > 0) {
-            num--;
+        int secondsLeft = 3;
+        while (secondsLeft > 0) {
+            secondsLeft--;
             yield return new WaitForSeconds(1);
         }
         StopAllCoroutines();
@@ -309,9 +309,9 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     }
 
     IEnumerator XMLTimeout() {
-        int num = overTime;
-        while (num > 0) {
-            num--;
+        int secondsLeft = overTime;
+        while (secondsLeft > 0) {
+            secondsLeft--;
             yield return new WaitForSeconds(1);
         }
         StopAllCoroutines();
