@@ -28,8 +28,7 @@ public class ChangeMaterial
         float metallicValue = 0.4431f;
         float glossMapScaleValue = 0.5529f;
         float fresnel1 = 1.00f;
-        Color co = material.color;
-        material.SetColor("_Color", new Color(0.6823f, 0.6823f, 0.6431f, co.a));
+        material.SetColor("_Color", new Color(0.6823f, 0.6823f, 0.6431f, material.color.a));
         if (textureName != string.Empty)
         {
 
