@@ -483,7 +483,7 @@ public class ModelDataReadAndWrite
     {
         // No extension is added here, unlike Write and Read, so modelName must include it. Returns
         // false when the file is absent or the delete throws.
-        string modelUri = GetScenarioXML() + modelName; ;
+        string modelUri = GetScenarioXML() + modelName;
         bool b = false;
         if (File.Exists(modelUri))
         {
