@@ -484,19 +484,19 @@ public class ModelDataReadAndWrite
         // No extension is added here, unlike Write and Read, so modelName must include it. Returns
         // false when the file is absent or the delete throws.
         string modelUri = GetScenarioXML() + modelName;
-        bool b = false;
+        bool deleted = false;
         if (File.Exists(modelUri))
         {
             try
             {
                 File.Delete(modelUri);
-                b = true;
+                deleted = true;
             }
             catch (System.Exception)
             {
-                b = false;
+                deleted = false;
             }
         }
-        return b;
+        return deleted;
     }
 }
