@@ -41,10 +41,9 @@ public class CreateTexture : MonoSingleton<CreateTexture>
                 string fileName = TexName[i].Split('.')[0];
                 suffixName[i] = fileName.Substring(fileName.LastIndexOf("/") + 1).ToLower(); 
                 string[] array = suffixName[i].Split('_');
-                string varybut = buttonName;
                 // The part name is the button name up to its last underscore, lowered; a button
                 // name with no underscore makes Substring throw.
-                partName = varybut.Substring(0, varybut.LastIndexOf("_")).ToLower();
+                partName = buttonName.Substring(0, buttonName.LastIndexOf("_")).ToLower();
                 if (partName == "wood_mb")
                 {
                     partName = "wood_zm";
@@ -87,23 +86,23 @@ public class CreateTexture : MonoSingleton<CreateTexture>
 
     private static void CreateLabel(GameObject pos, string labeText, int labelIndex)
     {
-        UILabel bing = NGUITools.AddChild<UILabel>(pos);
-        bing.transform.localPosition = new Vector3(-278.75f + 1.2f * labelIndex * uiTexture.width, 140, 0);
-        bing.trueTypeFont = NGUIText.dynamicFont;
-        bing.text = labeText;
-        bing.fontSize = 20;
-        bing.color = Color.black;
+        UILabel label = NGUITools.AddChild<UILabel>(pos);
+        label.transform.localPosition = new Vector3(-278.75f + 1.2f * labelIndex * uiTexture.width, 140, 0);
+        label.trueTypeFont = NGUIText.dynamicFont;
+        label.text = labeText;
+        label.fontSize = 20;
+        label.color = Color.black;
 
     }
 
-    private IEnumerator addBoxCollision(UITexture text)
+    private IEnumerator addBoxCollision(UITexture texture)
     {
-        text.gameObject.AddComponent<BoxCollider>();
+        texture.gameObject.AddComponent<BoxCollider>();
         // Auto-resize is turned on a frame later, so the collider gets resized after the widget
         // has its size.
-        text.autoResizeBoxCollider = false;
+        texture.autoResizeBoxCollider = false;
         yield return null;
-        text.autoResizeBoxCollider = true;
+        texture.autoResizeBoxCollider = true;
     }
 
     private IEnumerator LoadWWW(string wwwPath, GameObject gird, string buttonName)

@@ -244,22 +244,22 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 		Transform[] childrenTra = gameObj.GetComponentsInChildren<Transform> ();
 		
 		
-		foreach (Transform em in childrenTra) {
+		foreach (Transform child in childrenTra) {
 			// Every child is moved to the world origin, so parts overlap at the root.
-			em.position = Vector3.zero;
-			em.tag = SceneInfo.dragTag;
+			child.position = Vector3.zero;
+			child.tag = SceneInfo.dragTag;
 
-			if(em.GetComponent<MeshRenderer>() != null){
-				AddBoxCollider(em.gameObject);
+			if(child.GetComponent<MeshRenderer>() != null){
+				AddBoxCollider(child.gameObject);
 			}
 
-			if(em.name == SceneInfo.boxName) {
+			if(child.name == SceneInfo.boxName) {
 				
 				// The child named SceneInfo.boxName becomes the second return value; it stays null
 				// if no child has that name.
-				modelArr[1] = em.gameObject;
+				modelArr[1] = child.gameObject;
 			}
-			Renderer renderer = em.GetComponent<Renderer>();
+			Renderer renderer = child.GetComponent<Renderer>();
 			if (renderer != null && type == "product") {
 				int matLength = renderer.materials.Length;
 				for (int i = 0; i < matLength; i++) {
@@ -292,12 +292,12 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 				int length = tran.Length;
 				for(int i=0;i<length;i++) {
 					if(tran[i].gameObject.name == key) {
-						Renderer replaceTexName = tran[i].gameObject.GetComponent<Renderer>();
-						if(replaceTexName) {
+						Renderer partRenderer = tran[i].gameObject.GetComponent<Renderer>();
+						if(partRenderer) {
 							
 							// Each LoadTexture call switches the current bundle to the texture
 							// type.
-							replaceTexName.material.mainTexture = LoadTexture("texture", value);
+							partRenderer.material.mainTexture = LoadTexture("texture", value);
 						}
 					}
 				}
@@ -360,7 +360,7 @@ public class LoadFromLocalData : MonoSingleton<LoadFromLocalData> {
 	}
 	void AddBoxCollider(GameObject obj)
 	{
-		MeshCollider collider = obj.AddComponent<MeshCollider>();
+		obj.AddComponent<MeshCollider>();
 	}
 
 	public void Clean() {

@@ -71,46 +71,46 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
             return;
         }
         currentEnum = type;
-        string w_client = string.Empty;
+        string bundleName = string.Empty;
         
         switch (type)
         {
             case ProduceTypeEnum.window:
-                w_client = "window";
+                bundleName = "window";
                 break;
             case ProduceTypeEnum.environment:
-                w_client = "environment";
+                bundleName = "environment";
                 break;
             case ProduceTypeEnum.product:
-                w_client = "product";
+                bundleName = "product";
                 break;
             case ProduceTypeEnum.decoration:
-                w_client = "decoration";
+                bundleName = "decoration";
                 break;
             case ProduceTypeEnum.texture:
-                w_client = "texture";
+                bundleName = "texture";
                 break;
             case ProduceTypeEnum.model:
-                w_client = "model";
+                bundleName = "model";
                 break;
             case ProduceTypeEnum.book:
-                w_client = "book";
+                bundleName = "book";
                 break;
         }
         //检查界面里的立项是加载过的资源
         if (www != null)
         {
-            if (www.url.Contains(w_client) && www.assetBundle != null)
+            if (www.url.Contains(bundleName) && www.assetBundle != null)
             {
                 return;
             }
             Clean();
-            StartCoroutine(Load(path + w_client + ".unity3d", version));
+            StartCoroutine(Load(path + bundleName + ".unity3d", version));
           
         }
         else //第一次进来没资源
         {
-            StartCoroutine(Load(path + w_client + ".unity3d", version));
+            StartCoroutine(Load(path + bundleName + ".unity3d", version));
         }
     }
 
@@ -156,7 +156,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
         string produceType = currentEnum.ToString();
         Unpack(currentEnum);
         string componetName = itemData.model;
-        GameObject[] gameObject = new GameObject[2];
+        GameObject[] modelArr = new GameObject[2];
         if (componetName != null && www.assetBundle.Contains(componetName) == false) {
             Debug.Log("空值了，目前解析的包是：" + lastName);
             MessageTool.Prompted("当前模型为空");
@@ -164,8 +164,8 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
         }else
         go = www.assetBundle.LoadAsset(componetName + ".fbx") as GameObject;
         gameObj = (GameObject)Instantiate(go, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
-        gameObject[0] = gameObj;
-        Destroy(gameObject[0].GetComponent<Animator>());
+        modelArr[0] = gameObj;
+        Destroy(modelArr[0].GetComponent<Animator>());
         Transform[] transforms = gameObj.GetComponentsInChildren<Transform>();
         foreach (Transform childTransform in transforms)
         { // 添加box碰撞器
@@ -178,7 +178,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
             }
             if (childTransform.name == SceneInfo.boxName)
             {
-                gameObject[1] = childTransform.gameObject;
+                modelArr[1] = childTransform.gameObject;
             }
             //产品模型重置材质参数
             Renderer iRender = childTransform.GetComponent<Renderer>();
@@ -192,7 +192,7 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
             }
         }
         SelectModeDataDictionary.Instance.saveState = true;
-        return gameObject;
+        return modelArr;
     }
 
     // 更换模型部件贴图
@@ -238,8 +238,8 @@ public class LoadLocalData : MonoSingleton<LoadLocalData> {
         if (www == null || www.assetBundle == null || www.assetBundle.Contains(cname) == false) {
             return null;
         }
-        Texture gameObj = www.assetBundle.LoadAsset(cname) as Texture;
-        return gameObj;
+        Texture tex = www.assetBundle.LoadAsset(cname) as Texture;
+        return tex;
     }
 
     //ABName为ab包名称 xmlName为xml文档名字

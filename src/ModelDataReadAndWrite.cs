@@ -66,8 +66,8 @@ public class ModelDataReadAndWrite
     /// 写入数据
     /// </summary>
     /// <param name="modelName">文件名</param>
-    /// <param name="bol">覆盖是否重名文件</param>
-    public int Write(string modelName, bool bol = true)
+    /// <param name="keepExisting">覆盖是否重名文件</param>
+    public int Write(string modelName, bool keepExisting = true)
     {
         int r = 1;
         string modelUri = GetScenarioXML() + modelName;
@@ -83,7 +83,7 @@ public class ModelDataReadAndWrite
         if (File.Exists(modelUri))  //覆盖数据（新文件写好后，再删除旧文件）
         {
             //存在文件
-            if (bol)
+            if (keepExisting)
             {
                 r = 2;
                 return r;
@@ -483,20 +483,20 @@ public class ModelDataReadAndWrite
     {
         // No extension is added here, unlike Write and Read, so modelName must include it. Returns
         // false when the file is absent or the delete throws.
-        string modelUri = GetScenarioXML() + modelName; ;
-        bool b = false;
+        string modelUri = GetScenarioXML() + modelName;
+        bool deleted = false;
         if (File.Exists(modelUri))
         {
             try
             {
                 File.Delete(modelUri);
-                b = true;
+                deleted = true;
             }
             catch (System.Exception)
             {
-                b = false;
+                deleted = false;
             }
         }
-        return b;
+        return deleted;
     }
 }

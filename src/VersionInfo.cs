@@ -51,7 +51,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     }
 
     public void SendVersion(string uid) {
-        if (Network()) {
+        if (NoNetwork()) {
             if (!PlayerPrefs.HasKey(pathTxt) || !PlayerPrefs.HasKey(verTxt)) {
                 MessageTool.Prompted("资源未下载完成,请重新登录下载");
                 return;
@@ -61,8 +61,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
         } else {
             WWWForm versionInfo = new WWWForm();
             versionInfo.AddField("uid", uid);
-            int w_client = isIOS;
-            versionInfo.AddField("w_client", w_client);
+            versionInfo.AddField("w_client", isIOS);
             versionInfo.AddField("name", "window-environment-product-decoration-model-book-texture");
             if (PlayerPrefs.HasKey(verTxt)) {
                 versionInfo.AddField("ver", PlayerPrefs.GetString(verTxt));
@@ -123,8 +122,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
 
     public IEnumerator GetXML() {
         WWWForm versionInfo = new WWWForm();
-        int w_client = isIOS;
-        versionInfo.AddField("w_client", w_client);
+        versionInfo.AddField("w_client", isIOS);
         versionInfo.AddField("uid", uid);
         WWW www = new WWW(xmlURL, versionInfo);
         StartCoroutine("XMLTimeout");
@@ -268,7 +266,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     public string GetScenarioXML() {
         string filepath;
 #if UNITY_EDITOR || UNITY_STANDALONE
-        filepath = filepath = Application.persistentDataPath + "/";
+        filepath = Application.persistentDataPath + "/";
 #elif UNITY_ANDROID
         filepath = PlayerPrefs.GetString("scenarioPath");
 #elif UNITY_IPHONE
@@ -301,9 +299,9 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     }
 
     IEnumerator Timeout() {
-        int num = 3;
-        while (num > 0) {
-            num--;
+        int secondsLeft = 3;
+        while (secondsLeft > 0) {
+            secondsLeft--;
             yield return new WaitForSeconds(1);
         }
         StopAllCoroutines();
@@ -311,9 +309,9 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
     }
 
     IEnumerator XMLTimeout() {
-        int num = overTime;
-        while (num > 0) {
-            num--;
+        int secondsLeft = overTime;
+        while (secondsLeft > 0) {
+            secondsLeft--;
             yield return new WaitForSeconds(1);
         }
         StopAllCoroutines();
@@ -333,7 +331,7 @@ public class VersionInfo : MonoSingleton<VersionInfo> {
         public string ver;
     }
 
-    public static bool Network(UILabel label = null) {
+    public static bool NoNetwork(UILabel label = null) {
         if (Application.internetReachability == NetworkReachability.NotReachable) {//判断网络是否正常
             if (label != null) {
                 MessageTool.Prompted("当前网络不可用");
