@@ -110,7 +110,7 @@ namespace CS.Scene
         private void createDrawWallScene() {
             if (drawWallPref != null&&drawWallScene==null)
             {
-                drawWallScene = Instantiate(drawWallPref, Vector3.zero, Quaternion.identity) as GameObject;
+                drawWallScene = Instantiate(drawWallPref, Vector3.zero, Quaternion.identity);
                 drawWallScene.transform.parent = GameObject.Find("UI Root").transform;
                 drawWallScene.transform.localScale = Vector3.one;
                 drawWallScene.transform.localPosition = Vector3.zero;
