@@ -85,7 +85,7 @@ public class UIController : MonoSingleton<UIController>
 				}
 				GameObject prefab = Resources.Load ("UIPref/ShowButton") as GameObject;//显示控件
 				if (prefab != null) {
-						showButton = Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject;
+						showButton = Instantiate (prefab, Vector3.zero, Quaternion.identity);
 						showButton.transform.parent = mainRoot.transform;
 						showButton.transform.localScale = Vector3.one;
 						GameObject go = showButton.transform.FindChild ("Button").gameObject;
