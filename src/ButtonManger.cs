@@ -314,9 +314,9 @@ public class ButtonManger : MonoBehaviour {
         }
         else if(exit == null) {
             GameObject root = NGUITools.GetRoot(gameObject);
-            var temp = Resources.Load("BRATALIN/AnchorClose") as GameObject;
-            GameObject one = NGUITools.AddChild(root, temp);
-            exit = one.GetComponent<CloseExit>();
+            var prefab = Resources.Load("BRATALIN/AnchorClose") as GameObject;
+            GameObject closeDialog = NGUITools.AddChild(root, prefab);
+            exit = closeDialog.GetComponent<CloseExit>();
         }
         else {
             exit.gameObject.SetActive(true);
