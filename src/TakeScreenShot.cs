@@ -91,8 +91,8 @@ public class TakeScreenShot : MonoSingleton<TakeScreenShot>
             }
             if (!Directory.Exists(path))
             {
-                DirectoryInfo file = new DirectoryInfo(path);
-                file.Create();
+                DirectoryInfo directory = new DirectoryInfo(path);
+                directory.Create();
             }
 
             File.WriteAllBytes(path + prefix + date + ".png", bytes); //创建一个file文件，进行文件写入
