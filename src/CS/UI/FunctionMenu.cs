@@ -38,12 +38,12 @@ namespace CS.UI
         /// Meant to run as a coroutine: it shows or hides the Scale and Colour items after time
         /// seconds.
         /// </summary>
-        public IEnumerator show(bool bol, float time)
+        public IEnumerator show(bool active, float time)
         {
             yield return new WaitForSeconds(time);
 
-            scale.SetActive(bol);
-            colour.SetActive(bol);
+            scale.SetActive(active);
+            colour.SetActive(active);
         }
     }
 }
