@@ -8,7 +8,7 @@ public static class LoadScene {
     public static IEnumerator Load() {
         // Starts the scene load and waits one second. The coroutine ends whether or not loading
         // has finished.
-        AsyncOperation so = SceneManager.LoadSceneAsync("MainSence");
+        SceneManager.LoadSceneAsync("MainSence");
         yield return new WaitForSeconds(1f);
     }
 }
