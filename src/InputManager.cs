@@ -285,7 +285,7 @@ public class InputManager
     /// 触点模拟鼠标右键拖动
     /// </summary>
     /// <returns></returns>
-    public bool MouseTowMove()
+    public bool MouseTwoMove()
     {
         if (Input.GetMouseButtonUp(1)|| MouseUp())
         {

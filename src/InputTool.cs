@@ -139,7 +139,7 @@ public class InputTool {
     {
         get
         {
-            return input.MouseTowMove();
+            return input.MouseTwoMove();
         }
     }
     /// <summary>
