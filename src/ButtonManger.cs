@@ -161,12 +161,12 @@ public class ButtonManger : MonoBehaviour {
     /// </summary>
     /// <param name="go">传入的物体gameObject</param>
     public void CameraClick(GameObject go) {
-        GameObject dateRoot = TransformHelper.FindDataParent(uiRoot);
+        GameObject dataRoot = TransformHelper.FindDataParent(uiRoot);
         // Both branches hide the whole UI root and leave the screenshot button showing; only the
         // first branch creates it.
         if (showCamera == null) {   //创建拍照按钮
             showCamera = GameObject.Instantiate(Resources.Load<GameObject>("UIPref/Top/ScreenButton"));
-            showCamera.transform.parent = dateRoot.transform;
+            showCamera.transform.parent = dataRoot.transform;
             showCamera.transform.position = Vector3.zero;
             showCamera.transform.localScale = new Vector3(1, 1, 1);
             uiRoot.SetActive(false);
