@@ -11,7 +11,7 @@ public class MaterialSelect : MonoBehaviour // 材料选择面板
 {
     GameObject Nameprefab; //左边预设物
 
-    SelectObject rad;   //射线
+    SelectObject selectObject;   //射线
 
     List<GameObject> buttonList;
 
@@ -30,10 +30,10 @@ public class MaterialSelect : MonoBehaviour // 材料选择面板
     {
         buttonList = new List<GameObject>();
         Nameprefab = Resources.Load("BRATALIN/ModelPratName") as GameObject;
-        rad = Camera.main.GetComponent<SelectObject>();
+        selectObject = Camera.main.GetComponent<SelectObject>();
         // The handler is subscribed in Awake, so the list updates on each click even while the
         // panel is hidden.
-        rad.onClickMessage += SetTarget;
+        selectObject.onClickMessage += SetTarget;
 
         grid = TransformHelper.FindChild(transform, "Grid").gameObject;
         uiGrid = NGUITools.FindInParents<UIGrid>(grid);

@@ -32,7 +32,7 @@ public class SelectPart : MonoSingleton<SelectPart> {
 	//选中物体的父类.
 	public GameObject objPar;
 	//设置坐标，是否单独删除模型，方便移动
-	private SelectObject rad;
+	private SelectObject selectObject;
 
 	private UI_RightMenu menu;
 

@@ -25,7 +25,7 @@ namespace CS.Drag
         private Vector3 offset;
         public DragDirection dragDir;
         private Vector3 targetWorldPosition;
-        private SelectObject rad;
+        private SelectObject selectObject;
         private Ray ray;
         private RaycastHit hit;
         private Scene3D scene;
@@ -59,7 +59,7 @@ namespace CS.Drag
             moveSpeed = ConfigData.instance.GetFloat("speed", "distanceSpeed");
             scene = new Scene3D();
             modelAstrict = new ModelAstrict();
-            rad = Camera.main.GetComponent<SelectObject>();
+            selectObject = Camera.main.GetComponent<SelectObject>();
             followTarget = new GameObject();
             followTarget.name = "floowTarget";
             wallMoveSpeed2D = 0.01f;
@@ -84,7 +84,7 @@ namespace CS.Drag
                 {
                     // Outside picker mode an item must already be selected before it can be
                     // dragged; pressing another item does nothing here.
-                    if (!MonoSingleton<PickerView>.Instance.ISPITCK && target != rad.Target)
+                    if (!MonoSingleton<PickerView>.Instance.ISPITCK && target != selectObject.Target)
                     {
                         return;
                     }

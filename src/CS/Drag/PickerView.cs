@@ -21,7 +21,7 @@ namespace CS.Drag
         Material rectMat;
         private Vector3 start = Vector3.zero;
         bool drawRectangle;
-        private SelectObject rad;
+        private SelectObject selectObject;
         private RaycastHit hit;
         private Camera camera;
         [HideInInspector]
@@ -81,7 +81,7 @@ namespace CS.Drag
             rectMat = new Material(Shader.Find("Sprites/Default"));
             rectMat.hideFlags = HideFlags.HideAndDontSave;
             rectMat.shader.hideFlags = HideFlags.HideAndDontSave;
-            rad = Camera.main.GetComponent<SelectObject>();
+            selectObject = Camera.main.GetComponent<SelectObject>();
 
             if (rightMenu == null)
             {
@@ -203,8 +203,8 @@ namespace CS.Drag
 
             if (isRotate)
             {
-                rad.funMenu.StopTween();
-                StartCoroutine(rad.funMenu.show(true, 1));
+                selectObject.funMenu.StopTween();
+                StartCoroutine(selectObject.funMenu.show(true, 1));
                 isRotate = false;
             }
         }
@@ -477,8 +477,8 @@ namespace CS.Drag
         public void Rotate()
         {
             group = Group();
-            rad.funMenu.SetRotate(group);
-            StartCoroutine(rad.funMenu.show(false, 0));
+            selectObject.funMenu.SetRotate(group);
+            StartCoroutine(selectObject.funMenu.show(false, 0));
             menu.SetActive(false);
             // isMove is set so that a later press that misses a drag handle dissolves the group,
             // and isRotate makes CancleSelect bring the function menu back.

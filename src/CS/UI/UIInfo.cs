@@ -54,7 +54,7 @@ namespace CS.UI
         /// </summary>
         GameObject mButton_Back;
         //关掉Raycast
-        SelectObject radialDete;
+        SelectObject selectObject;
 
         /// <summary>
         /// The UI tag marks this panel so scene picking can tell it apart from 3D objects.
@@ -70,7 +70,7 @@ namespace CS.UI
         /// </summary>
         void InitializeLabel()
         {
-            radialDete = Camera.main.GetComponent<SelectObject>();
+            selectObject = Camera.main.GetComponent<SelectObject>();
             mLabel_Type = TransformHelper.FindChild(transform, "Label_type").GetComponent<UILabel>();
             mLabel_Price = TransformHelper.FindChild(transform, "Label_price").GetComponent<UILabel>();
             mLabel_Series = TransformHelper.FindChild(transform, "Label_series").GetComponent<UILabel>();
@@ -148,11 +148,11 @@ namespace CS.UI
             {
                 mLabel_High.text = ((int)(scale.y * SceneInfo.sizeUnit)).ToString();
             }
-            if (radialDete != null)
+            if (selectObject != null)
             {
                 // Picking in the scene is paused while the panel is open; OnClickCancel turns it
                 // back on.
-                radialDete.enabled = false;
+                selectObject.enabled = false;
             }
         }
 
@@ -175,7 +175,7 @@ namespace CS.UI
         public void OnClickCancel(GameObject go)
         {
             this.gameObject.SetActive(false);
-            radialDete.enabled = true;
+            selectObject.enabled = true;
         }
 
     }

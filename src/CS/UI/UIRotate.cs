@@ -11,7 +11,7 @@ namespace CS.UI
     public class UIRotate : MonoBehaviour
     {
         Transform currTarget;
-        SelectObject rad;
+        SelectObject selectObject;
         DragRotate rotateLevel;
         GameObject noLabel;
         UIInput inputAngle;
@@ -29,11 +29,11 @@ namespace CS.UI
                 EventDelegate.Add(inputAngle.onChange, OnChangeAngle);
             }
 
-            rad = Camera.main.GetComponent<SelectObject>();
+            selectObject = Camera.main.GetComponent<SelectObject>();
             // Listens to selection changes so the dial follows the picked object and drops it when
             // that object is deleted.
-            rad.deleteMessage += DeleteTarget;
-            rad.onClickMessage += SetTarget;
+            selectObject.deleteMessage += DeleteTarget;
+            selectObject.onClickMessage += SetTarget;
             rotateLevel.OnChange += SetLabelAngle;
         }
 

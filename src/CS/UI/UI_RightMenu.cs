@@ -21,7 +21,7 @@ namespace CS.UI
         UIButton mButton_info;
         #endregion
 
-        SelectObject radialDete;           //射线拾取物体
+        SelectObject selectObject;           //射线拾取物体
         GameObject currentTarget;                 //当前物体
 
         public ItemSizeLogic sizeLogic;            //物体尺寸
@@ -53,9 +53,9 @@ namespace CS.UI
         {
             // Subscribing happens in Start, not Awake, so Camera.main and its SelectObject must
             // already exist; the menu is then hidden until the first double-click.
-            radialDete = Camera.main.GetComponent<SelectObject>();
-            radialDete.CancelMessage += CancelState;
-            radialDete.doubleClickMessage += CheckedState;
+            selectObject = Camera.main.GetComponent<SelectObject>();
+            selectObject.CancelMessage += CancelState;
+            selectObject.doubleClickMessage += CheckedState;
             //简介框先关闭
             info.gameObject.SetActive(false);
             gameObject.SetActive(false);
@@ -124,7 +124,7 @@ namespace CS.UI
         public void OnClickButton_delete()
         {
             // The selector is told about the deletion before the item itself is deleted.
-            radialDete.DeleteMessage(currentTarget);
+            selectObject.DeleteMessage(currentTarget);
             itemOper.Delete(currentTarget);
             gameObject.SetActive(false);
             currentTarget = null;

@@ -52,7 +52,7 @@ namespace CS.UI
 
         GameObject currentObj;
 
-        SelectObject radialDete;
+        SelectObject selectObject;
         Transform floor;                            //地面
 
         float initialLength;                   //初始长度
@@ -107,9 +107,9 @@ namespace CS.UI
                 UIEventListener.Get(dragHeigth).onDrag = OnDragHeigth;
             }
                     
-            radialDete = Camera.main.GetComponent<SelectObject>();
+            selectObject = Camera.main.GetComponent<SelectObject>();
             // Opens on a single click from the selector, while the right menu uses double-click.
-            radialDete.onClickMessage += CheckedState;
+            selectObject.onClickMessage += CheckedState;
         }
 
         #region 点击事件
