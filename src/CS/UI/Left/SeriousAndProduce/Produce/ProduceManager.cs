@@ -42,8 +42,7 @@ namespace CS.UI.Left.SeriousAndProduce.Produce
 
         private void OnItemInit(Syvenex_LoopItemObject item, ProduceItemData loopItemData)
         {
-            ProduceItemData itm = loopItemData;
-            Texture tex = MonoSingleton<SelectModel>.Instance.LoadTexture(itm.produceType, itm.icon);
+            Texture tex = MonoSingleton<SelectModel>.Instance.LoadTexture(loopItemData.produceType, loopItemData.icon);
 
             if (tex != null)
             {
