@@ -215,7 +215,6 @@ public class Book : MonoBehaviour
                 texture.gameObject.AddComponent<UIDragScrollView>();
                 int w = pages[i].width;
                 int h = pages[i].height;
-                w = w > h ? w : w;
                 h = h * fixedWidth / w;
                 texture.width = fixedWidth; texture.height = h;
                 NGUITools.AddWidgetCollider(texture.gameObject);

@@ -107,7 +107,6 @@ public class Bookshelf : MonoBehaviour {
             uiTexture = NGUITools.AddWidget<UITexture>(grid.gameObject);
             int w = bookDataObject.width;
             int h = bookDataObject.height;
-            w = w > h ? w : w;
             h = h * fixedWidth / w;            
             uiTexture.mainTexture = tex;
             uiTexture.width = fixedWidth; uiTexture.height = h;
