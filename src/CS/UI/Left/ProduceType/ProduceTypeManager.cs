@@ -129,9 +129,7 @@ namespace CS.UI.Left.ProduceType
         public bool GetDepth()
         {
             // True only while the "window" type is selected.
-            bool bol = false;
-            bol = currentProduceType == "window" ? true : false;
-            return bol;
+            return currentProduceType == "window";
         }
     } 
 }
